@@ -1,0 +1,162 @@
+using System;
+using System.IO;
+using Config.Settings;
+using Xunit;
+
+namespace Tests
+{
+  public class SettingsTests
+  {
+    [Fact]
+    public void InstallationIsSavedAndLoadedFromTheSettingsFolder()
+    {
+      using (new SettingsFiles("settings_installation.xml"))
+      {
+        Installation inst = new Installation { ProductID = (ushort)ProductID.Moviestar, InstallType = eInstallType.DTQ, InstallDir = @"C:\App\" };
+        inst.Save();
+
+        Installation loaded = Installation.Load();
+        Assert.True(loaded.Valid);
+        Assert.Equal(3, loaded.ProductID);
+        Assert.Equal(eInstallType.DTQ, loaded.InstallType);
+        Assert.Equal(@"C:\App\", loaded.InstallDir);
+      }
+    }
+
+    [Fact]
+    public void SaveDoesNotOverwriteAFileItDidNotLoad()
+    {
+      using (new SettingsFiles("settings_footswitch.xml", "settings_oracle.xml"))
+      {
+        new FootSwitch { PortNumber = 4 }.Save();
+        new FootSwitch { PortNumber = 7 }.Save();
+        Assert.Equal(4u, FootSwitch.Load().PortNumber);
+
+        new OracleConfigFile { OracleConStr = "first" }.Save();
+        new OracleConfigFile { OracleConStr = "second" }.Save();
+        OracleConfigFile loaded = OracleConfigFile.Load();
+        Assert.Equal("first", loaded.OracleConStr);
+
+        loaded.OracleConStr = "third";
+        loaded.Save();
+        Assert.Equal("third", OracleConfigFile.Load().OracleConStr);
+      }
+    }
+
+    [Fact]
+    public void RangeSettersKeepTheLastValidValue()
+    {
+      FootSwitch fs = new FootSwitch();
+      fs.PlaySoundType = 3;
+      fs.PlayFrequency = 49;
+      fs.PlayDuration = 2501;
+      Assert.Equal(0, fs.PlaySoundType);
+      Assert.Equal(500u, fs.PlayFrequency);
+      Assert.Equal(250u, fs.PlayDuration);
+      fs.PlayDuration = 2500;
+      Assert.Equal(2500u, fs.PlayDuration);
+
+      DicomMasterServer dcm = new DicomMasterServer();
+      dcm.StartDelay = 99;
+      dcm.WaitTimeOut = 30001;
+      dcm.DBAutoClose = 0;
+      Assert.Equal(60000u, dcm.StartDelay);
+      Assert.Equal(5000u, dcm.WaitTimeOut);
+      Assert.Equal(15u, dcm.DBAutoClose);
+
+      InBoxOptimizer inbox = new InBoxOptimizer();
+      Assert.Throws<ArgumentOutOfRangeException>(() => inbox.StartTime = 24);
+      Assert.Throws<ArgumentOutOfRangeException>(() => inbox.DeleteDocsInDays = -1);
+      Assert.Throws<ArgumentOutOfRangeException>(() => inbox.ShowMsgDocCountGreater = 9);
+      inbox.StartTime = 23;
+      Assert.Equal(23, inbox.StartTime);
+    }
+
+    [Fact]
+    public void ListsAndDictionariesSurviveARoundTrip()
+    {
+      using (new SettingsFiles("settings_client.xml", "settings_dicomserver.xml", "worklist_modalities.xml"))
+      {
+        Client client = new Client();
+        client.Printers.Add(new Printers { Station = "PC1", PrinterName = "Laser" });
+        client.Save();
+        Client loadedClient = Client.Load();
+        Assert.Equal("Laser", Assert.Single(loadedClient.Printers).PrinterName);
+        Assert.Null(loadedClient.PrintersTmp);
+
+        DicomMasterServer dcm = new DicomMasterServer();
+        dcm.IntegrationFile.Add(2, true);
+        dcm.DefaultPatients.Add(2, "P-7");
+        dcm.MapPGIReferringPhysiciansNames.Add("Dr. Who", 5);
+        dcm.Save();
+        DicomMasterServer loadedDcm = DicomMasterServer.Load();
+        Assert.True(loadedDcm.IntegrationFile[2]);
+        Assert.Equal("P-7", loadedDcm.DefaultPatients[2]);
+        Assert.Equal(5, loadedDcm.MapPGIReferringPhysiciansNames["Dr. Who"]);
+
+        File.WriteAllText(SettingsFiles.Path("worklist_modalities.xml"),
+          "<DicomModalities><DicomModalities><DicomModality><Label>CT</Label><AET>CT1</AET></DicomModality></DicomModalities></DicomModalities>");
+        DicomModalities mods = DicomModalities.Load();
+        mods.Mods.Add(new DicomModality { Label = "MR", AET = "MR1" });
+        mods.Save();
+        Assert.Equal(new[] { "CT1", "MR1" }, DicomModalities.Load().Mods.ConvertAll(m => m.AET));
+      }
+    }
+
+    [Fact]
+    public void ScannerAndVideoSettingsUseOneFilePerDevice()
+    {
+      using (new SettingsFiles("settings_scanner_2.xml", "settings_video_3.xml"))
+      {
+        DSScanner scanner = new DSScanner();
+        scanner.ChangeFileName(2);
+        scanner.Preference1 = 9;
+        scanner.Save();
+        Assert.False(File.Exists(SettingsFiles.Path("settings_scanner_2.xml")));
+        scanner.Valid = true;
+        scanner.Save();
+        Assert.True(File.Exists(SettingsFiles.Path("settings_scanner_2.xml")));
+        Assert.Equal(9u, DSScanner.Load().Preference1);
+
+        DSVideo video = new DSVideo { FrameRate = 25, Valid = true };
+        video.ChangeFileName(3);
+        video.Save();
+        Assert.Equal(25, DSVideo.Load(3).FrameRate);
+        Assert.Equal(15, DSVideo.Load(4).FrameRate);
+      }
+    }
+
+    [Fact]
+    public void OracleTokensAreBase64OfUtf8()
+    {
+      string encoded = OracleConfigFile.SimpleEncodeString("User ID=ärzt;Password=p");
+      Assert.Equal(Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes("User ID=ärzt;Password=p")), encoded);
+      Assert.Equal("User ID=ärzt;Password=p", OracleConfigFile.SimpleDecodeString(encoded));
+    }
+
+    [Theory]
+    [InlineData(@"Provider=Microsoft.Jet.OLEDB.4.0;Data Source=C:\Db\a.mdb;Mode=Share", @"C:\Db")]
+    [InlineData(@"Provider=X;Data Source=C:\Db\a.mdb", @"C:\Db")]
+    [InlineData(@"Provider=X;data source=C:\Db\a.mdb", "")]
+    [InlineData(@"Provider=X;Data Source=;", "")]
+    public void FolderToAccessDBIsTheFolderOfTheDataSource(string connectionString, string expected)
+    {
+      using (new SettingsFiles("settings_dbserver.xml"))
+      {
+        new DBServer { DBConnectionString = connectionString }.Save();
+        // ArchiveFolder reads the database settings once per process, so each case runs in a new
+        // application domain.
+        AppDomain domain = AppDomain.CreateDomain("FolderToAccessDB", null, AppDomain.CurrentDomain.SetupInformation);
+        try
+        {
+          domain.DoCallBack(() => AppDomain.CurrentDomain.SetData("folder", ArchiveFolder.FolderToAccessDB));
+          Assert.Equal(expected.Replace('\\', Path.DirectorySeparatorChar), ((string)domain.GetData("folder")).Replace('\\', Path.DirectorySeparatorChar));
+        }
+        finally
+        {
+          AppDomain.Unload(domain);
+        }
+      }
+    }
+  }
+}

@@ -41,3 +41,26 @@ namespace Tests
     }
   }
 }
+
+namespace Tests
+{
+  /// <summary>
+  /// What the programs find on an installed system: the stand-in programs (sc.exe and the
+  /// product's own) on the PATH, and %windir%.
+  /// </summary>
+  public static class Machine
+  {
+    public static readonly string Bin = AppDomain.CurrentDomain.BaseDirectory;
+
+    static Machine()
+    {
+      Environment.SetEnvironmentVariable("PATH", Bin + Path.PathSeparator + Environment.GetEnvironmentVariable("PATH"));
+      Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "windir"));
+      Environment.SetEnvironmentVariable("windir", Path.Combine(Path.GetTempPath(), "windir"));
+    }
+
+    public static void Prepare()
+    {
+    }
+  }
+}

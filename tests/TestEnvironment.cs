@@ -64,3 +64,127 @@ namespace Tests
     }
   }
 }
+
+namespace Tests
+{
+  using System.Collections.Generic;
+  using System.Reflection;
+  using Mono.Data.Sqlite;
+
+  /// <summary>
+  /// An installation of the archive in a folder of its own: the installation, database, client
+  /// and tracer settings point into it, and the database server stand-in keeps its SQLite file
+  /// there. The settings files of the machine are put back after.
+  /// </summary>
+  public sealed class TestArchive : IDisposable
+  {
+    private readonly SettingsFiles _files;
+
+    public TestArchive(ProductID product = ProductID.ValvivexPacs, bool printPreview = true, eInstallType type = eInstallType.ALL)
+    {
+      Machine.Prepare();
+      _files = new SettingsFiles("settings_installation.xml", "settings_dbserver.xml", "settings_client.xml", "settings_tracer.xml");
+      Dir = Path.Combine(Path.GetTempPath(), "archive-" + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
+      Directory.CreateDirectory(Dir);
+      new Installation
+      {
+        ProductName = "VALVIVEX Archive", ProductVersion = "5.5.0.21198", ProductID = (ushort)product, InstallType = type,
+        ServerName = Environment.MachineName, InstallDir = Dir, TempDir = Dir + "Tmp", CommonSharedFolder = Dir + "CGPACS/", SetupSharedFolder = Dir + "Setup/"
+      }.Save();
+      new DBServer { DBConnectionString = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + DbFile }.Save();
+      new Client { IsPrintPreviewActive = printPreview }.Save();
+      new ArchiveTracer { TracerFilePath = Dir }.Save();
+    }
+
+    public string Dir { get; private set; }
+
+    public string DbFile
+    {
+      get { return Dir + "archive.db"; }
+    }
+
+    /// <summary>
+    /// Rows of a statement on the database of the stand-in; values take @p0, @p1, ...
+    /// </summary>
+    public List<object[]> Query(string sql, params object[] values)
+    {
+      List<object[]> rows = new List<object[]>();
+      using (SqliteConnection db = new SqliteConnection("Data Source=" + DbFile))
+      {
+        db.Open();
+        using (SqliteCommand command = new SqliteCommand(sql, db))
+        {
+          for (int i = 0; i < values.Length; i++) command.Parameters.AddWithValue("@p" + i, values[i]);
+          using (SqliteDataReader reader = command.ExecuteReader())
+          {
+            while (reader.Read())
+            {
+              object[] row = new object[reader.FieldCount];
+              reader.GetValues(row);
+              rows.Add(row);
+            }
+          }
+        }
+      }
+      return rows;
+    }
+
+    public void Dispose()
+    {
+      _files.Dispose();
+      Directory.Delete(Dir, true);
+    }
+  }
+
+  /// <summary>
+  /// Private members of the programs' forms, which the tests reach as the designer's event
+  /// wiring does.
+  /// </summary>
+  public static class Private
+  {
+    private const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public;
+
+    public static T Get<T>(object target, string field)
+    {
+      return (T)Field(target.GetType(), field).GetValue(target);
+    }
+
+    public static void Set(object target, string field, object value)
+    {
+      Field(target.GetType(), field).SetValue(target, value);
+    }
+
+    public static object Call(object target, string method, params object[] args)
+    {
+      Type type = target as Type ?? target.GetType();
+      for (; type != null; type = type.BaseType)
+      {
+        foreach (MethodInfo info in type.GetMethods(Flags | BindingFlags.DeclaredOnly))
+        {
+          if (info.Name == method && info.GetParameters().Length == args.Length)
+          {
+            try
+            {
+              return info.Invoke(target is Type ? null : target, args);
+            }
+            catch (TargetInvocationException e)
+            {
+              throw e.InnerException;
+            }
+          }
+        }
+      }
+      throw new MissingMethodException(method);
+    }
+
+    private static FieldInfo Field(Type type, string name)
+    {
+      for (; type != null; type = type.BaseType)
+      {
+        FieldInfo info = type.GetField(name, Flags);
+        if (info != null) return info;
+      }
+      throw new MissingFieldException(name);
+    }
+  }
+}

@@ -1,0 +1,164 @@
+using System;
+using System.Diagnostics;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Windows.Forms;
+using CGPACS_DBSrv;
+using Config.Settings;
+using Sepia;
+using Xunit;
+
+namespace Tests
+{
+  public class SepiaTests
+  {
+    /// <summary>
+    /// A print job as the virtual printer leaves it: portrait pages of different widths, so that
+    /// their order and rotation can be told apart, and the ticket naming them.
+    /// </summary>
+    private static string Job(TestArchive archive, params int[] widths)
+    {
+      string folder = Directory.CreateDirectory(archive.Dir + "Job").FullName;
+      string ticket = Path.Combine(folder, "ticket.ini");
+      File.WriteAllLines(ticket, new[] { "[Document]", "Name=Befund", "Pages=" + widths.Length, "[TIFF]" });
+      for (int i = 0; i < widths.Length; i++)
+      {
+        string page = Path.Combine(folder, "page" + i + ".tif");
+        using (Bitmap bitmap = new Bitmap(widths[i], 150)) bitmap.Save(page, ImageFormat.Tiff);
+        File.AppendAllText(ticket, "File" + i + "=" + page + Environment.NewLine);
+      }
+      return ticket;
+    }
+
+    /// <summary>
+    /// The form with the job of the ticket, as its constructor reads it from the command line.
+    /// </summary>
+    private static FormPrinter Form(string ticket)
+    {
+      FormPrinter form = new FormPrinter();
+      PrintData job = new PrintData { DocumentName = "Befund", DocumentPages = 0 };
+      foreach (string line in File.ReadAllLines(ticket))
+      {
+        if (line.StartsWith("File")) job.Images.Add(line.Substring(line.IndexOf('=') + 1));
+      }
+      job.DocumentPages = job.Images.Count;
+      Private.Set(form, "_printJob", job);
+      Private.Set(form, "tiffFileName", job.Images[0]);
+      return form;
+    }
+
+    private static int[] FrameWidths(byte[] tiff)
+    {
+      using (Image image = Image.FromStream(new MemoryStream(tiff)))
+      {
+        int[] widths = new int[image.GetFrameCount(FrameDimension.Page)];
+        for (int i = 0; i < widths.Length; i++)
+        {
+          image.SelectActiveFrame(FrameDimension.Page, i);
+          widths[i] = image.Width;
+        }
+        return widths;
+      }
+    }
+
+    [Fact]
+    public void AJobWithoutPreviewIsArchivedWithoutTheWindow()
+    {
+      using (TestArchive archive = new TestArchive(printPreview: false))
+      {
+        string ticket = Job(archive, 100, 110, 120);
+        ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + Path.Combine(Machine.Bin, "Sepia.exe") + "\" \"" + ticket + "\"") { UseShellExecute = false };
+        using (Process sepia = Process.Start(start))
+        {
+          Assert.True(sepia.WaitForExit(60000));
+        }
+
+        object[] document = Assert.Single(archive.Query("SELECT PageCount, Content, InternalMasterDataID FROM Document"));
+        Assert.Equal(3L, document[0]);
+        Assert.Equal(new[] { 100, 110, 120 }, FrameWidths((byte[])document[1]));
+        Assert.Equal(0L, document[2]);
+        Assert.Single(archive.Query("SELECT * FROM ServerSignal"));
+        Assert.Empty(archive.Query("SELECT * FROM DocPermission"));
+        Assert.Empty(Directory.GetFiles(Path.GetDirectoryName(ticket)));
+      }
+    }
+
+    [Fact]
+    public void OkArchivesThePagesAsTheyAreShown()
+    {
+      using (TestArchive archive = new TestArchive())
+      using (FormPrinter form = Form(Job(archive, 100, 110)))
+      {
+        form.Show();
+        Private.Get<Button>(form, "buttonLast").PerformClick();
+        Assert.Equal("2", Private.Get<Label>(form, "labelPageNumber").Text);
+        Private.Get<Button>(form, "buttonRotateLeft").PerformClick();
+        Private.Get<Button>(form, "buttonFirst").PerformClick();
+        Private.Get<Button>(form, "buttonRotate").PerformClick();
+        Assert.Equal(100, Private.Get<PictureBox>(form, "pictureBoxPreview").Image.Width);
+
+        Private.Get<Button>(form, "buttonOK").PerformClick();
+
+        object[] document = Assert.Single(archive.Query("SELECT PageCount, Content FROM Document"));
+        Assert.Equal(2L, document[0]);
+        Assert.Equal(new[] { 100, 150 }, FrameWidths((byte[])document[1]));
+        Assert.Empty(Directory.GetFiles(archive.Dir + "Job"));
+      }
+    }
+
+    [Fact]
+    public void CloseArchivesNothingAndEmptiesTheJobFolder()
+    {
+      using (TestArchive archive = new TestArchive())
+      using (FormPrinter form = Form(Job(archive, 100, 110)))
+      {
+        form.Show();
+        Private.Get<Button>(form, "buttonForward").PerformClick();
+        Private.Get<Button>(form, "buttonRotateRight").PerformClick();
+        Private.Get<Button>(form, "buttonClose").PerformClick();
+
+        Assert.False(File.Exists(archive.DbFile));
+        Assert.Empty(Directory.GetFiles(archive.Dir + "Job"));
+      }
+    }
+
+    [Fact]
+    public void TheMultipageTiffHasThePagesInOrderAndASingleRotatedPageStaysAsItIs()
+    {
+      using (TestArchive archive = new TestArchive())
+      {
+        FormPrinter form = Form(Job(archive, 100, 110, 120));
+        string multi = (string)Private.Call(form, "generateMultipageTiff");
+        Assert.Equal(archive.Dir + "Job" + Path.DirectorySeparatorChar + "page0_multi.tif", multi);
+        Assert.Equal(new[] { 100, 110, 120 }, FrameWidths(File.ReadAllBytes(multi)));
+
+        form = Form(Job(archive, 130));
+        Assert.EndsWith("page0_multi.tif", (string)Private.Call(form, "generateMultipageTiff"));
+        Private.Set(form, "_imageRotated", true);
+        Assert.EndsWith("page0.tif", (string)Private.Call(form, "generateMultipageTiff"));
+      }
+    }
+
+    [Fact]
+    public void WithoutTheLicencedModulesTheTargetIsThePatientOfTheLoginAndMvzPagesGetPermissions()
+    {
+      using (TestArchive archive = new TestArchive(ProductID.MVZOwnMed))
+      {
+        uint session = 0;
+        new CDBServerClass().AdmLogin("admin", "", ref session);
+        archive.Query("INSERT INTO MasterData (ArchiveID, PatientID, Name) VALUES (1, 'TAGESPOST', 'Tagespost')");
+        archive.Query("INSERT INTO MasterData (ArchiveID, PatientID, Name) VALUES (1, 'P-7', 'Muster')");
+        FormPrinter form = Form(Job(archive, 100, 110));
+
+        Private.Call(form, "ArchivePrint");
+
+        object[] document = Assert.Single(archive.Query("SELECT d.DocumentID, m.PatientID FROM Document d JOIN MasterData m ON m.InternalID = d.InternalMasterDataID"));
+        Assert.Equal("P-7", document[1]);
+        Assert.Equal(new[] { 1L, 2L }, archive.Query("SELECT PageNo FROM DocPermission WHERE DocPermission = '-1' AND DocumentID = @p0", document[0]).ConvertAll(r => (long)r[0]));
+        Assert.Equal(2, archive.Query("SELECT * FROM DoctorsLink").Count);
+        Assert.Empty(archive.Query("SELECT * FROM ProxyRequest WHERE ArchiveID <> 1"));
+      }
+    }
+  }
+}

@@ -50,3 +50,26 @@ settings_file settings_client.xml <<XML
   <IsPrintPreviewActive>true</IsPrintPreviewActive>
 </Client>
 XML
+
+# The registry keys the installer leaves, in Mono's registry, where they are missing.
+csharp -e '
+System.Action<Microsoft.Win32.RegistryKey, string, string, object> Default = (hive, path, name, value) => {
+  var key = hive.CreateSubKey(path);
+  if (name != null && key.GetValue(name) == null) key.SetValue(name, value);
+  key.Close();
+};
+Default(Microsoft.Win32.Registry.LocalMachine, @"SOFTWARE\SYSALIN\PACS", "ServerName", Environment.MachineName);
+Default(Microsoft.Win32.Registry.LocalMachine, @"Software\CG\PACS", "TracerPort", 1269);
+Default(Microsoft.Win32.Registry.LocalMachine, @"SOFTWARE\SYSALIN\VALVIVEX Archive Printer\Converter\TIFF", "Bits per pixel", 24);
+Default(Microsoft.Win32.Registry.LocalMachine, @"SOFTWARE\Microsoft\Windows\CurrentVersion\Run", null, null);
+Default(Microsoft.Win32.Registry.LocalMachine, @"SOFTWARE\WOW6432Node\Microsoft\Windows\CurrentVersion\Run", null, null);
+Default(Microsoft.Win32.Registry.ClassesRoot, ".tif", "", "TIFImage.Document");
+Default(Microsoft.Win32.Registry.ClassesRoot, @"TIFImage.Document\shell", null, null);
+'
+
+# The product's own programs that the code starts by path, put where the installer puts them.
+copy_programs() {
+  local target="$1"; shift
+  mkdir -p "$target"
+  for program in "$@"; do cp "$ROOT/bin/$program.exe" "$target/"; done
+}

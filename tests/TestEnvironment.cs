@@ -188,3 +188,42 @@ namespace Tests
     }
   }
 }
+
+namespace Tests
+{
+  using System.Collections.Generic;
+  using System.Windows.Forms;
+
+  /// <summary>
+  /// Answers the message boxes that the forms show while it exists, as a user would, and keeps
+  /// their texts. It must be made on the thread that shows them.
+  /// </summary>
+  public sealed class MessageBoxes : IDisposable
+  {
+    private readonly Timer _timer = new Timer { Interval = 50 };
+
+    public MessageBoxes(DialogResult answer = DialogResult.OK)
+    {
+      _timer.Tick += (sender, e) =>
+      {
+        foreach (Form form in Application.OpenForms)
+        {
+          if (form.GetType().Name == "MessageBoxForm")
+          {
+            Shown.Add(Private.Get<string>(form, "msgbox_text"));
+            form.DialogResult = answer;
+            return;
+          }
+        }
+      };
+      _timer.Start();
+    }
+
+    public List<string> Shown { get; } = new List<string>();
+
+    public void Dispose()
+    {
+      _timer.Dispose();
+    }
+  }
+}

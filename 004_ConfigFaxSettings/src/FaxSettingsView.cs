@@ -9,7 +9,7 @@ using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using Archive.General.UIHelper;
-using LORRENEX_DBSrv;
+using CGPACS_DBSrv;
 using Config.Settings;
 using Config.WinAPIHelper;
 using Microsoft.Win32;
@@ -156,10 +156,11 @@ namespace Config.FaxSettings
         {
             faxSettings = FaxManager.Load();
             // An invalid settings set is saved back at once, before the controls are filled from
-            // it.
+            // it, and then counts as loaded, so that SaveSettings may overwrite the new file.
             if (!faxSettings.Valid)
             {
                 faxSettings.Save();
+                faxSettings.Valid = true;
             }
             switch (faxSettings.FaxSrvType)
             {

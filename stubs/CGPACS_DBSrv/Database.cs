@@ -23,7 +23,9 @@ CREATE TABLE IF NOT EXISTS Document (DocumentID INTEGER PRIMARY KEY AUTOINCREMEN
 CREATE TABLE IF NOT EXISTS DocPermission (ArchiveID INTEGER, DocumentID INTEGER, VersionNo INTEGER, PageNo INTEGER, DocPermission TEXT);
 CREATE TABLE IF NOT EXISTS DoctorsLink (ArchiveID INTEGER, DocumentID INTEGER, VersionNo INTEGER, PageNo INTEGER);
 CREATE TABLE IF NOT EXISTS ServerSignal (Computer TEXT, ArchiveID INTEGER, InternalMasterDataID INTEGER, FolderID INTEGER, DocumentID INTEGER, Signalled TEXT);
-CREATE TABLE IF NOT EXISTS ProxyRequest (ArchiveID INTEGER, Requested TEXT);";
+CREATE TABLE IF NOT EXISTS ProxyRequest (ArchiveID INTEGER, Requested TEXT);
+CREATE TABLE IF NOT EXISTS Server (Kind INTEGER NOT NULL, ComputerName TEXT NOT NULL COLLATE NOCASE, ProductVersion TEXT, OSName TEXT, OSVersion TEXT,
+  PRIMARY KEY (Kind, ComputerName));";
 
     /// <summary>
     /// The SQLite file named by the Data Source of the database settings; the server's own paths

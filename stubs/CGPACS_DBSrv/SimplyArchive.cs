@@ -3,6 +3,7 @@
 // Database. The login shows no dialog, and the licence configuration licenses no module. The
 // interfaces carry GUIDs of their own, by which QuerySrvInterface tells them apart.
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
@@ -35,6 +36,19 @@ namespace CGPACS_DBSrv
     void SignalNewDoc(uint userRights, TeServerSignalTraits traits, string computer, ushort archiveId, int internalMasterDataId, uint folderId, uint documentId, int count);
   }
 
+  /// <summary>
+  /// The server table: the computers that serve the archive, by kind (the fax server is kind 2).
+  /// PassId opens it; every other call needs it first.
+  /// </summary>
+  [Guid("46612117-CB66-4D89-89B4-D936EE68341C")]
+  public interface IArchiveSystemConfig
+  {
+    void PassId(int id);
+    object ServerName(int kind);
+    void UpdateServerInformation(int kind, string computer, string productVersion, string osName, string osVersion);
+    void RemoveServerInformation(int kind, string computer);
+  }
+
   public interface CDBServer : IDBServer
   {
   }
@@ -64,9 +78,11 @@ namespace CGPACS_DBSrv
     }
   }
 
-  public class CDBServerClass : CDBServer
+  public class CDBServerClass : CDBServer, IArchiveSystemConfig
   {
+    private const int E_ACCESSDENIED = unchecked((int)0x80070005);
     private static uint _lastSession;
+    private bool _passed;
 
     /// <summary>
     /// Every administrator login opens a new session; the session id is never 0.
@@ -81,6 +97,49 @@ namespace CGPACS_DBSrv
 
     public void Logout(uint sessionId)
     {
+    }
+
+    public void PassId(int id)
+    {
+      _passed = true;
+    }
+
+    /// <summary>
+    /// The computers of the kind, or null when there are none.
+    /// </summary>
+    public object ServerName(int kind)
+    {
+      using (SqliteConnection db = Passed())
+      {
+        List<object[]> rows = Database.Rows(db, "SELECT ComputerName FROM Server WHERE Kind = @p0 ORDER BY ComputerName", kind);
+        return rows.Count == 0 ? null : rows.ConvertAll(r => (string)r[0]).ToArray();
+      }
+    }
+
+    /// <summary>
+    /// Adds the computer as a server of the kind, or updates its versions.
+    /// </summary>
+    public void UpdateServerInformation(int kind, string computer, string productVersion, string osName, string osVersion)
+    {
+      using (SqliteConnection db = Passed())
+      {
+        Database.Execute(db, "INSERT OR REPLACE INTO Server (Kind, ComputerName, ProductVersion, OSName, OSVersion) VALUES (@p0, @p1, @p2, @p3, @p4)",
+          kind, computer, productVersion, osName, osVersion);
+      }
+    }
+
+    public void RemoveServerInformation(int kind, string computer)
+    {
+      using (SqliteConnection db = Passed())
+      {
+        Database.Execute(db, "DELETE FROM Server WHERE Kind = @p0 AND ComputerName = @p1 COLLATE NOCASE", kind, computer);
+      }
+    }
+
+    private SqliteConnection Passed()
+    {
+      if (!_passed) throw new COMException("Access denied.", E_ACCESSDENIED);
+      return Database.Open();
     }
 
     /// <summary>

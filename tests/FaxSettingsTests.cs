@@ -1,0 +1,143 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Threading;
+using System.Windows.Forms;
+using Config.FaxSettings;
+using Config.Settings;
+using Config.WinAPIHelper;
+using Microsoft.Win32;
+using Xunit;
+
+namespace Tests
+{
+  public sealed class FaxSettingsTests : IDisposable
+  {
+    private const string Service = "CG PACS Fax Server";
+    private const string RunKey = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Run";
+    private readonly TestArchive _archive = new TestArchive();
+    private readonly SettingsFiles _faxFile = new SettingsFiles("settings_faxserver.xml");
+    private readonly FaxSettingsView _view;
+
+    public FaxSettingsTests()
+    {
+      Thread.CurrentThread.CurrentUICulture = new CultureInfo("de-DE");
+      string faxFolder = Directory.CreateDirectory(_archive.Dir + "Common/FaxSrv").FullName;
+      foreach (string program in new[] { "FaxServer.exe", "FaxDispatcher.exe" })
+      {
+        File.Copy(Path.Combine(Machine.Bin, program), Path.Combine(faxFolder, program));
+      }
+      Registry.LocalMachine.CreateSubKey(@"SOFTWARE\SYSALIN\PACS").Close();
+      Registry.LocalMachine.CreateSubKey(RunKey).Close();
+      Registry.ClassesRoot.CreateSubKey(".tif").SetValue("", "TIFImage.Document");
+      ConfigService.RemoveService(Service);
+      _view = new FaxSettingsView();
+      using (MessageBoxes boxes = new MessageBoxes())
+      {
+        _view.Show();
+      }
+    }
+
+    public void Dispose()
+    {
+      _view.Dispose();
+      ConfigService.RemoveService(Service);
+      Registry.LocalMachine.CreateSubKey(RunKey).DeleteValue("FaxDispatcher", false);
+      Registry.ClassesRoot.DeleteSubKeyTree(@"TIFImage.Document\shell\printto", false);
+      _faxFile.Dispose();
+      _archive.Dispose();
+    }
+
+    private T Control<T>(string name)
+    {
+      return Private.Get<T>(_view, name);
+    }
+
+    private void Choose(string radioButton, string path, string password = null, string repeated = null)
+    {
+      Control<RadioButton>(radioButton).Checked = true;
+      Control<TextBox>("textPath").Text = path;
+      Control<CheckBox>("checkBoxLAN").Checked = password != null;
+      Control<TextBox>("textBoxUserName").Text = "faxuser";
+      Control<TextBox>("textBoxPasswordA").Text = password ?? "";
+      Control<TextBox>("textBoxPasswordB").Text = repeated ?? password ?? "";
+    }
+
+    private string Click(string button, DialogResult answer = DialogResult.OK)
+    {
+      using (MessageBoxes boxes = new MessageBoxes(answer))
+      {
+        Control<ToolStripButton>(button).PerformClick();
+        return string.Join("\n", boxes.Shown);
+      }
+    }
+
+    private static string RunValue()
+    {
+      using (RegistryKey run = Registry.LocalMachine.OpenSubKey(RunKey)) return (string)run.GetValue("FaxDispatcher");
+    }
+
+    [Fact]
+    public void InstallRegistersTheServiceTheSettingsTheAutostartAndThePrintCommand()
+    {
+      Choose("radioButtonFF6", "/srv/fritz", "geheim");
+
+      Assert.Equal("Der Faxserver wurde erfolgreich installiert.", Click("tsButtonInstall"));
+
+      string account;
+      Assert.True(ConfigService.ServiceRunningWith(Service, out account));
+      Assert.Equal(@".\faxuser", account);
+      FaxManager settings = FaxManager.Load();
+      Assert.Equal(3, settings.FaxSrvType);
+      Assert.Equal("/srv/fritz", settings.FritzFaxPath);
+      Assert.Equal(_archive.Dir + @"Common\FaxSrv\FaxDispatcher.exe", RunValue());
+      Assert.Contains("ImageView_PrintTo", (string)Registry.ClassesRoot.OpenSubKey(@"TIFImage.Document\shell\printto\command").GetValue("", "", RegistryValueOptions.DoNotExpandEnvironmentNames));
+      Assert.Equal(Environment.MachineName, Control<Label>("labelComputerName").Text);
+    }
+
+    [Fact]
+    public void RemoveDeletesTheServiceTheSettingsAndTheAutostart()
+    {
+      Choose("radioButtonFF1", "/srv/fritz");
+      Click("tsButtonInstall");
+      Assert.True(ConfigService.IsServiceInstalled(Service));
+
+      string message = Click("tsButtonRemove", DialogResult.Yes);
+
+      // The database server is reached by DCOM activation, which Mono does not have.
+      Assert.Contains("Der Faxserver wurde nicht vollständig entfernt.\r\nDer Faxserver konnte nicht aus der Datenbank entfernt werden.", message);
+      Assert.False(ConfigService.IsServiceInstalled(Service));
+      Assert.Equal(0, FaxManager.Load().FaxSrvType);
+      Assert.Equal("", FaxManager.Load().FritzFaxPath);
+      Assert.Null(RunValue());
+      Assert.Equal("", Control<Label>("labelComputerName").Text);
+    }
+
+    [Fact]
+    public void WrongInputIsReportedAndChangesNothing()
+    {
+      Choose("radioButtonFF6", "/srv/fritz", "geheim", "anders");
+      Assert.Equal("Die Kennwörter stimmen nicht überein.", Click("tsButtonInstall"));
+      Choose("radioButtonFF6", "");
+      Assert.Equal("Bitte wählen Sie den Ordner der FRITZ!fax-Daten aus.", Click("tsButtonInstall"));
+      Assert.False(ConfigService.IsServiceInstalled(Service));
+      Assert.Null(RunValue());
+
+      Choose("radioButtonWF", "");
+      Assert.Equal("Der Faxserver wurde erfolgreich installiert.", Click("tsButtonInstall"));
+      Assert.Null(RunValue());
+    }
+
+    [Theory]
+    [InlineData("radioButtonFF1", 2, "/srv/fritz")]
+    [InlineData("radioButtonFF6", 3, "/srv/fritz")]
+    [InlineData("radioButtonWF", 4, "")]
+    public void EachChoiceSavesItsFaxServerType(string choice, int type, string savedPath)
+    {
+      Choose(choice, "/srv/fritz");
+      Private.Call(_view, "SaveSettings");
+      Assert.Equal(type, FaxManager.Load().FaxSrvType);
+      Assert.Equal(savedPath, FaxManager.Load().FritzFaxPath);
+    }
+  }
+}

@@ -677,7 +677,7 @@ namespace Config.Setup {
             newInst.CreateLinkToManual();
 
             //install shell extension to explorer
-            Settings.ArchiveFolder pathDir = Config.Settings.ArchiveFolder.CommonLibs;
+            string pathDir = Config.Settings.ArchiveFolder.CommonLibs;
             ConfigureInstallation.InstallShellExtension(pathDir);
 
             // Done last because adjusting access rights over the whole install directory is slow.
@@ -772,7 +772,7 @@ namespace Config.Setup {
          update.CreateLinkToManual();
 
          //install shell extension to explorer
-         Settings.ArchiveFolder pathDir = Config.Settings.ArchiveFolder.CommonLibs;
+         string pathDir = Config.Settings.ArchiveFolder.CommonLibs;
          ConfigureInstallation.InstallShellExtension(pathDir);
          ConfigureInstallation.CreateLinkToPrinterSetup();
          ConfigureInstallation.CreateLinkToSmartImportSetup();

@@ -202,17 +202,17 @@ namespace Config.Setup
 
         private void InsertIntoDatabase(List<string> defFolders)
         {
-            LORRENEX_DBSrv.CDBServer server = null;
-            LORRENEX_DBSrv.CFolderAdm folderAdm = null;
+            CGPACS_DBSrv.CDBServer server = null;
+            CGPACS_DBSrv.CFolderAdm folderAdm = null;
             uint id = 0;
 
             try
             {
-                server = new LORRENEX_DBSrv.CDBServer();
+                server = new CGPACS_DBSrv.CDBServer();
                 // The login fills in the session id; the folder calls and the later logout depend
                 // on it.
                 server.AdmLogin("ADMIN_USER", "ADMIN_PASSWORD", ref id);
-                folderAdm = new LORRENEX_DBSrv.CFolderAdm();
+                folderAdm = new CGPACS_DBSrv.CFolderAdm();
                 foreach (string defFolder in defFolders)
                 {
                     // Empty lines are skipped so that no nameless folder is created.

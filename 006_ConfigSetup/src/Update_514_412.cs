@@ -6,7 +6,7 @@ using System.Text;
 using System.Windows.Forms;
 using System.Security.Principal;
 
-using LORRENEX_DBSrv;
+using CGPACS_DBSrv;
 using Config.Settings;
 using Config.WinAPIHelper;
 

@@ -8,13 +8,17 @@ using System.Runtime.InteropServices;
 using Config.Settings;
 using Mono.Data.Sqlite;
 
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Archive.DbClient")]
+
 namespace CGPACS_DBSrv
 {
   internal static class Database
   {
     private const string Schema = @"
-CREATE TABLE IF NOT EXISTS Archive (ArchiveID INTEGER PRIMARY KEY, Description TEXT NOT NULL);
-INSERT OR IGNORE INTO Archive (ArchiveID, Description) VALUES (1, 'Archiv');
+CREATE TABLE IF NOT EXISTS Archives (ArchiveID INTEGER PRIMARY KEY, ExternArchiveID INTEGER, ArchiveGroupID INTEGER, Description TEXT NOT NULL);
+INSERT OR IGNORE INTO Archives (ArchiveID, ExternArchiveID, ArchiveGroupID, Description) SELECT 1, 1, 1, 'Archiv' WHERE NOT EXISTS (SELECT * FROM Archives);
+CREATE TABLE IF NOT EXISTS Categories (ArchiveID INTEGER NOT NULL, Name TEXT NOT NULL);
+CREATE TABLE IF NOT EXISTS DefaultFolder (ArchiveID INTEGER NOT NULL, Name TEXT NOT NULL, PRIMARY KEY (ArchiveID, Name));
 CREATE TABLE IF NOT EXISTS MasterData (InternalID INTEGER PRIMARY KEY AUTOINCREMENT, ArchiveID INTEGER NOT NULL, PatientID TEXT NOT NULL, Name TEXT);
 CREATE TABLE IF NOT EXISTS Folder (FolderID INTEGER PRIMARY KEY AUTOINCREMENT, ArchiveID INTEGER NOT NULL, InternalMasterDataID INTEGER NOT NULL, Name TEXT NOT NULL);
 CREATE TABLE IF NOT EXISTS Document (DocumentID INTEGER PRIMARY KEY AUTOINCREMENT, ArchiveID INTEGER NOT NULL, FolderID INTEGER NOT NULL,

@@ -26,13 +26,32 @@ namespace CGPACS_DBSrv
     /// Above 0 when the module is licensed.
     /// </summary>
     int IsModuleLicensed(int module);
+
+    /// <summary>
+    /// Checks the licence and stores it when it is valid; false when it is refused.
+    /// </summary>
+    bool SetLicense(string name, string serial, string key);
   }
 
   [Guid("13EEECFF-6888-40F2-A6C5-DCAB53B8C8D4")]
+  public struct TArchiveInfo
+  {
+    public ushort ushArchiveID;
+    /// <summary>
+    /// The description as zero-terminated bytes.
+    /// </summary>
+    public sbyte[] sDescription;
+  }
+
   public interface IDBServer
   {
     void AdmLogin(string user, string password, ref uint sessionId);
     void Logout(uint sessionId);
+    /// <summary>
+    /// The archive at the index, in the order of their ids; an index past the last throws.
+    /// </summary>
+    void GetAvailableArchivesEx(uint sessionId, uint index, ref TArchiveInfo info);
+    void ExecuteSQLCommand(uint sessionId, string sql);
     void SignalNewDoc(uint userRights, TeServerSignalTraits traits, string computer, ushort archiveId, int internalMasterDataId, uint folderId, uint documentId, int count);
   }
 
@@ -49,8 +68,66 @@ namespace CGPACS_DBSrv
     void RemoveServerInformation(int kind, string computer);
   }
 
+  [ComImport]
+  [Guid("5D15C3A8-7A0C-41CF-B19F-401E7DEFA276")]
+  [CoClass(typeof(CDBServerClass))]
   public interface CDBServer : IDBServer
   {
+  }
+
+  /// <summary>
+  /// The default folders that new patients get: in every archive (archive id 0 with allArchives
+  /// set) or in one archive.
+  /// </summary>
+  [Guid("397C507E-4E85-4CE5-A302-1C9A7CC1A599")]
+  public interface IFolderAdm
+  {
+    void PutNewDefaultFolder(int sessionId, int archiveId, string name, int parentId, bool allArchives);
+    void GetDefaultFolders(int sessionId, int archiveId, out object folders);
+    void DeleteFolder(int sessionId, int archiveId, string name, bool allArchives);
+  }
+
+  [ComImport]
+  [Guid("38F3B6E7-3941-4C2E-BD65-DBB0C2CAF5CE")]
+  [CoClass(typeof(CFolderAdmClass))]
+  public interface CFolderAdm : IFolderAdm
+  {
+  }
+
+  public class CFolderAdmClass : CFolderAdm
+  {
+    public void PutNewDefaultFolder(int sessionId, int archiveId, string name, int parentId, bool allArchives)
+    {
+      using (SqliteConnection db = Database.Open())
+      {
+        if (Database.Execute(db, "INSERT OR IGNORE INTO DefaultFolder (ArchiveID, Name) VALUES (@p0, @p1)", allArchives ? 0 : archiveId, name) == 0)
+        {
+          throw new COMException("The default folder " + name + " exists already.", E_FAIL);
+        }
+      }
+    }
+
+    /// <summary>
+    /// The names of the archive's default folders, or null when it has none.
+    /// </summary>
+    public void GetDefaultFolders(int sessionId, int archiveId, out object folders)
+    {
+      using (SqliteConnection db = Database.Open())
+      {
+        List<object[]> rows = Database.Rows(db, "SELECT Name FROM DefaultFolder WHERE ArchiveID = @p0 ORDER BY rowid", archiveId);
+        folders = rows.Count == 0 ? null : rows.ConvertAll(r => (string)r[0]).ToArray();
+      }
+    }
+
+    public void DeleteFolder(int sessionId, int archiveId, string name, bool allArchives)
+    {
+      using (SqliteConnection db = Database.Open())
+      {
+        Database.Execute(db, "DELETE FROM DefaultFolder WHERE ArchiveID = @p0 AND Name = @p1", allArchives ? 0 : archiveId, name);
+      }
+    }
+
+    private const int E_FAIL = unchecked((int)0x80004005);
   }
 
   [Guid("EA0BF6A3-E540-40D8-8A2A-110C58EA49DF")]
@@ -68,13 +145,19 @@ namespace CGPACS_DBSrv
   }
 
   /// <summary>
-  /// The licence configuration of the stand-in: no module is licensed.
+  /// The licence configuration of the stand-in: no module is licensed, and every licence is
+  /// refused.
   /// </summary>
   public class CLicenseConfigClass : ILicenseConfig
   {
     public int IsModuleLicensed(int module)
     {
       return 0;
+    }
+
+    public bool SetLicense(string name, string serial, string key)
+    {
+      return false;
     }
   }
 
@@ -97,6 +180,28 @@ namespace CGPACS_DBSrv
 
     public void Logout(uint sessionId)
     {
+    }
+
+    public void GetAvailableArchivesEx(uint sessionId, uint index, ref TArchiveInfo info)
+    {
+      using (SqliteConnection db = Database.Open())
+      {
+        List<object[]> rows = Database.Rows(db, "SELECT ArchiveID, Description FROM Archives ORDER BY ArchiveID LIMIT 1 OFFSET @p0", index);
+        if (rows.Count == 0) throw new COMException("No more archives.", unchecked((int)0x80004005));
+        info.ushArchiveID = Convert.ToUInt16(rows[0][0]);
+        info.sDescription = Array.ConvertAll(System.Text.Encoding.Default.GetBytes((string)rows[0][1] + "\0"), b => (sbyte)b);
+      }
+    }
+
+    /// <summary>
+    /// Runs an administrator's SQL statement on the database.
+    /// </summary>
+    public void ExecuteSQLCommand(uint sessionId, string sql)
+    {
+      using (SqliteConnection db = Database.Open())
+      {
+        Database.Execute(db, sql);
+      }
     }
 
     public void PassId(int id)
@@ -167,7 +272,7 @@ namespace CGPACS_DBSrv
     public void InitWithLoginGui(ref ushort defaultArchiveId, ref ushort archiveId)
     {
       _db = Database.Open();
-      _archiveId = Convert.ToUInt16(Database.Scalar(_db, "SELECT MIN(ArchiveID) FROM Archive"));
+      _archiveId = Convert.ToUInt16(Database.Scalar(_db, "SELECT MIN(ArchiveID) FROM Archives"));
       defaultArchiveId = _archiveId;
       archiveId = _archiveId;
     }

@@ -1,5 +1,5 @@
 using System.Windows.Forms;
-using Interop.CGPACS_DBSrv;
+using CGPACS_DBSrv;
 using System.Security.Cryptography;
 using Config.Settings;
 

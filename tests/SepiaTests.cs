@@ -87,78 +87,90 @@ namespace Tests
     [Fact]
     public void OkArchivesThePagesAsTheyAreShown()
     {
-      using (TestArchive archive = new TestArchive())
-      using (FormPrinter form = Form(Job(archive, 100, 110)))
+      Machine.OnOwnThread(() =>
       {
-        form.Show();
-        Private.Get<Button>(form, "buttonLast").PerformClick();
-        Assert.Equal("2", Private.Get<Label>(form, "labelPageNumber").Text);
-        Private.Get<Button>(form, "buttonRotateLeft").PerformClick();
-        Private.Get<Button>(form, "buttonFirst").PerformClick();
-        Private.Get<Button>(form, "buttonRotate").PerformClick();
-        Assert.Equal(100, Private.Get<PictureBox>(form, "pictureBoxPreview").Image.Width);
+        using (TestArchive archive = new TestArchive())
+        using (FormPrinter form = Form(Job(archive, 100, 110)))
+        {
+          form.Show();
+          Private.Get<Button>(form, "buttonLast").PerformClick();
+          Assert.Equal("2", Private.Get<Label>(form, "labelPageNumber").Text);
+          Private.Get<Button>(form, "buttonRotateLeft").PerformClick();
+          Private.Get<Button>(form, "buttonFirst").PerformClick();
+          Private.Get<Button>(form, "buttonRotate").PerformClick();
+          Assert.Equal(100, Private.Get<PictureBox>(form, "pictureBoxPreview").Image.Width);
 
-        Private.Get<Button>(form, "buttonOK").PerformClick();
+          Private.Get<Button>(form, "buttonOK").PerformClick();
 
-        object[] document = Assert.Single(archive.Query("SELECT PageCount, Content FROM Document"));
-        Assert.Equal(2L, document[0]);
-        Assert.Equal(new[] { 100, 150 }, FrameWidths((byte[])document[1]));
-        Assert.Empty(Directory.GetFiles(archive.Dir + "Job"));
-      }
+          object[] document = Assert.Single(archive.Query("SELECT PageCount, Content FROM Document"));
+          Assert.Equal(2L, document[0]);
+          Assert.Equal(new[] { 100, 150 }, FrameWidths((byte[])document[1]));
+          Assert.Empty(Directory.GetFiles(archive.Dir + "Job"));
+        }
+      });
     }
 
     [Fact]
     public void CloseArchivesNothingAndEmptiesTheJobFolder()
     {
-      using (TestArchive archive = new TestArchive())
-      using (FormPrinter form = Form(Job(archive, 100, 110)))
+      Machine.OnOwnThread(() =>
       {
-        form.Show();
-        Private.Get<Button>(form, "buttonForward").PerformClick();
-        Private.Get<Button>(form, "buttonRotateRight").PerformClick();
-        Private.Get<Button>(form, "buttonClose").PerformClick();
+        using (TestArchive archive = new TestArchive())
+        using (FormPrinter form = Form(Job(archive, 100, 110)))
+        {
+          form.Show();
+          Private.Get<Button>(form, "buttonForward").PerformClick();
+          Private.Get<Button>(form, "buttonRotateRight").PerformClick();
+          Private.Get<Button>(form, "buttonClose").PerformClick();
 
-        Assert.False(File.Exists(archive.DbFile));
-        Assert.Empty(Directory.GetFiles(archive.Dir + "Job"));
-      }
+          Assert.False(File.Exists(archive.DbFile));
+          Assert.Empty(Directory.GetFiles(archive.Dir + "Job"));
+        }
+      });
     }
 
     [Fact]
     public void TheMultipageTiffHasThePagesInOrderAndASingleRotatedPageStaysAsItIs()
     {
-      using (TestArchive archive = new TestArchive())
+      Machine.OnOwnThread(() =>
       {
-        FormPrinter form = Form(Job(archive, 100, 110, 120));
-        string multi = (string)Private.Call(form, "generateMultipageTiff");
-        Assert.Equal(archive.Dir + "Job" + Path.DirectorySeparatorChar + "page0_multi.tif", multi);
-        Assert.Equal(new[] { 100, 110, 120 }, FrameWidths(File.ReadAllBytes(multi)));
+        using (TestArchive archive = new TestArchive())
+        {
+          FormPrinter form = Form(Job(archive, 100, 110, 120));
+          string multi = (string)Private.Call(form, "generateMultipageTiff");
+          Assert.Equal(archive.Dir + "Job" + Path.DirectorySeparatorChar + "page0_multi.tif", multi);
+          Assert.Equal(new[] { 100, 110, 120 }, FrameWidths(File.ReadAllBytes(multi)));
 
-        form = Form(Job(archive, 130));
-        Assert.EndsWith("page0_multi.tif", (string)Private.Call(form, "generateMultipageTiff"));
-        Private.Set(form, "_imageRotated", true);
-        Assert.EndsWith("page0.tif", (string)Private.Call(form, "generateMultipageTiff"));
-      }
+          form = Form(Job(archive, 130));
+          Assert.EndsWith("page0_multi.tif", (string)Private.Call(form, "generateMultipageTiff"));
+          Private.Set(form, "_imageRotated", true);
+          Assert.EndsWith("page0.tif", (string)Private.Call(form, "generateMultipageTiff"));
+        }
+      });
     }
 
     [Fact]
     public void WithoutTheLicencedModulesTheTargetIsThePatientOfTheLoginAndMvzPagesGetPermissions()
     {
-      using (TestArchive archive = new TestArchive(ProductID.MVZOwnMed))
+      Machine.OnOwnThread(() =>
       {
-        uint session = 0;
-        new CDBServerClass().AdmLogin("admin", "", ref session);
-        archive.Query("INSERT INTO MasterData (ArchiveID, PatientID, Name) VALUES (1, 'TAGESPOST', 'Tagespost')");
-        archive.Query("INSERT INTO MasterData (ArchiveID, PatientID, Name) VALUES (1, 'P-7', 'Muster')");
-        FormPrinter form = Form(Job(archive, 100, 110));
+        using (TestArchive archive = new TestArchive(ProductID.MVZOwnMed))
+        {
+          uint session = 0;
+          new CDBServerClass().AdmLogin("admin", "", ref session);
+          archive.Query("INSERT INTO MasterData (ArchiveID, PatientID, Name) VALUES (1, 'TAGESPOST', 'Tagespost')");
+          archive.Query("INSERT INTO MasterData (ArchiveID, PatientID, Name) VALUES (1, 'P-7', 'Muster')");
+          FormPrinter form = Form(Job(archive, 100, 110));
 
-        Private.Call(form, "ArchivePrint");
+          Private.Call(form, "ArchivePrint");
 
-        object[] document = Assert.Single(archive.Query("SELECT d.DocumentID, m.PatientID FROM Document d JOIN MasterData m ON m.InternalID = d.InternalMasterDataID"));
-        Assert.Equal("P-7", document[1]);
-        Assert.Equal(new[] { 1L, 2L }, archive.Query("SELECT PageNo FROM DocPermission WHERE DocPermission = '-1' AND DocumentID = @p0", document[0]).ConvertAll(r => (long)r[0]));
-        Assert.Equal(2, archive.Query("SELECT * FROM DoctorsLink").Count);
-        Assert.Empty(archive.Query("SELECT * FROM ProxyRequest WHERE ArchiveID <> 1"));
-      }
+          object[] document = Assert.Single(archive.Query("SELECT d.DocumentID, m.PatientID FROM Document d JOIN MasterData m ON m.InternalID = d.InternalMasterDataID"));
+          Assert.Equal("P-7", document[1]);
+          Assert.Equal(new[] { 1L, 2L }, archive.Query("SELECT PageNo FROM DocPermission WHERE DocPermission = '-1' AND DocumentID = @p0", document[0]).ConvertAll(r => (long)r[0]));
+          Assert.Equal(2, archive.Query("SELECT * FROM DoctorsLink").Count);
+          Assert.Empty(archive.Query("SELECT * FROM ProxyRequest WHERE ArchiveID <> 1"));
+        }
+      });
     }
   }
 }

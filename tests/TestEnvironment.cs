@@ -62,6 +62,30 @@ namespace Tests
     public static void Prepare()
     {
     }
+
+    /// <summary>
+    /// Runs the action on a thread of its own, for forms that request Application.Exit: the
+    /// request stays in that thread's message queue instead of ending the next test's dialogs.
+    /// </summary>
+    public static void OnOwnThread(Action action)
+    {
+      Exception failure = null;
+      System.Threading.Thread thread = new System.Threading.Thread(() =>
+      {
+        try
+        {
+          action();
+        }
+        catch (Exception e)
+        {
+          failure = e;
+        }
+      });
+      thread.SetApartmentState(System.Threading.ApartmentState.STA);
+      thread.Start();
+      thread.Join();
+      if (failure != null) System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(failure).Throw();
+    }
   }
 }
 

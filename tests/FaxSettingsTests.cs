@@ -1,7 +1,5 @@
 using System;
-using System.Globalization;
 using System.IO;
-using System.Threading;
 using System.Windows.Forms;
 using Config.FaxSettings;
 using Config.Settings;
@@ -17,11 +15,10 @@ namespace Tests
     private const string RunKey = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Run";
     private readonly TestArchive _archive = new TestArchive();
     private readonly SettingsFiles _faxFile = new SettingsFiles("settings_faxserver.xml");
-    private readonly FaxSettingsView _view;
+    private FaxSettingsView _view;
 
     public FaxSettingsTests()
     {
-      Thread.CurrentThread.CurrentUICulture = new CultureInfo("de-DE");
       string faxFolder = Directory.CreateDirectory(_archive.Dir + "Common/FaxSrv").FullName;
       foreach (string program in new[] { "FaxServer.exe", "FaxDispatcher.exe" })
       {
@@ -31,16 +28,11 @@ namespace Tests
       Registry.LocalMachine.CreateSubKey(RunKey).Close();
       Registry.ClassesRoot.CreateSubKey(".tif").SetValue("", "TIFImage.Document");
       ConfigService.RemoveService(Service);
-      _view = new FaxSettingsView();
-      using (MessageBoxes boxes = new MessageBoxes())
-      {
-        _view.Show();
-      }
     }
 
     public void Dispose()
     {
-      _view.Dispose();
+      _view?.Dispose();
       ConfigService.RemoveService(Service);
       Registry.LocalMachine.CreateSubKey(RunKey).DeleteValue("FaxDispatcher", false);
       Registry.ClassesRoot.DeleteSubKeyTree(@"TIFImage.Document\shell\printto", false);
@@ -48,8 +40,19 @@ namespace Tests
       _archive.Dispose();
     }
 
+    /// <summary>
+    /// The dialog as it opens, made on the thread of the test that uses it.
+    /// </summary>
     private T Control<T>(string name)
     {
+      if (_view == null)
+      {
+        _view = new FaxSettingsView();
+        using (MessageBoxes boxes = new MessageBoxes())
+        {
+          _view.Show();
+        }
+      }
       return Private.Get<T>(_view, name);
     }
 

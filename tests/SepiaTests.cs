@@ -93,14 +93,14 @@ namespace Tests
         using (FormPrinter form = Form(Job(archive, 100, 110)))
         {
           form.Show();
-          Private.Get<Button>(form, "buttonLast").PerformClick();
+          Private.Click(Private.Get<Button>(form, "buttonLast"));
           Assert.Equal("2", Private.Get<Label>(form, "labelPageNumber").Text);
-          Private.Get<Button>(form, "buttonRotateLeft").PerformClick();
-          Private.Get<Button>(form, "buttonFirst").PerformClick();
-          Private.Get<Button>(form, "buttonRotate").PerformClick();
+          Private.Click(Private.Get<Button>(form, "buttonRotateLeft"));
+          Private.Click(Private.Get<Button>(form, "buttonFirst"));
+          Private.Click(Private.Get<Button>(form, "buttonRotate"));
           Assert.Equal(100, Private.Get<PictureBox>(form, "pictureBoxPreview").Image.Width);
 
-          Private.Get<Button>(form, "buttonOK").PerformClick();
+          Private.Click(Private.Get<Button>(form, "buttonOK"));
 
           object[] document = Assert.Single(archive.Query("SELECT PageCount, Content FROM Document"));
           Assert.Equal(2L, document[0]);
@@ -119,9 +119,9 @@ namespace Tests
         using (FormPrinter form = Form(Job(archive, 100, 110)))
         {
           form.Show();
-          Private.Get<Button>(form, "buttonForward").PerformClick();
-          Private.Get<Button>(form, "buttonRotateRight").PerformClick();
-          Private.Get<Button>(form, "buttonClose").PerformClick();
+          Private.Click(Private.Get<Button>(form, "buttonForward"));
+          Private.Click(Private.Get<Button>(form, "buttonRotateRight"));
+          Private.Click(Private.Get<Button>(form, "buttonClose"));
 
           Assert.False(File.Exists(archive.DbFile));
           Assert.Empty(Directory.GetFiles(archive.Dir + "Job"));

@@ -22,7 +22,9 @@ namespace Tests
       _names = names;
       foreach (string name in names)
       {
-        if (File.Exists(Path(name))) File.Move(Path(name), Path(name) + ".testbackup");
+        // A backup left by an aborted run is the machine's own file; the file beside it is not.
+        if (File.Exists(Path(name) + ".testbackup")) File.Delete(Path(name));
+        else if (File.Exists(Path(name))) File.Move(Path(name), Path(name) + ".testbackup");
       }
     }
 
@@ -54,6 +56,8 @@ namespace Tests
 
     static Machine()
     {
+      // The programs speak German; the FRITZ!fax choices and the VDDS menu are there only then.
+      System.Globalization.CultureInfo.DefaultThreadCurrentUICulture = new System.Globalization.CultureInfo("de-DE");
       Environment.SetEnvironmentVariable("PATH", Bin + Path.PathSeparator + Environment.GetEnvironmentVariable("PATH"));
       Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "windir"));
       Environment.SetEnvironmentVariable("windir", Path.Combine(Path.GetTempPath(), "windir"));
@@ -178,6 +182,15 @@ namespace Tests
       Field(target.GetType(), field).SetValue(target, value);
     }
 
+    /// <summary>
+    /// Clicks the button as its designer wiring sees a click, also while its window is still
+    /// being mapped, when PerformClick would ignore it.
+    /// </summary>
+    public static void Click(object button)
+    {
+      Call(button, "OnClick", EventArgs.Empty);
+    }
+
     public static object Call(object target, string method, params object[] args)
     {
       Type type = target as Type ?? target.GetType();
@@ -238,9 +251,28 @@ namespace Tests
             form.DialogResult = answer;
             return;
           }
+          if (_dialogs.ContainsKey(form.GetType()) && form.Visible)
+          {
+            // The answer runs after this tick, so that the dialogs it opens get their answers too.
+            Action<Form> answerDialog = _dialogs[form.GetType()];
+            _dialogs.Remove(form.GetType());
+            form.BeginInvoke(answerDialog, form);
+            return;
+          }
         }
       };
       _timer.Start();
+    }
+
+    private readonly Dictionary<Type, Action<Form>> _dialogs = new Dictionary<Type, Action<Form>>();
+
+    /// <summary>
+    /// Answers the next dialog of the type as the action does.
+    /// </summary>
+    public MessageBoxes Answer<TForm>(Action<TForm> answer) where TForm : Form
+    {
+      _dialogs[typeof(TForm)] = form => answer((TForm)form);
+      return this;
     }
 
     public List<string> Shown { get; } = new List<string>();

@@ -995,7 +995,7 @@ namespace Config.Setup {
             if (mssqlconfig.Valid && mssqlconfig.IsFinalized) {
                dbsettings.DBConnectionString = mssqlconfig.MsSqlConStr;
                dbsettings.DBLogin = mssqlconfig.MsSqlUserToken;
-               System.Data.OleDb.OleDbConnectionStringBuilder csbMsSql = new System.Data.OleDb.OleDbConnectionStringBuilder(mssqlconfig.MsSqlConStr);
+               System.Data.Common.DbConnectionStringBuilder csbMsSql = new System.Data.Common.DbConnectionStringBuilder { ConnectionString = mssqlconfig.MsSqlConStr };
 
                // The cache and temp databases use the same server and credentials as the main
                // connection; only the catalog differs.
@@ -1031,7 +1031,7 @@ namespace Config.Setup {
       /// password, the out value is empty.
       /// </summary>
       private string GetConnectionString(string connStr, string login, out string password) {
-         System.Data.OleDb.OleDbConnectionStringBuilder csb = new System.Data.OleDb.OleDbConnectionStringBuilder();
+         System.Data.Common.DbConnectionStringBuilder csb = new System.Data.Common.DbConnectionStringBuilder();
          csb.ConnectionString = connStr + ";" + login;
          object tempval;
          bool hasPassword = csb.TryGetValue("password", out tempval);

@@ -187,10 +187,10 @@ namespace Config.Setup
         private bool PathToTxtFile(out string fullFileName)
         {
             DBServer dbServer = DBServer.Load();
-            System.Data.OleDb.OleDbConnectionStringBuilder tmp = new System.Data.OleDb.OleDbConnectionStringBuilder(dbServer.DBConnectionString);
+            System.Data.Common.DbConnectionStringBuilder tmp = new System.Data.Common.DbConnectionStringBuilder { ConnectionString = dbServer.DBConnectionString };
             // First looks next to the database file named by the connection string's data source,
             // then falls back to the archive data folder.
-            fullFileName = Path.GetDirectoryName(tmp.DataSource) + @"\folders.txt";
+            fullFileName = Path.GetDirectoryName((string)tmp["Data Source"]) + @"\folders.txt";
             bool res = File.Exists(fullFileName);
             if (!res)
             {

@@ -30,9 +30,27 @@ namespace Tests
       ConfigService.RemoveService(Service);
     }
 
+    /// <summary>
+    /// Runs the test on a thread of its own, where its dialog lives and ends, so that no window
+    /// message of one test reaches the next.
+    /// </summary>
+    private void OnOwnThread(Action test)
+    {
+      Machine.OnOwnThread(() =>
+      {
+        try
+        {
+          test();
+        }
+        finally
+        {
+          _view?.Dispose();
+        }
+      });
+    }
+
     public void Dispose()
     {
-      _view?.Dispose();
       ConfigService.RemoveService(Service);
       Registry.LocalMachine.CreateSubKey(RunKey).DeleteValue("FaxDispatcher", false);
       Registry.ClassesRoot.DeleteSubKeyTree(@"TIFImage.Document\shell\printto", false);
@@ -77,58 +95,67 @@ namespace Tests
 
     private static string RunValue()
     {
-      using (RegistryKey run = Registry.LocalMachine.OpenSubKey(RunKey)) return (string)run.GetValue("FaxDispatcher");
+      return (string)Machine.Value(RunKey, "FaxDispatcher");
     }
 
     [Fact]
     public void InstallRegistersTheServiceTheSettingsTheAutostartAndThePrintCommand()
     {
-      Choose("radioButtonFF6", "/srv/fritz", "geheim");
+      OnOwnThread(() =>
+      {
+        Choose("radioButtonFF6", "/srv/fritz", "geheim");
 
-      Assert.Equal("Der Faxserver wurde erfolgreich installiert.", Click("tsButtonInstall"));
+        Assert.Equal("Der Faxserver wurde erfolgreich installiert.", Click("tsButtonInstall"));
 
-      string account;
-      Assert.True(ConfigService.ServiceRunningWith(Service, out account));
-      Assert.Equal(@".\faxuser", account);
-      FaxManager settings = FaxManager.Load();
-      Assert.Equal(3, settings.FaxSrvType);
-      Assert.Equal("/srv/fritz", settings.FritzFaxPath);
-      Assert.Equal(_archive.Dir + @"Common\FaxSrv\FaxDispatcher.exe", RunValue());
-      Assert.Contains("ImageView_PrintTo", (string)Registry.ClassesRoot.OpenSubKey(@"TIFImage.Document\shell\printto\command").GetValue("", "", RegistryValueOptions.DoNotExpandEnvironmentNames));
-      Assert.Equal(Environment.MachineName, Control<Label>("labelComputerName").Text);
+        string account;
+        Assert.True(ConfigService.ServiceRunningWith(Service, out account));
+        Assert.Equal(@".\faxuser", account);
+        FaxManager settings = FaxManager.Load();
+        Assert.Equal(3, settings.FaxSrvType);
+        Assert.Equal("/srv/fritz", settings.FritzFaxPath);
+        Assert.Equal(_archive.Dir + @"Common\FaxSrv\FaxDispatcher.exe", RunValue());
+        Assert.Contains("ImageView_PrintTo", (string)Machine.Value(@"TIFImage.Document\shell\printto\command", "", Registry.ClassesRoot));
+        Assert.Equal(Environment.MachineName, Control<Label>("labelComputerName").Text);
+      });
     }
 
     [Fact]
     public void RemoveDeletesTheServiceTheSettingsAndTheAutostart()
     {
-      Choose("radioButtonFF1", "/srv/fritz");
-      Click("tsButtonInstall");
-      Assert.True(ConfigService.IsServiceInstalled(Service));
+      OnOwnThread(() =>
+      {
+        Choose("radioButtonFF1", "/srv/fritz");
+        Click("tsButtonInstall");
+        Assert.True(ConfigService.IsServiceInstalled(Service));
 
-      string message = Click("tsButtonRemove", DialogResult.Yes);
+        string message = Click("tsButtonRemove", DialogResult.Yes);
 
-      // The database server is reached by DCOM activation, which Mono does not have.
-      Assert.Contains("Der Faxserver wurde nicht vollständig entfernt.\r\nDer Faxserver konnte nicht aus der Datenbank entfernt werden.", message);
-      Assert.False(ConfigService.IsServiceInstalled(Service));
-      Assert.Equal(0, FaxManager.Load().FaxSrvType);
-      Assert.Equal("", FaxManager.Load().FritzFaxPath);
-      Assert.Null(RunValue());
-      Assert.Equal("", Control<Label>("labelComputerName").Text);
+        // The database server is reached by DCOM activation, which Mono does not have.
+        Assert.Contains("Der Faxserver wurde nicht vollständig entfernt.\r\nDer Faxserver konnte nicht aus der Datenbank entfernt werden.", message);
+        Assert.False(ConfigService.IsServiceInstalled(Service));
+        Assert.Equal(0, FaxManager.Load().FaxSrvType);
+        Assert.Equal("", FaxManager.Load().FritzFaxPath);
+        Assert.Null(RunValue());
+        Assert.Equal("", Control<Label>("labelComputerName").Text);
+      });
     }
 
     [Fact]
     public void WrongInputIsReportedAndChangesNothing()
     {
-      Choose("radioButtonFF6", "/srv/fritz", "geheim", "anders");
-      Assert.Equal("Die Kennwörter stimmen nicht überein.", Click("tsButtonInstall"));
-      Choose("radioButtonFF6", "");
-      Assert.Equal("Bitte wählen Sie den Ordner der FRITZ!fax-Daten aus.", Click("tsButtonInstall"));
-      Assert.False(ConfigService.IsServiceInstalled(Service));
-      Assert.Null(RunValue());
+      OnOwnThread(() =>
+      {
+        Choose("radioButtonFF6", "/srv/fritz", "geheim", "anders");
+        Assert.Equal("Die Kennwörter stimmen nicht überein.", Click("tsButtonInstall"));
+        Choose("radioButtonFF6", "");
+        Assert.Equal("Bitte wählen Sie den Ordner der FRITZ!fax-Daten aus.", Click("tsButtonInstall"));
+        Assert.False(ConfigService.IsServiceInstalled(Service));
+        Assert.Null(RunValue());
 
-      Choose("radioButtonWF", "");
-      Assert.Equal("Der Faxserver wurde erfolgreich installiert.", Click("tsButtonInstall"));
-      Assert.Null(RunValue());
+        Choose("radioButtonWF", "");
+        Assert.Equal("Der Faxserver wurde erfolgreich installiert.", Click("tsButtonInstall"));
+        Assert.Null(RunValue());
+      });
     }
 
     [Theory]
@@ -137,10 +164,13 @@ namespace Tests
     [InlineData("radioButtonWF", 4, "")]
     public void EachChoiceSavesItsFaxServerType(string choice, int type, string savedPath)
     {
-      Choose(choice, "/srv/fritz");
-      Private.Call(_view, "SaveSettings");
-      Assert.Equal(type, FaxManager.Load().FaxSrvType);
-      Assert.Equal(savedPath, FaxManager.Load().FritzFaxPath);
+      OnOwnThread(() =>
+      {
+        Choose(choice, "/srv/fritz");
+        Private.Call(_view, "SaveSettings");
+        Assert.Equal(type, FaxManager.Load().FaxSrvType);
+        Assert.Equal(savedPath, FaxManager.Load().FritzFaxPath);
+      });
     }
   }
 }

@@ -26,14 +26,14 @@ namespace Tests
       "settings_datasource.xml", "settings_video_tpl.xml", "settings_scanner_tpl.xml", "settings_footswitch.xml", "settings_faxserver.xml",
       "settings_dicomviewer.xml", "settings_medicaldisk.xml", "settings_documentserver.xml", "settings_inboxoptimizer.xml");
 
-    public SetupInstallation(eInstallType type = eInstallType.ALL, int update = 0, string source = "Media/")
+    public SetupInstallation(eInstallType type = eInstallType.ALL, int update = 0, bool demoData = false)
     {
       Archive = new TestArchive(ProductID.ValvivexPacs, false, type);
       if (File.Exists(ConfigFile + ".testbackup")) File.Delete(ConfigFile);
       else if (File.Exists(ConfigFile)) File.Move(ConfigFile, ConfigFile + ".testbackup");
       File.WriteAllText(ConfigFile, string.Format(
         "<Setup><PropertyGroup Name=\"General\">{0}</PropertyGroup><PropertyGroup Name=\"License\">{1}</PropertyGroup></Setup>",
-        Properties("SourceDir", Archive.Dir + source, "Update", update, "DBType", 1, "DemoData", 0, "ApplicationLanguage", 1031,
+        Properties("SourceDir", Archive.Dir + "Media/", "Update", update, "DBType", 1, "DemoData", demoData ? 1 : 0, "ApplicationLanguage", 1031,
           "ApplicationName", "VALVIVEX Archive", "ID", 2, "Version", "5.5.0.21198", "Installation", (int)type, "Server", Environment.MachineName,
           "InstallDir", Archive.Dir, "DataDir", Archive.Dir + "Data/", "DocuServDir", Archive.Dir + "DokuServ/", "ClosedDir", Archive.Dir + "Closed/", "ChangeArchive", 0),
         Properties("Name", "Praxis", "Serial", "1", "Key", "2")));
@@ -90,8 +90,26 @@ namespace Tests
 
     public void Dispose()
     {
-      _started?.Dispose();
       _setup.Dispose();
+    }
+
+    /// <summary>
+    /// Runs the test on a thread of its own, where its forms live and end, so that no window
+    /// message of one test reaches the next.
+    /// </summary>
+    private void OnOwnThread(Action test)
+    {
+      Machine.OnOwnThread(() =>
+      {
+        try
+        {
+          test();
+        }
+        finally
+        {
+          _started?.Dispose();
+        }
+      });
     }
 
     /// <summary>
@@ -115,56 +133,65 @@ namespace Tests
     [Fact]
     public void TheStartShowsTheInstallation()
     {
-      Assert.NotNull(_form);
-      Assert.Empty(_messages);
-      Assert.Equal(new[] { "Produkt:|VALVIVEX Archive", "Version:|5.5.0.21198", "Neuinstallation:|Ja", "Installationsart:|ALL",
-        "Installationsordner:|" + _setup.Archive.Dir, "Freigabeordner:|" + _setup.Archive.Dir + "CGPACS/", "Server:|" + Environment.MachineName }, Rows());
+      OnOwnThread(() =>
+      {
+        Assert.NotNull(_form);
+        Assert.Empty(_messages);
+        Assert.Equal(new[] { "Produkt:|VALVIVEX Archive", "Version:|5.5.0.21198", "Neuinstallation:|Ja", "Installationsart:|ALL",
+          "Installationsordner:|" + _setup.Archive.Dir, "Freigabeordner:|" + _setup.Archive.Dir + "CGPACS/", "Server:|" + Environment.MachineName }, Rows());
+      });
     }
 
     [Fact]
     public void CreateNewSettingsWritesTheConnectionStringsOfTheDatabaseConfigurations()
     {
-      new MsSqlConfigFile { IsFinalized = true, MsSqlConStr = "Provider=SQLOLEDB;Data Source=SRV;Initial Catalog=ValvivexArchive", MsSqlUserToken = "token" }.Save();
-      Menu("tsmiCreateNew_Click");
-      DBServer db = DBServer.Load();
-      Assert.Equal("Provider=SQLOLEDB;Data Source=SRV;Initial Catalog=ValvivexArchive", db.DBConnectionString);
-      Assert.Equal("Provider=SQLOLEDB;Data Source=SRV;Initial Catalog=ValvivexArchiveCache", db.CacheDBConnectionString, ignoreCase: true);
-      Assert.Equal("Provider=SQLOLEDB;Data Source=SRV;Initial Catalog=ValvivexArchiveTemp", db.TempDBConnectionString, ignoreCase: true);
-      Assert.Equal("token", db.DBLogin);
-      Assert.True(File.Exists(SettingsFiles.Path("settings_client.xml")));
-
-      new OracleConfigFile
+      OnOwnThread(() =>
       {
-        IsFinalized = true, OracleConStr = "Provider=OraOLEDB.Oracle;Data Source=ORA",
-        OracleUserTokenValvivexArchive = OracleConfigFile.SimpleEncodeString("User ID=archive;Password=geheim"),
-        OracleUserTokenValvivexArchiveCache = OracleConfigFile.SimpleEncodeString("User ID=cache;Password=c"),
-        OracleUserTokenValvivexArchiveTemp = OracleConfigFile.SimpleEncodeString("User ID=temp")
-      }.Save();
-      Menu("tsmiCreateNew_Click");
-      db = DBServer.Load();
-      Assert.Equal("Provider=OraOLEDB.Oracle;Data Source=ORA;User ID=archive", db.DBConnectionString, ignoreCase: true);
-      Assert.Equal("Provider=OraOLEDB.Oracle;Data Source=ORA;User ID=cache", db.CacheDBConnectionString, ignoreCase: true);
-      Assert.Equal("Provider=OraOLEDB.Oracle;Data Source=ORA;User ID=temp", db.TempDBConnectionString, ignoreCase: true);
-      Assert.Equal("password=geheim;", OracleConfigFile.SimpleDecodeString(db.DBLogin));
+        new MsSqlConfigFile { IsFinalized = true, MsSqlConStr = "Provider=SQLOLEDB;Data Source=SRV;Initial Catalog=ValvivexArchive", MsSqlUserToken = "token" }.Save();
+        Menu("tsmiCreateNew_Click");
+        DBServer db = DBServer.Load();
+        Assert.Equal("Provider=SQLOLEDB;Data Source=SRV;Initial Catalog=ValvivexArchive", db.DBConnectionString);
+        Assert.Equal("Provider=SQLOLEDB;Data Source=SRV;Initial Catalog=ValvivexArchiveCache", db.CacheDBConnectionString, ignoreCase: true);
+        Assert.Equal("Provider=SQLOLEDB;Data Source=SRV;Initial Catalog=ValvivexArchiveTemp", db.TempDBConnectionString, ignoreCase: true);
+        Assert.Equal("token", db.DBLogin);
+        Assert.True(File.Exists(SettingsFiles.Path("settings_client.xml")));
+
+        new OracleConfigFile
+        {
+          IsFinalized = true, OracleConStr = "Provider=OraOLEDB.Oracle;Data Source=ORA",
+          OracleUserTokenValvivexArchive = OracleConfigFile.SimpleEncodeString("User ID=archive;Password=geheim"),
+          OracleUserTokenValvivexArchiveCache = OracleConfigFile.SimpleEncodeString("User ID=cache;Password=c"),
+          OracleUserTokenValvivexArchiveTemp = OracleConfigFile.SimpleEncodeString("User ID=temp")
+        }.Save();
+        Menu("tsmiCreateNew_Click");
+        db = DBServer.Load();
+        Assert.Equal("Provider=OraOLEDB.Oracle;Data Source=ORA;User ID=archive", db.DBConnectionString, ignoreCase: true);
+        Assert.Equal("Provider=OraOLEDB.Oracle;Data Source=ORA;User ID=cache", db.CacheDBConnectionString, ignoreCase: true);
+        Assert.Equal("Provider=OraOLEDB.Oracle;Data Source=ORA;User ID=temp", db.TempDBConnectionString, ignoreCase: true);
+        Assert.Equal("password=geheim;", OracleConfigFile.SimpleDecodeString(db.DBLogin));
+      });
     }
 
     [Fact]
     public void ReinstallServerServicesRepairsThePackageAndRegistersTheServerServices()
     {
-      Directory.CreateDirectory(_setup.Archive.Dir + "Setup");
-      File.WriteAllText(_setup.Archive.Dir + "Setup/Archive.msi", "");
-      try
+      OnOwnThread(() =>
       {
-        Menu("tsmiReinstallServices_Click");
-        Assert.True(ConfigService.IsServiceInstalled("SYSALIN PACS Database Server"));
-        Assert.True(ConfigService.IsServiceInstalled("SYSALIN PACS Document Server"));
-        Assert.Equal(Environment.MachineName, RegEdit.RegValue(@"SOFTWARE\SYSALIN\PACS", "Servername"));
-      }
-      finally
-      {
-        ConfigService.RemoveService("SYSALIN PACS Database Server");
-        ConfigService.RemoveService("SYSALIN PACS Document Server");
-      }
+        Directory.CreateDirectory(_setup.Archive.Dir + "Setup");
+        File.WriteAllText(_setup.Archive.Dir + "Setup/Archive.msi", "");
+        try
+        {
+          Menu("tsmiReinstallServices_Click");
+          Assert.True(ConfigService.IsServiceInstalled("SYSALIN PACS Database Server"));
+          Assert.True(ConfigService.IsServiceInstalled("SYSALIN PACS Document Server"));
+          Assert.Equal(Environment.MachineName, RegEdit.RegValue(@"SOFTWARE\SYSALIN\PACS", "Servername"));
+        }
+        finally
+        {
+          ConfigService.RemoveService("SYSALIN PACS Database Server");
+          ConfigService.RemoveService("SYSALIN PACS Document Server");
+        }
+      });
     }
 
     [Theory]
@@ -176,171 +203,201 @@ namespace Tests
     [InlineData("", 1269, "Listener Port konnte nicht gespeichert werden.")]
     public void TheTracerPortIsChangedWithinItsRange(string port, int stored, string message)
     {
-      List<string> shown = Menu("tsmiChangePort_Click", new MessageBoxes().Answer<InputPort>(dialog =>
+      OnOwnThread(() =>
       {
-        Assert.Equal("1269", Private.Get<TextBox>(dialog, "textBoxOldPort").Text);
-        Private.Get<TextBox>(dialog, "textBoxNewPort").Text = port;
-        Private.Click(Private.Get<Button>(dialog, "buttonOK"));
-        if (dialog.Visible) dialog.Close();
-      }));
-      Assert.Equal(stored, RegEdit.RegValueAsInt(@"Software\CG\PACS", "TracerPort"));
-      Assert.Equal(message == null ? new string[0] : new[] { message }, shown);
+        List<string> shown = Menu("tsmiChangePort_Click", new MessageBoxes().Answer<InputPort>(dialog =>
+        {
+          Assert.Equal("1269", Private.Get<TextBox>(dialog, "textBoxOldPort").Text);
+          Private.Get<TextBox>(dialog, "textBoxNewPort").Text = port;
+          Private.Click(Private.Get<Button>(dialog, "buttonOK"));
+          if (dialog.Visible) dialog.Close();
+        }));
+        Assert.Equal(stored, RegEdit.RegValueAsInt(@"Software\CG\PACS", "TracerPort"));
+        Assert.Equal(message == null ? new string[0] : new[] { message }, shown);
+      });
     }
 
     [Fact]
     public void FirewallExceptionsAreAddedAndCleaned()
     {
-      WindowsFirewall settings = new WindowsFirewall();
-      settings.Apps.Add(new FirewallApp { Name = "Archiv-Test", Path = @"C:\App\Client\PraxisArchiv.exe" });
-      settings.Save();
-      const string rules = @"SYSTEM\CurrentControlSet\Services\SharedAccess\Parameters\FirewallPolicy\FirewallRules";
-      Menu("tsmiAddExceptions_Click");
-      Assert.Contains(@"App=C:\App\Client\PraxisArchiv.exe", (string)Registry.LocalMachine.OpenSubKey(rules).GetValue("Archiv-Test"));
-      Menu("tsmiCleanExceptions_Click");
-      Assert.Null(Registry.LocalMachine.OpenSubKey(rules).GetValue("Archiv-Test"));
-      Assert.Equal(new[] { "Firewall Exception wurde hinzugefügt", "Eventuell vorhandene Exceptions von Firewall wurden entfernt" }, Rows().Skip(7).Select(r => r.Split('|')[0]));
+      OnOwnThread(() =>
+      {
+        WindowsFirewall settings = new WindowsFirewall();
+        settings.Apps.Add(new FirewallApp { Name = "Archiv-Test", Path = @"C:\App\Client\PraxisArchiv.exe" });
+        settings.Save();
+        const string rules = @"SYSTEM\CurrentControlSet\Services\SharedAccess\Parameters\FirewallPolicy\FirewallRules";
+        Menu("tsmiAddExceptions_Click");
+        using (RegistryKey key = Registry.LocalMachine.OpenSubKey(rules)) Assert.Contains(@"App=C:\App\Client\PraxisArchiv.exe", (string)key.GetValue("Archiv-Test"));
+        Menu("tsmiCleanExceptions_Click");
+        using (RegistryKey key = Registry.LocalMachine.OpenSubKey(rules)) Assert.Null(key.GetValue("Archiv-Test"));
+        Assert.Equal(new[] { "Firewall Exception wurde hinzugefügt", "Eventuell vorhandene Exceptions von Firewall wurden entfernt" }, Rows().Skip(7).Select(r => r.Split('|')[0]));
+      });
     }
 
     [Fact]
     public void ChangeServerMovesTheInstallationAndTheServerTable()
     {
-      Menu("tsmiChangeServer_Click", new MessageBoxes().Answer<ChangeServer>(dialog =>
+      OnOwnThread(() =>
       {
-        Private.Get<TextBox>(dialog, "textBoxServer").Text = "NEUSERVER";
-        Private.Click(dialog.AcceptButton);
-      }));
-      Installation inst = Installation.Load();
-      Assert.Equal("NEUSERVER", inst.ServerName);
-      Assert.Equal("NEUSERVER", inst.DBSrvName);
-      Assert.Equal("NEUSERVER", RegEdit.RegValue(@"SOFTWARE\SYSALIN\PACS", "Servername"));
-      IArchiveSystemConfig config = new CDBServerClass();
-      config.PassId(1);
-      Assert.Equal(new[] { "NEUSERVER" }, (string[])config.ServerName(0));
-      Assert.Contains("Server:|NEUSERVER", Rows());
+        Menu("tsmiChangeServer_Click", new MessageBoxes().Answer<ChangeServer>(dialog =>
+        {
+          Private.Get<TextBox>(dialog, "textBoxServer").Text = "NEUSERVER";
+          Private.Click(dialog.AcceptButton);
+        }));
+        Installation inst = Installation.Load();
+        Assert.Equal("NEUSERVER", inst.ServerName);
+        Assert.Equal("NEUSERVER", inst.DBSrvName);
+        Assert.Equal("NEUSERVER", RegEdit.RegValue(@"SOFTWARE\SYSALIN\PACS", "Servername"));
+        IArchiveSystemConfig config = new CDBServerClass();
+        config.PassId(1);
+        Assert.Equal(new[] { "NEUSERVER" }, (string[])config.ServerName(0));
+        Assert.Contains("Server:|NEUSERVER", Rows());
+      });
     }
 
     [Fact]
     public void TheDcomUserBecomesTheLogonOfTheServerServices()
     {
-      foreach (string service in DcomUserConfig.Services) ConfigService.InstallService(service, "", @"C:\App\Server.exe");
-      try
+      OnOwnThread(() =>
       {
-        Menu("tsmiDefineDcomUser_Click", new MessageBoxes().Answer<DcomUserConfig>(dialog =>
+        foreach (string service in DcomUserConfig.Services) ConfigService.InstallService(service, "", @"C:\App\Server.exe");
+        try
         {
-          TextBox[] boxes = dialog.Controls.OfType<TextBox>().ToArray();
-          boxes[0].Text = "dcomuser";
-          boxes[1].Text = boxes[2].Text = "geheim";
-          Private.Click(dialog.AcceptButton);
-        }));
-        string account;
-        Assert.True(ConfigService.ServiceRunningWith(DcomUserConfig.Services[1], out account));
-        Assert.Equal(@".\dcomuser", account);
-      }
-      finally
-      {
-        foreach (string service in DcomUserConfig.Services) ConfigService.RemoveService(service);
-      }
+          Menu("tsmiDefineDcomUser_Click", new MessageBoxes().Answer<DcomUserConfig>(dialog =>
+          {
+            TextBox[] boxes = dialog.Controls.OfType<TextBox>().ToArray();
+            boxes[0].Text = "dcomuser";
+            boxes[1].Text = boxes[2].Text = "geheim";
+            Private.Click(dialog.AcceptButton);
+          }));
+          string account;
+          Assert.True(ConfigService.ServiceRunningWith(DcomUserConfig.Services[1], out account));
+          Assert.Equal(@".\dcomuser", account);
+        }
+        finally
+        {
+          foreach (string service in DcomUserConfig.Services) ConfigService.RemoveService(service);
+        }
+      });
     }
 
     [Fact]
     public void DataSourcesAreShownWithTheirTypesOrTheDtqIsMissing()
     {
-      Assert.Equal(new[] { "Um auf den DTQ zuzugreifen, ist die Installation des SoldaLor DTQ-Clients erforderlich. Jetzt installieren?" },
-        Menu("tsmiShowDataSources_Click"));
-      _setup.Archive.Query("CREATE TABLE DS_Type (TypeID SMALLINT, Type TEXT)");
-      _setup.Archive.Query("CREATE TABLE DS_Current (Computer TEXT, Name TEXT, TypeID SMALLINT)");
-      _setup.Archive.Query("INSERT INTO DS_Type VALUES (1, 'TWAIN'), (2, 'Video')");
-      _setup.Archive.Query("INSERT INTO DS_Current VALUES ('PC1', 'Scanner', 1), ('PC2', 'Kamera', 2)");
-      Assert.Empty(Menu("tsmiShowDataSources_Click"));
-      DataGridView grid = Private.Get<DataGridView>(_form, "dgwDataSources");
-      Assert.Equal(new[] { "PC1|Scanner|TWAIN", "PC2|Kamera|Video" },
-        grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[0].Value + "|" + r.Cells[1].Value + "|" + r.Cells[2].Value));
+      OnOwnThread(() =>
+      {
+        Assert.Equal(new[] { "Um auf den DTQ zuzugreifen, ist die Installation des SoldaLor DTQ-Clients erforderlich. Jetzt installieren?" },
+          Menu("tsmiShowDataSources_Click"));
+        _setup.Archive.Query("CREATE TABLE DS_Type (TypeID SMALLINT, Type TEXT)");
+        _setup.Archive.Query("CREATE TABLE DS_Current (Computer TEXT, Name TEXT, TypeID SMALLINT)");
+        _setup.Archive.Query("INSERT INTO DS_Type VALUES (1, 'TWAIN'), (2, 'Video')");
+        _setup.Archive.Query("INSERT INTO DS_Current VALUES ('PC1', 'Scanner', 1), ('PC2', 'Kamera', 2)");
+        Assert.Empty(Menu("tsmiShowDataSources_Click"));
+        DataGridView grid = Private.Get<DataGridView>(_form, "dgwDataSources");
+        Assert.Equal(new[] { "PC1|Scanner|TWAIN", "PC2|Kamera|Video" },
+          grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[0].Value + "|" + r.Cells[1].Value + "|" + r.Cells[2].Value));
 
-      Menu("tsmiReloadSettings_Click");
-      Assert.True(Private.Get<DataGridView>(_form, "dataGridViewMessages").Visible);
-      Assert.False(grid.Visible);
+        Menu("tsmiReloadSettings_Click");
+        Assert.True(Private.Get<DataGridView>(_form, "dataGridViewMessages").Visible);
+        Assert.False(grid.Visible);
+      });
     }
 
     [Fact]
     public void DefaultFoldersAreAddedRemovedAndMovedBetweenAllArchivesAndOne()
     {
-      Menu("tsmiAdministrationDefaultFolder_Click", new MessageBoxes().Answer<EditDefaultFolder>(dialog =>
+      OnOwnThread(() =>
       {
-        Assert.Equal(new object[] { "Archiv - 1" }, Private.Get<ListBox>(dialog, "lbArchives").Items.Cast<object>());
-        Private.Get<TextBox>(dialog, "tbNewFolder").Text = "Befunde";
-        Private.Click(Private.Get<Button>(dialog, "btnAddFolderAll"));
-        Private.Get<TextBox>(dialog, "tbNewFolder").Text = "Röntgen";
-        Private.Click(Private.Get<Button>(dialog, "btnAddFolderArchive"));
-        Private.Get<ListBox>(dialog, "lbDefaultFolders").SelectedItem = "Befunde";
-        Private.Click(Private.Get<Button>(dialog, "btnDown"));
-        dialog.Close();
-      }));
-      object folders;
-      CFolderAdm adm = new CFolderAdm();
-      adm.GetDefaultFolders(1, 0, out folders);
-      Assert.Null(folders);
-      adm.GetDefaultFolders(1, 1, out folders);
-      Assert.Equal(new[] { "Röntgen", "Befunde" }, (string[])folders);
+        Menu("tsmiAdministrationDefaultFolder_Click", new MessageBoxes().Answer<EditDefaultFolder>(dialog =>
+        {
+          Assert.Equal(new object[] { "Archiv - 1" }, Private.Get<ListBox>(dialog, "lbArchives").Items.Cast<object>());
+          Private.Get<TextBox>(dialog, "tbNewFolder").Text = "Befunde";
+          Private.Click(Private.Get<Button>(dialog, "btnAddFolderAll"));
+          Private.Get<TextBox>(dialog, "tbNewFolder").Text = "Röntgen";
+          Private.Click(Private.Get<Button>(dialog, "btnAddFolderArchive"));
+          Private.Get<ListBox>(dialog, "lbDefaultFolders").SelectedItem = "Befunde";
+          Private.Click(Private.Get<Button>(dialog, "btnDown"));
+          dialog.Close();
+        }));
+        object folders;
+        CFolderAdm adm = new CFolderAdm();
+        adm.GetDefaultFolders(1, 0, out folders);
+        Assert.Null(folders);
+        adm.GetDefaultFolders(1, 1, out folders);
+        Assert.Equal(new[] { "Röntgen", "Befunde" }, (string[])folders);
+      });
     }
 
     [Fact]
     public void ThePrinterColourModeSetsTheConvertersBitsPerPixel()
     {
-      foreach (var mode in new[] { new { Handler = "tsmiGrey_Click", Bits = 1, Grayscale = 0 }, new { Handler = "tsmiGreyscales_Click", Bits = 8, Grayscale = 1 },
-        new { Handler = "tsmiColour_Click", Bits = 24, Grayscale = 0 } })
+      OnOwnThread(() =>
       {
-        Menu(mode.Handler);
-        using (RegistryKey converter = Registry.LocalMachine.OpenSubKey(SetupInstallation.Converter))
+        foreach (var mode in new[] { new { Handler = "tsmiGrey_Click", Bits = 1, Grayscale = 0 }, new { Handler = "tsmiGreyscales_Click", Bits = 8, Grayscale = 1 },
+          new { Handler = "tsmiColour_Click", Bits = 24, Grayscale = 0 } })
         {
-          Assert.Equal(mode.Bits, converter.GetValue("Bits per pixel"));
-          Assert.Equal(mode.Grayscale, converter.GetValue("Grayscale"));
+          Menu(mode.Handler);
+          using (RegistryKey converter = Registry.LocalMachine.OpenSubKey(SetupInstallation.Converter))
+          {
+            Assert.Equal(mode.Bits, converter.GetValue("Bits per pixel"));
+            Assert.Equal(mode.Grayscale, converter.GetValue("Grayscale"));
+          }
         }
-      }
+      });
     }
 
     [Fact]
     public void AnUnknownColourModeIsResetToColour()
     {
-      Registry.LocalMachine.CreateSubKey(SetupInstallation.Converter).SetValue("Bits per pixel", 4);
-      Private.Call(_form, "SetPrinterSettings");
-      Assert.Equal(24, Registry.LocalMachine.OpenSubKey(SetupInstallation.Converter).GetValue("Bits per pixel"));
-      Assert.True(Private.Get<ToolStripMenuItem>(_form, "tsmiColour").Checked);
+      OnOwnThread(() =>
+      {
+        using (RegistryKey key = Registry.LocalMachine.CreateSubKey(SetupInstallation.Converter)) key.SetValue("Bits per pixel", 4);
+        Private.Call(_form, "SetPrinterSettings");
+        using (RegistryKey key = Registry.LocalMachine.OpenSubKey(SetupInstallation.Converter)) Assert.Equal(24, key.GetValue("Bits per pixel"));
+        Assert.True(Private.Get<ToolStripMenuItem>(_form, "tsmiColour").Checked);
+      });
     }
 
     [Fact]
     public void TheClientOptionsAreSavedInTheClientSettings()
     {
-      Menu("tsmiPrintPreview_Click");
-      Menu("tsmiLoadThumbnails_Click");
-      Private.Get<ToolStripMenuItem>(_form, "tsmiImportEmailFromOutlook").Checked = true;
-      Private.Get<ToolStripMenuItem>(_form, "tsmiQuickArchiveSerial").Checked = false;
-      Private.Get<ToolStripMenuItem>(_form, "tsmiShowQuickarchivDlg").Checked = true;
-      Private.Get<ToolStripMenuItem>(_form, "tsmiSierraDithering").Checked = true;
-      Client client = Client.Load();
-      Assert.True(client.IsPrintPreviewActive);
-      Assert.False(client.LoadThumbnails);
-      Assert.True(client.UseOutlookImport);
-      Assert.False(client.UseQuickArchiveSerial);
-      Assert.True(client.UseQuickArchiveRecordDlg);
-      Assert.True(client.UseSierraDithering);
+      OnOwnThread(() =>
+      {
+        Menu("tsmiPrintPreview_Click");
+        Menu("tsmiLoadThumbnails_Click");
+        Private.Get<ToolStripMenuItem>(_form, "tsmiImportEmailFromOutlook").Checked = true;
+        Private.Get<ToolStripMenuItem>(_form, "tsmiQuickArchiveSerial").Checked = false;
+        Private.Get<ToolStripMenuItem>(_form, "tsmiShowQuickarchivDlg").Checked = true;
+        Private.Get<ToolStripMenuItem>(_form, "tsmiSierraDithering").Checked = true;
+        Client client = Client.Load();
+        Assert.True(client.IsPrintPreviewActive);
+        Assert.False(client.LoadThumbnails);
+        Assert.True(client.UseOutlookImport);
+        Assert.False(client.UseQuickArchiveSerial);
+        Assert.True(client.UseQuickArchiveRecordDlg);
+        Assert.True(client.UseSierraDithering);
+      });
     }
 
     [Fact]
     public void TheLicenceIsRefusedAndTheDicomSettingsAreSaved()
     {
-      using (LicenseView license = new LicenseView())
+      OnOwnThread(() =>
       {
-        Assert.False(license.SetLicense("Praxis", "1234", "ABCD-EFGH"));
-      }
-      using (MessageBoxes boxes = new MessageBoxes().Answer<DicomSettingsView>(dialog =>
-      {
-        dialog.Controls.OfType<TextBox>().First().Text = "/srv/dicom";
-        Private.Click(dialog.AcceptButton);
-      }))
-      {
-        new DicomSettingsView().ShowDialogAsEmbedded();
-      }
-      Assert.Equal("/srv/dicom", DicomMasterServer.Load().DirToWatch);
+        using (LicenseView license = new LicenseView())
+        {
+          Assert.False(license.SetLicense("Praxis", "1234", "ABCD-EFGH"));
+        }
+        using (MessageBoxes boxes = new MessageBoxes().Answer<DicomSettingsView>(dialog =>
+        {
+          dialog.Controls.OfType<TextBox>().First().Text = "/srv/dicom";
+          Private.Click(dialog.AcceptButton);
+        }))
+        {
+          new DicomSettingsView().ShowDialogAsEmbedded();
+        }
+        Assert.Equal("/srv/dicom", DicomMasterServer.Load().DirToWatch);
+      });
     }
   
     private static string VddsIni
@@ -351,35 +408,41 @@ namespace Tests
     [Fact]
     public void VddsWritesItsSectionsAndASecondRunKeepsThem()
     {
-      File.Delete(VddsIni);
-      Menu("tsmiVDDS_Click");
-      IniEdit ini = new IniEdit(VddsIni);
-      Assert.Equal("PVS_ARCHIV", ini.ReadKeyInSection("ARCHIV", "PVS"));
-      Assert.Equal("PraxisArchiv - SoldaLor", ini.ReadKeyInSection("NAME", "PVS_ARCHIV"));
-      Assert.Equal("BVS_ARCHIV", ini.ReadKeyInSection("ARCHIV", "BVS"));
-      Assert.Equal("SOLDALOR_PRAXISARCHIV", ini.ReadKeyInSection("NAME1", "BVS"));
-      Assert.Equal("PVS_ARCHIV", ini.ReadKeyInSection("PVSLIMIT", "BVS_ARCHIV"));
-      Assert.Equal(_setup.Archive.Dir + @"Client\VDDS\MmoView.exe", ini.ReadKeyInSection("MMOVIEW", "SOLDALOR_PRAXISARCHIV"));
-      string[] first = File.ReadAllLines(VddsIni);
+      OnOwnThread(() =>
+      {
+        File.Delete(VddsIni);
+        Menu("tsmiVDDS_Click");
+        IniEdit ini = new IniEdit(VddsIni);
+        Assert.Equal("PVS_ARCHIV", ini.ReadKeyInSection("ARCHIV", "PVS"));
+        Assert.Equal("PraxisArchiv - SoldaLor", ini.ReadKeyInSection("NAME", "PVS_ARCHIV"));
+        Assert.Equal("BVS_ARCHIV", ini.ReadKeyInSection("ARCHIV", "BVS"));
+        Assert.Equal("SOLDALOR_PRAXISARCHIV", ini.ReadKeyInSection("NAME1", "BVS"));
+        Assert.Equal("PVS_ARCHIV", ini.ReadKeyInSection("PVSLIMIT", "BVS_ARCHIV"));
+        Assert.Equal(_setup.Archive.Dir + @"Client\VDDS\MmoView.exe", ini.ReadKeyInSection("MMOVIEW", "SOLDALOR_PRAXISARCHIV"));
+        string[] first = File.ReadAllLines(VddsIni);
 
-      Menu("tsmiVDDS_Click");
-      Assert.Equal(first, File.ReadAllLines(VddsIni));
-      File.Delete(VddsIni);
+        Menu("tsmiVDDS_Click");
+        Assert.Equal(first, File.ReadAllLines(VddsIni));
+        File.Delete(VddsIni);
+      });
     }
 
     [Fact]
     public void VddsKeepsAnotherArchiveTakesTheNextFreeIndexAndRefreshesTheDtqSections()
     {
-      File.WriteAllLines(VddsIni, new[] { "[PVS]", "ARCHIV=FREMD", "[FREMD]", "NAME=Fremdes Archiv", "[BVS]", "NAME1=FREMD_BVS", "NAME2=PAVDTQ_1", "[PAVDTQ_1]", "NAME=DTQ 1" });
-      Menu("tsmiVDDS_Click");
-      IniEdit ini = new IniEdit(VddsIni);
-      Assert.Equal("FREMD", ini.ReadKeyInSection("ARCHIV", "PVS"));
-      Assert.Equal("", ini.ReadKeyInSection("NAME", "PVS_ARCHIV"));
-      Assert.Equal("FREMD_BVS", ini.ReadKeyInSection("NAME1", "BVS"));
-      Assert.Equal("SOLDALOR_PRAXISARCHIV", ini.ReadKeyInSection("NAME3", "BVS"));
-      Assert.Equal("DTQ 1", ini.ReadKeyInSection("NAME", "PAVDTQ_1"));
-      Assert.Equal("1", ini.ReadKeyInSection("SUPPORTTHUMBNAILS", "PAVDTQ_1"));
-      File.Delete(VddsIni);
+      OnOwnThread(() =>
+      {
+        File.WriteAllLines(VddsIni, new[] { "[PVS]", "ARCHIV=FREMD", "[FREMD]", "NAME=Fremdes Archiv", "[BVS]", "NAME1=FREMD_BVS", "NAME2=PAVDTQ_1", "[PAVDTQ_1]", "NAME=DTQ 1" });
+        Menu("tsmiVDDS_Click");
+        IniEdit ini = new IniEdit(VddsIni);
+        Assert.Equal("FREMD", ini.ReadKeyInSection("ARCHIV", "PVS"));
+        Assert.Equal("", ini.ReadKeyInSection("NAME", "PVS_ARCHIV"));
+        Assert.Equal("FREMD_BVS", ini.ReadKeyInSection("NAME1", "BVS"));
+        Assert.Equal("SOLDALOR_PRAXISARCHIV", ini.ReadKeyInSection("NAME3", "BVS"));
+        Assert.Equal("DTQ 1", ini.ReadKeyInSection("NAME", "PAVDTQ_1"));
+        Assert.Equal("1", ini.ReadKeyInSection("SUPPORTTHUMBNAILS", "PAVDTQ_1"));
+        File.Delete(VddsIni);
+      });
     }
   }
 }

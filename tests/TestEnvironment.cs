@@ -68,6 +68,18 @@ namespace Tests
     }
 
     /// <summary>
+    /// A value of the registry, read with a key that is closed at once: Mono's registry reads a
+    /// key's file anew, after another process changed it, only once this process has closed it.
+    /// </summary>
+    public static object Value(string path, string name, Microsoft.Win32.RegistryKey hive = null)
+    {
+      using (Microsoft.Win32.RegistryKey key = (hive ?? Microsoft.Win32.Registry.LocalMachine).OpenSubKey(path))
+      {
+        return key.GetValue(name, null, Microsoft.Win32.RegistryValueOptions.DoNotExpandEnvironmentNames);
+      }
+    }
+
+    /// <summary>
     /// Runs the action on a thread of its own, for forms that request Application.Exit: the
     /// request stays in that thread's message queue instead of ending the next test's dialogs.
     /// </summary>

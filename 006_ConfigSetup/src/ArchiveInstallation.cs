@@ -319,6 +319,9 @@ namespace Config.Setup
         {
             var sourceDir = new DirectoryInfo(_instProps.SourceDir);
 
+            // Reports the share's share of the source's megabytes until the copying is done.
+            bgw_fileSize.RunWorkerAsync();
+
             // The setup share is emptied first so no files from a previous version stay behind.
             // Path.GetDirectoryName drops the trailing backslash from SetupSharedFolder.
             DirectoryEx.DeleteAllFiles(Path.GetDirectoryName(_inst.SetupSharedFolder));
@@ -398,6 +401,8 @@ namespace Config.Setup
 
             //Copy Support Files
             CopyFolderFromSourceDir("Support");
+
+            bgw_fileSize.CancelAsync();
 
             // Only the msi result is returned. Failures in the copies below are logged and
             // otherwise ignored.

@@ -61,6 +61,15 @@ namespace Tests
     }
 
     [Fact]
+    public void EveryProgramSetsItsComSecurity()
+    {
+      new Config.EditLicense.InitDCOM();
+      new Config.FaxSettings.InitDCOM();
+      new Config.Setup.InitDCOM();
+      Assert.Equal(0, new Sepia.CoInitializeSecurityNet().CoInitializeSec());
+    }
+
+    [Fact]
     public void AShortcutIsSavedAndReadBack()
     {
       string file = Path.Combine(Path.GetTempPath(), "Manual.lnk");

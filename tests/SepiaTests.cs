@@ -166,7 +166,7 @@ namespace Tests
 
           object[] document = Assert.Single(archive.Query("SELECT d.DocumentID, m.PatientID FROM Document d JOIN MasterData m ON m.InternalID = d.InternalMasterDataID"));
           Assert.Equal("P-7", document[1]);
-          Assert.Equal(new[] { 1L, 2L }, archive.Query("SELECT PageNo FROM DocPermission WHERE DocPermission = '-1' AND DocumentID = @p0", document[0]).ConvertAll(r => (long)r[0]));
+          Assert.Equal(new[] { 1L, 2L }, archive.Query("SELECT PageNo, DocumentID FROM DocPermission WHERE DocPermission = '-1'").FindAll(r => r[1].Equals(document[0])).ConvertAll(r => (long)r[0]));
           Assert.Equal(2, archive.Query("SELECT * FROM DoctorsLink").Count);
           Assert.Empty(archive.Query("SELECT * FROM ProxyRequest WHERE ArchiveID <> 1"));
         }

@@ -7,7 +7,6 @@ using Config.Settings;
 using Config.Setup;
 using Config.WinAPIHelper;
 using Microsoft.Win32;
-using Mono.Data.Sqlite;
 using Xunit;
 
 namespace Tests
@@ -85,11 +84,8 @@ namespace Tests
               Assert.Equal(dir + @"CGPACS\", Installation.Load().CommonSharedFolder);
               Assert.True(File.Exists(SettingsFiles.Path("settings_client.xml")));
               Assert.Equal(dir + @"Server\DcmSrv\MWLServer\Store", DicomMasterServer.Load().DirToWatch);
-              using (SqliteConnection db = new SqliteConnection("Data Source=" + dir + "Data/PraxisArchiv.mdb"))
-              {
-                db.Open();
-                Assert.Equal(2L, new SqliteCommand("SELECT COUNT(*) FROM Server WHERE ComputerName = '" + Environment.MachineName + "'", db).ExecuteScalar());
-              }
+              // The database settings now name the new database.
+              Assert.Equal(new[] { Environment.MachineName, Environment.MachineName }, setup.Archive.Query("SELECT ComputerName FROM Server").Select(r => (string)r[0]));
               Assert.True(File.Exists(dir + "Setup/Archive.msi"));
               Assert.True(File.Exists(dir + "Setup/bin/Msi/Printer.msi"));
               Assert.True(File.Exists(dir + "CGPACS/MS Word Templates/1/Arztbrief.dot"));

@@ -109,7 +109,6 @@ namespace Tests
 {
   using System.Collections.Generic;
   using System.Reflection;
-  using Mono.Data.Sqlite;
 
   /// <summary>
   /// An installation of the archive in a folder of its own: the installation, database, client
@@ -144,29 +143,11 @@ namespace Tests
     }
 
     /// <summary>
-    /// Rows of a statement on the database of the stand-in; values take @p0, @p1, ...
+    /// Rows of a statement on the database of the stand-in, through the DTQ client stand-in.
     /// </summary>
-    public List<object[]> Query(string sql, params object[] values)
+    public List<object[]> Query(string sql)
     {
-      List<object[]> rows = new List<object[]>();
-      using (SqliteConnection db = new SqliteConnection("Data Source=" + DbFile))
-      {
-        db.Open();
-        using (SqliteCommand command = new SqliteCommand(sql, db))
-        {
-          for (int i = 0; i < values.Length; i++) command.Parameters.AddWithValue("@p" + i, values[i]);
-          using (SqliteDataReader reader = command.ExecuteReader())
-          {
-            while (reader.Read())
-            {
-              object[] row = new object[reader.FieldCount];
-              reader.GetValues(row);
-              rows.Add(row);
-            }
-          }
-        }
-      }
-      return rows;
+      return new Archive.DbClient.DbQuery().Select(sql);
     }
 
     public void Dispose()

@@ -319,7 +319,7 @@ namespace Config.Setup
         {
             var sourceDir = new DirectoryInfo(_instProps.SourceDir);
 
-            // Reports the share's share of the source's megabytes until the copying is done.
+            // Reports how much of the source has reached the setup share until the copying is done.
             bgw_fileSize.RunWorkerAsync();
 
             // The setup share is emptied first so no files from a previous version stay behind.

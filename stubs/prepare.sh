@@ -67,9 +67,10 @@ Default(Microsoft.Win32.Registry.ClassesRoot, ".tif", "", "TIFImage.Document");
 Default(Microsoft.Win32.Registry.ClassesRoot, @"TIFImage.Document\shell", null, null);
 '
 
-# The product's own programs that the code starts by path, put where the installer puts them.
-copy_programs() {
+# The product's own programs that the code starts by path, put where the installer puts them:
+# the stand-in of stubs/ProductPrograms, copied under each name.
+product_program() {
   local target="$1"; shift
   mkdir -p "$target"
-  for program in "$@"; do cp "$ROOT/bin/$program.exe" "$target/"; done
+  for program in "$@"; do cp "$ROOT/bin/ProductPrograms.exe" "$target/$program"; done
 }

@@ -22,7 +22,7 @@ namespace Tests
       string faxFolder = Directory.CreateDirectory(_archive.Dir + "Common/FaxSrv").FullName;
       foreach (string program in new[] { "FaxServer.exe", "FaxDispatcher.exe" })
       {
-        File.Copy(Path.Combine(Machine.Bin, program), Path.Combine(faxFolder, program));
+        File.Copy(Path.Combine(Machine.Bin, "ProductPrograms.exe"), Path.Combine(faxFolder, program));
       }
       Registry.LocalMachine.CreateSubKey(@"SOFTWARE\SYSALIN\PACS").Close();
       Registry.LocalMachine.CreateSubKey(RunKey).Close();

@@ -6,17 +6,26 @@
 //   Migrate.DicomPortalSettings.exe       writes the DICOM proxy configuration (settings_dicomproxy.xml)
 //   SPTDinst.exe add /q                   registers the SCSI pass-through driver as the service "sptd"
 //   ArchiveTracerMT.exe                   the tracer process: nothing to trace here, it ends at once
+//   FaxServer.exe /service                registers it as the service "CG PACS Fax Server" and its COM
+//                                         application id under HKCR\AppID\FaxSrv.exe
+//   FaxServer.exe /unregserver            removes both
+//   FaxDispatcher.exe                     no fax server to dispatch for: it ends at once
 using System;
 using System.Data.Common;
 using System.Diagnostics;
 using System.IO;
 using System.Reflection;
 using System.Xml.Linq;
+using Microsoft.Win32;
 
 namespace StandIn.ProductPrograms
 {
   internal static class Program
   {
+    private const string FaxService = "CG PACS Fax Server";
+    private const string FaxAppIdKey = @"AppID\FaxSrv.exe";
+    private const string FaxAppId = "{5B7F2C41-3D0E-4A8B-9C61-2E4F8A9D7B10}";
+
     private static int Main(string[] args)
     {
       string name = Path.GetFileNameWithoutExtension(Assembly.GetEntryAssembly().Location);
@@ -33,11 +42,32 @@ namespace StandIn.ProductPrograms
         case "sptdinst":
           return args.Length > 0 && args[0] == "add" ? Sc("create", "sptd", "binPath=", Assembly.GetEntryAssembly().Location, "start=", "boot", "DisplayName=", "sptd") : 87;
         case "archivetracermt":
+        case "faxdispatcher":
           return 0;
+        case "faxserver":
+          return FaxServer(args.Length > 0 ? args[0].Trim().ToLowerInvariant() : "");
         default:
           Console.Error.WriteLine("Unknown product program: " + name);
           return 1;
       }
+    }
+
+    private static int FaxServer(string command)
+    {
+      if (command == "/service")
+      {
+        Registry.ClassesRoot.CreateSubKey(FaxAppIdKey).SetValue("AppID", FaxAppId);
+        Registry.ClassesRoot.CreateSubKey(@"AppID\" + FaxAppId).SetValue("", "FaxSrv");
+        return Sc("create", FaxService, "binPath=", Assembly.GetEntryAssembly().Location, "start=", "auto", "DisplayName=", FaxService);
+      }
+      if (command == "/unregserver")
+      {
+        Registry.ClassesRoot.DeleteSubKeyTree(FaxAppIdKey, false);
+        Registry.ClassesRoot.DeleteSubKeyTree(@"AppID\" + FaxAppId, false);
+        return Sc("delete", FaxService);
+      }
+      Console.Error.WriteLine("Usage: FaxServer /service | /unregserver");
+      return 1;
     }
 
     /// <summary>

@@ -3,6 +3,6 @@
 # fax server's programs (stand-ins) in Common/FaxSrv, the registry keys the dialog opens, then
 # Config.FaxSettings.exe. Needs an X display.
 source "$(dirname "$0")/../prepare.sh"
-copy_programs "$INSTALL_DIR/Common/FaxSrv" FaxServer FaxDispatcher
+product_program "$INSTALL_DIR/Common/FaxSrv" FaxServer.exe FaxDispatcher.exe
 export LANG=de_DE.UTF-8
 exec mono "$ROOT/bin/Config.FaxSettings.exe"

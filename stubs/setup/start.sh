@@ -14,13 +14,12 @@ if [ -n "${SETUP_CONFIG:-}" ] || [ ! -e "$CONFIG" ]; then
 fi
 mkdir -p "$INSTALL_DIR/Media" "$INSTALL_DIR/Setup" "$INSTALL_DIR/CGPACS" "$INSTALL_DIR/Client" "$INSTALL_DIR/DokuServ" "$INSTALL_DIR/Backup"
 cp -r "$ROOT/stubs/setup/media/." "$INSTALL_DIR/Media/"
-product_program() { mkdir -p "$1"; cp "$ROOT/bin/ProductPrograms.exe" "$1/$2"; }
 product_program "$INSTALL_DIR/Media/bin/SPTD" SPTDinst.exe
 product_program "$INSTALL_DIR/Admin" DBCompact.exe
 product_program "$INSTALL_DIR/Server/DcmSrv/MWLServer/Services" CVservice.exe
 product_program "$INSTALL_DIR/Server/DcmSrv/DicomProxy" Migrate.DicomPortalSettings.exe
 product_program "$INSTALL_DIR" ArchiveTracerMT.exe
-copy_programs "$INSTALL_DIR/Common/FaxSrv" FaxServer FaxDispatcher
+product_program "$INSTALL_DIR/Common/FaxSrv" FaxServer.exe FaxDispatcher.exe
 csharp -e '
 foreach (string program in new[] { "PraxisArchiv.exe", "Moviestar.exe", "DBSrv.exe", "DocSrv.exe" }) {
   var key = Microsoft.Win32.Registry.ClassesRoot.CreateSubKey(@"AppID\" + program);

@@ -37,12 +37,9 @@ namespace Tests
     private static FormPrinter Form(string ticket)
     {
       FormPrinter form = new FormPrinter();
-      PrintData job = new PrintData { DocumentName = "Befund", DocumentPages = 0 };
-      foreach (string line in File.ReadAllLines(ticket))
-      {
-        if (line.StartsWith("File")) job.Images.Add(line.Substring(line.IndexOf('=') + 1));
-      }
-      job.DocumentPages = job.Images.Count;
+      IniFile ticketFile = new IniFile(ticket);
+      PrintData job = new PrintData { DocumentName = ticketFile.IniReadValue("Document", "Name", ""), DocumentPages = ticketFile.IniReadValue("Document", "Pages", 0) };
+      for (int i = 0; i < job.DocumentPages; i++) job.Images.Add(ticketFile.IniReadValue("TIFF", "File" + i, "0"));
       Private.Set(form, "_printJob", job);
       Private.Set(form, "tiffFileName", job.Images[0]);
       return form;

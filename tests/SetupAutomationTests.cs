@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using Config.Settings;
 using Config.Setup;
@@ -49,14 +50,18 @@ namespace Tests
     {
       string directory = Environment.CurrentDirectory;
       FormMain form = setup.Start(out _);
+      SynchronizationContext context = SynchronizationContext.Current;
       try
       {
         Environment.CurrentDirectory = setup.Archive.Dir;
+        // The worker's thread has none: the workers that the work starts report from the thread pool.
+        SynchronizationContext.SetSynchronizationContext(null);
         Private.Call(form, work);
       }
       finally
       {
         Environment.CurrentDirectory = directory;
+        SynchronizationContext.SetSynchronizationContext(context);
       }
       return form;
     }
@@ -75,6 +80,8 @@ namespace Tests
         using (SetupInstallation setup = new SetupInstallation(demoData: true))
         {
           Media(setup.Archive);
+          // The copy progress counts whole megabytes of the media.
+          File.WriteAllBytes(setup.Archive.Dir + "Media/Archive.msi", new byte[1 << 20]);
           try
           {
             using (FormMain form = Run(setup, "ConfigureNewInstallation"))
@@ -98,6 +105,10 @@ namespace Tests
               Assert.Equal(ArchiveFolder.CommonLibs + "ArchiveShellExt.dll", Machine.Value(@"CLSID\{6C2B8F0D-57A4-4E4B-9F1C-3D0A6B2E71C5}\InprocServer32", "", Registry.ClassesRoot));
               string[] rows = Private.Get<DataGridView>(form, "dataGridViewMessages").Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells[0].Value).ToArray();
               Assert.Contains(rows, r => r.EndsWith(" - CGPACS"));
+              // The copy-progress worker's first measurement shows in the step label.
+              Label progress = Private.Get<Label>(form, "labelProgressStep");
+              for (int wait = 0; wait < 100 && progress.Text == ""; wait++) Thread.Sleep(50);
+              Assert.Matches(@"^Setup-Dateien werden kopiert \.\.\. \d+ %$", progress.Text);
               Assert.Contains("Unexpected error occurred in 'ConfigureNewInstallation'.", Log());
             }
           }

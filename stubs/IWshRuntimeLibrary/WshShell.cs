@@ -2,6 +2,7 @@
 // that keep their fields in the shortcut file as "name=value" lines, and the size of a folder.
 using System.Collections.Generic;
 using System.IO;
+using System.Runtime.InteropServices;
 
 namespace IWshRuntimeLibrary
 {
@@ -73,38 +74,34 @@ namespace IWshRuntimeLibrary
     }
   }
 
-  public class FileSystemObject
+  /// <summary>
+  /// The Scripting runtime's file system, a COM object as on Windows (its callers release it with
+  /// Marshal.FinalReleaseComObject): created and answered by stubs/win32 (CoCreateInstance, ole32
+  /// mapped in bin/mono.config). GetFolder of a missing folder throws a COMException.
+  /// </summary>
+  [ComImport]
+  [Guid("2A0B9D10-4B87-11D3-A97A-00104B365C9F")]
+  [InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
+  [CoClass(typeof(FileSystemObjectClass))]
+  public interface FileSystemObject
   {
-    /// <summary>
-    /// The folder at the path; a missing folder throws, as "Path not found" does on Windows.
-    /// </summary>
-    public Folder GetFolder(string folderPath)
-    {
-      if (!Directory.Exists(folderPath)) throw new DirectoryNotFoundException("Path not found: " + folderPath);
-      return new Folder(folderPath);
-    }
+    Folder GetFolder(string folderPath);
   }
 
-  public class Folder
+  [ComImport]
+  [Guid("0D43FE01-F093-11CF-8940-00A0C9054228")]
+  public class FileSystemObjectClass
   {
-    private readonly string _path;
+  }
 
-    internal Folder(string path)
-    {
-      _path = path;
-    }
-
+  [ComImport]
+  [Guid("C7C3F5A1-88A3-11D0-ABCB-00A0C90FFFC0")]
+  [InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
+  public interface Folder
+  {
     /// <summary>
     /// The bytes of all files below the folder.
     /// </summary>
-    public decimal Size
-    {
-      get
-      {
-        decimal size = 0;
-        foreach (FileInfo file in new DirectoryInfo(_path).GetFiles("*", SearchOption.AllDirectories)) size += file.Length;
-        return size;
-      }
-    }
+    double Size { get; }
   }
 }

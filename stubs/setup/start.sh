@@ -14,6 +14,9 @@ if [ -n "${SETUP_CONFIG:-}" ] || [ ! -e "$CONFIG" ]; then
 fi
 mkdir -p "$INSTALL_DIR/Media" "$INSTALL_DIR/Setup" "$INSTALL_DIR/CGPACS" "$INSTALL_DIR/Client" "$INSTALL_DIR/DokuServ" "$INSTALL_DIR/Backup"
 cp -r "$ROOT/stubs/setup/media/." "$INSTALL_DIR/Media/"
+# The package placeholder gets the size of a small package: the setup's copy progress counts whole
+# megabytes of the media.
+truncate -s 2M "$INSTALL_DIR/Media/Archive.msi"
 product_program "$INSTALL_DIR/Media/bin/SPTD" SPTDinst.exe
 product_program "$INSTALL_DIR/Admin" DBCompact.exe
 product_program "$INSTALL_DIR/Server/DcmSrv/MWLServer/Services" CVservice.exe

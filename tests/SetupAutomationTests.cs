@@ -196,6 +196,25 @@ namespace Tests
     }
 
     [Fact]
+    public void ClosingWhileTheAutomatedRunWorksAsksAndOkKeepsItRunning()
+    {
+      Machine.OnOwnThread(() =>
+      {
+        using (SetupInstallation setup = new SetupInstallation())
+        using (FormMain form = setup.Start(out _))
+        {
+          // As while the automated run works: the menu hidden, the progress bar enabled.
+          Private.Get<ToolStrip>(form, "toolStripMenu").Visible = false;
+          Private.Get<ProgressBar>(form, "progressBarConfig").Enabled = true;
+          using (new MessageBoxes().Answer<AbortConfig>(dialog => dialog.AcceptButton.PerformClick())) form.Close();
+          Assert.False(form.IsDisposed);
+          using (new MessageBoxes().Answer<AbortConfig>(dialog => dialog.CancelButton.PerformClick())) form.Close();
+          Assert.True(form.IsDisposed);
+        }
+      });
+    }
+
+    [Fact]
     public void SwitchesRunInTheProgramsOrderWithAnyDashesAndUnknownOnesAreIgnored()
     {
       using (SetupInstallation setup = new SetupInstallation())

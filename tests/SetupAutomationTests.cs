@@ -133,10 +133,14 @@ namespace Tests
           new MedicalDisk { BurnJobParameters = "alt" }.Save();
           File.WriteAllLines(dir + "folders.txt", new[] { "Befunde", "", "Labor" });
           setup.Archive.Query("SELECT 1");
+          // Older versions wrote -1 for true.
+          string dbServer = SettingsFiles.Path("settings_dbserver.xml");
+          File.WriteAllText(dbServer, File.ReadAllText(dbServer).Replace("<LockState>false</LockState>", "<LockState>-1</LockState>"));
           using (FormMain form = Run(setup, "ConfigureUpdateInstallation"))
           {
             Assert.Equal("VALVIVEX Archive 5.5 SP2 (5.5.0.21198)", Installation.Load().ProductTitle);
             Assert.False(DocServer.Load().ChecksumEnabled);
+            Assert.True(DBServer.Load().LockState);
             Assert.Equal(", ArchiveMode_1=YES", MedicalDisk.Load().BurnJobParameters);
             Assert.True(Client.Load().SerializePARemoteCalls);
             foreach (string folder in new[] { "OCR", "Client/Help" }) Assert.False(Directory.Exists(dir + folder), folder);

@@ -54,7 +54,7 @@ namespace Config.Setup
 									 "IsPrintPreviewActive"};
             CheckValues(tagList, ArchiveFolder.Settings + "settings_client.xml");
 
-            tagList = new[] {"Lockstate"};
+            tagList = new[] {"LockState"};
             CheckValues(tagList, ArchiveFolder.Settings + "settings_dbserver.xml");
             CheckValues(tagList, ArchiveFolder.Settings + "settings_documentserver.xml");
 

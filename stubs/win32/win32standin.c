@@ -25,6 +25,17 @@ int CoInitializeSecurity(void *sd, int authSvcCount, void *authSvc, void *reserv
     return 0;
 }
 
+/* Copies a Windows path with backslashes read as slashes into path, which holds size bytes, when
+   it fits. Returns the length of the Windows path: size or more when it does not fit. */
+static size_t UnixPath(const WCHAR *windowsPath, char *path, size_t size)
+{
+    size_t length = 0;
+    while (windowsPath[length]) length++;
+    if (length >= size) return length;
+    for (size_t i = 0; i <= length; i++) path[i] = windowsPath[i] == '\\' ? '/' : (char)windowsPath[i];
+    return length;
+}
+
 /* COM objects: a method table, the interface they answer besides IUnknown, their references and,
    for a folder, its path. */
 typedef struct { uint32_t data1; uint16_t data2, data3; uint8_t data4[8]; } GUID;
@@ -94,11 +105,8 @@ static int FileSystemObject_GetFolder(comobject *self, const WCHAR *folderPath, 
 {
     char path[4096];
     struct stat info;
-    size_t length;
-    for (length = 0; folderPath[length] && length < sizeof(path) - 1; length++)
-        path[length] = folderPath[length] == '\\' ? '/' : (char)folderPath[length];
-    path[length] = 0;
-    if (stat(path, &info) != 0 || !S_ISDIR(info.st_mode)) return CTL_E_PATHNOTFOUND;
+    if (UnixPath(folderPath, path, sizeof(path)) >= sizeof(path) || stat(path, &info) != 0 || !S_ISDIR(info.st_mode))
+        return CTL_E_PATHNOTFOUND;
     *folder = NewObject(folderMethods, &IID_Folder);
     strcpy((*folder)->path, path);
     return 0;
@@ -134,12 +142,10 @@ int WNetGetConnection(const char *localName, char *remoteName, int *length)
    ERROR_FILE_NOT_FOUND. Returns the length copied, or the size needed with its terminator. */
 unsigned GetShortPathNameW(const WCHAR *longPath, WCHAR *shortPath, unsigned bufferLength)
 {
-    size_t length = 0;
     char path[4096];
     struct stat info;
-    while (longPath[length]) length++;
+    size_t length = UnixPath(longPath, path, sizeof(path));
     if (length >= sizeof(path)) { errno = 206; return 0; }
-    for (size_t i = 0; i <= length; i++) path[i] = longPath[i] == '\\' ? '/' : (char)longPath[i];
     if (stat(path, &info) != 0) { errno = 2; return 0; }
     if (bufferLength <= length) return (unsigned)length + 1;
     memmove(shortPath, longPath, (length + 1) * sizeof(WCHAR));

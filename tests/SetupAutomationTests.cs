@@ -80,8 +80,6 @@ namespace Tests
         using (SetupInstallation setup = new SetupInstallation(demoData: true))
         {
           Media(setup.Archive);
-          // The copy progress counts whole megabytes of the media.
-          File.WriteAllBytes(setup.Archive.Dir + "Media/Archive.msi", new byte[1 << 20]);
           try
           {
             using (FormMain form = Run(setup, "ConfigureNewInstallation"))
@@ -105,10 +103,6 @@ namespace Tests
               Assert.Equal(ArchiveFolder.CommonLibs + "ArchiveShellExt.dll", Machine.Value(@"CLSID\{6C2B8F0D-57A4-4E4B-9F1C-3D0A6B2E71C5}\InprocServer32", "", Registry.ClassesRoot));
               string[] rows = Private.Get<DataGridView>(form, "dataGridViewMessages").Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells[0].Value).ToArray();
               Assert.Contains(rows, r => r.EndsWith(" - CGPACS"));
-              // The copy-progress worker's first measurement shows in the step label.
-              Label progress = Private.Get<Label>(form, "labelProgressStep");
-              for (int wait = 0; wait < 100 && progress.Text == ""; wait++) Thread.Sleep(50);
-              Assert.Matches(@"^Setup-Dateien werden kopiert \.\.\. \d+ %$", progress.Text);
               Assert.Contains("Unexpected error occurred in 'ConfigureNewInstallation'.", Log());
             }
           }
@@ -182,6 +176,47 @@ namespace Tests
           Assert.True(File.Exists(dir + "Setup/Setup.exe"));
           Assert.Contains("Failed to copy file gdiplus.dll.", Log());
           Assert.Contains("Failed to copy folder Web.", Log());
+          form.Dispose();
+        }
+      });
+    }
+
+    [Fact]
+    public void AnMsiThatCannotBeCopiedYetIsTriedAgainWhileTheProgressShowsTheShareOfTheMedia()
+    {
+      Machine.OnOwnThread(() =>
+      {
+        using (SetupInstallation setup = new SetupInstallation())
+        {
+          string dir = setup.Archive.Dir;
+          Media(setup.Archive);
+          // The progress counts whole megabytes: the media hold 2, the share 1 while the msi waits.
+          File.WriteAllBytes(dir + "Media/Archive.msi", new byte[2 << 20]);
+          Directory.CreateDirectory(dir + "Setup/ProductInfo");
+          File.WriteAllBytes(dir + "Setup/ProductInfo/old.bin", new byte[1 << 20]);
+          // A folder in the msi's place fails the first try (Mono copies into a folder, so it holds one of that name too).
+          Directory.CreateDirectory(dir + "Setup/Archive.msi/Archive.msi");
+          FormMain form = setup.Start(out _);
+          object installation = Activator.CreateInstance(typeof(FormMain).Assembly.GetType("Config.Setup.NewInstallation"), form);
+          Private.Set(installation, "_inst", Installation.Load());
+          Private.Set(installation, "_instProps", new InstallationProperties { SourceDir = dir + "Media/" });
+          Label progress = Private.Get<Label>(form, "labelProgressStep");
+          string shown = null;
+          Thread share = new Thread(() =>
+          {
+            for (int wait = 0; wait < 200 && progress.Text == ""; wait++) Thread.Sleep(50);
+            shown = progress.Text;
+            Directory.Delete(dir + "Setup/Archive.msi", true);
+          });
+          share.Start();
+          // The copy runs on the automated run's worker thread, which has no synchronization context.
+          SynchronizationContext.SetSynchronizationContext(null);
+
+          Assert.True((bool)Private.Call(installation, "CopySetupFiles"));
+          share.Join();
+          Assert.Equal("Setup-Dateien werden kopiert ... 50 %", shown);
+          Assert.Contains("Error while copying msi package.", Log());
+          Assert.Equal(2 << 20, new FileInfo(dir + "Setup/Archive.msi").Length);
           form.Dispose();
         }
       });

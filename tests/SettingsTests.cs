@@ -123,6 +123,9 @@ namespace Tests
         video.Save();
         Assert.Equal(25, DSVideo.Load(3).FrameRate);
         Assert.Equal(15, DSVideo.Load(4).FrameRate);
+        // The file names are shared by the process: the setup's later saves go to the templates again.
+        Private.Set(scanner, "XmlFileName", "settings_scanner_tpl.xml");
+        Private.Set(video, "XmlFileName", "settings_video_tpl.xml");
       }
     }
 

@@ -99,7 +99,7 @@ namespace Tests
               Assert.True(ConfigService.IsServiceInstalled("sptd"));
               Assert.True(File.Exists(dir + "Handbuch.lnk"));
               Assert.True(File.Exists(dir + "Archivdrucker einrichten.lnk"));
-              // The folders of ArchiveFolder are those of the installation that this process found first.
+              // ArchiveFolder keeps the first installation that the process loaded: a test archive's, in the same folder.
               Assert.Equal(ArchiveFolder.CommonLibs + "ArchiveShellExt.dll", Machine.Value(@"CLSID\{6C2B8F0D-57A4-4E4B-9F1C-3D0A6B2E71C5}\InprocServer32", "", Registry.ClassesRoot));
               string[] rows = Private.Get<DataGridView>(form, "dataGridViewMessages").Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells[0].Value).ToArray();
               Assert.Contains(rows, r => r.EndsWith(" - CGPACS"));

@@ -21,7 +21,7 @@ namespace Tests
   public sealed class SetupInstallation : IDisposable
   {
     public const string Converter = @"SOFTWARE\SYSALIN\VALVIVEX Archive Printer\Converter\TIFF";
-    private static readonly string ConfigFile = Path.Combine(Path.GetDirectoryName(ArchiveFolder.Settings.TrimEnd('\\')), "setup_config.xml");
+    private static readonly string ConfigFile = Path.Combine(Path.GetDirectoryName(Machine.Settings.TrimEnd('\\')), "setup_config.xml");
     private readonly SettingsFiles _files = new SettingsFiles("settings_mssql.xml", "settings_oracle.xml", "settings_firewall.xml", "settings_dicomserver.xml",
       "settings_datasource.xml", "settings_video_tpl.xml", "settings_scanner_tpl.xml", "settings_footswitch.xml", "settings_faxserver.xml",
       "settings_dicomviewer.xml", "settings_medicaldisk.xml", "settings_documentserver.xml", "settings_inboxoptimizer.xml");

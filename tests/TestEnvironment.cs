@@ -18,7 +18,8 @@ namespace Tests
 
     public SettingsFiles(params string[] names)
     {
-      Directory.CreateDirectory(ArchiveFolder.Settings);
+      Machine.Prepare();
+      Directory.CreateDirectory(Machine.Settings);
       _names = names;
       foreach (string name in names)
       {
@@ -30,7 +31,7 @@ namespace Tests
 
     public static string Path(string name)
     {
-      return ArchiveFolder.Settings + name;
+      return Machine.Settings + name;
     }
 
     public void Dispose()
@@ -54,17 +55,34 @@ namespace Tests
   {
     public static readonly string Bin = AppDomain.CurrentDomain.BaseDirectory;
 
-    static Machine()
+    /// <summary>
+    /// The settings folder, as ArchiveFolder.Settings names it, reached without touching
+    /// ArchiveFolder: that loads the installation which it keeps for the whole process.
+    /// </summary>
+    public static readonly string Settings = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + @"\SYSALIN\Archive\Configuration\";
+
+    /// <summary>
+    /// The folder of every test archive, one at a time.
+    /// </summary>
+    public static readonly string ArchiveDir = Path.Combine(Path.GetTempPath(), "archive-" + System.Diagnostics.Process.GetCurrentProcess().Id) + Path.DirectorySeparatorChar;
+
+    private static bool _prepared;
+
+    /// <summary>
+    /// Prepares the process once, before its first settings: the UI culture, the PATH, %windir%
+    /// and the installation that ArchiveFolder keeps.
+    /// </summary>
+    public static void Prepare()
     {
+      if (_prepared) return;
+      _prepared = true;
       // The programs speak German; the FRITZ!fax choices and the VDDS menu are there only then.
       System.Globalization.CultureInfo.DefaultThreadCurrentUICulture = new System.Globalization.CultureInfo("de-DE");
       Environment.SetEnvironmentVariable("PATH", Bin + Path.PathSeparator + Environment.GetEnvironmentVariable("PATH"));
       Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "windir"));
       Environment.SetEnvironmentVariable("windir", Path.Combine(Path.GetTempPath(), "windir"));
-    }
-
-    public static void Prepare()
-    {
+      // ArchiveFolder is touched first here and keeps the installation of the test archives' folder.
+      new TestArchive().Dispose();
     }
 
     /// <summary>
@@ -121,13 +139,12 @@ namespace Tests
 
     public TestArchive(ProductID product = ProductID.ValvivexPacs, bool printPreview = true, eInstallType type = eInstallType.ALL)
     {
-      Machine.Prepare();
       _files = new SettingsFiles("settings_installation.xml", "settings_dbserver.xml", "settings_client.xml", "settings_tracer.xml");
-      Dir = Path.Combine(Path.GetTempPath(), "archive-" + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
       Directory.CreateDirectory(Dir);
+      // Saved where the settings are without touching ArchiveFolder, which loads it when first touched.
       new Installation
       {
-        ProductName = "VALVIVEX Archive", ProductVersion = "5.5.0.21198", ProductID = (ushort)product, InstallType = type,
+        PathToXmlFile = Machine.Settings, ProductName = "VALVIVEX Archive", ProductVersion = "5.5.0.21198", ProductID = (ushort)product, InstallType = type,
         ServerName = Environment.MachineName, InstallDir = Dir, TempDir = Dir + "Tmp", CommonSharedFolder = Dir + "CGPACS/", SetupSharedFolder = Dir + "Setup/"
       }.Save();
       new DBServer { DBConnectionString = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + DbFile }.Save();
@@ -135,7 +152,10 @@ namespace Tests
       new ArchiveTracer { TracerFilePath = Dir }.Save();
     }
 
-    public string Dir { get; private set; }
+    public string Dir
+    {
+      get { return Machine.ArchiveDir; }
+    }
 
     public string DbFile
     {

@@ -51,6 +51,19 @@ settings_file settings_client.xml <<XML
 </Client>
 XML
 
+# The firewall exceptions of the archive's programs; a new installation names the first entry.
+settings_file settings_firewall.xml <<XML
+<?xml version="1.0" encoding="utf-8"?>
+<WindowsFirewall>
+  <Apps>
+    <FirewallApp><Name>##AppName##</Name><Path>$INSTALL_DIR/Client/##AppName##.exe</Path></FirewallApp>
+    <FirewallApp><Name>PACS Database Server</Name><Path>$INSTALL_DIR/Server/DBSrv/DBSrv.exe</Path></FirewallApp>
+    <FirewallApp><Name>PACS Document Server</Name><Path>$INSTALL_DIR/Server/DocSrv/DocSrv.exe</Path></FirewallApp>
+    <FirewallApp><Name>PACS Fax Server</Name><Path>$INSTALL_DIR/Common/FaxSrv/FaxServer.exe</Path></FirewallApp>
+  </Apps>
+</WindowsFirewall>
+XML
+
 # The registry keys the installer leaves, in Mono's registry, where they are missing.
 csharp -e '
 System.Action<Microsoft.Win32.RegistryKey, string, string, object> Default = (hive, path, name, value) => {

@@ -17,6 +17,11 @@ cp -r "$ROOT/stubs/setup/media/." "$INSTALL_DIR/Media/"
 # The package placeholder gets the size of a small package: the setup's copy progress counts whole
 # megabytes of the media.
 truncate -s 2M "$INSTALL_DIR/Media/Archive.msi"
+# An installed server keeps its package in Setup, where "Serverdienste neu installieren" repairs it.
+[ -e "$INSTALL_DIR/Setup/Archive.msi" ] || cp "$INSTALL_DIR/Media/Archive.msi" "$INSTALL_DIR/Setup/"
+# Mono's shell execute starts a bare program name from the working directory only (Windows finds
+# msiexec.exe in System32), so the Windows Installer stand-in goes there too.
+cp "$ROOT/bin/msiexec.exe" "$INSTALL_DIR/"
 product_program "$INSTALL_DIR/Media/bin/SPTD" SPTDinst.exe
 product_program "$INSTALL_DIR/Admin" DBCompact.exe
 product_program "$INSTALL_DIR/Server/DcmSrv/MWLServer/Services" CVservice.exe

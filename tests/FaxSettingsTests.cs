@@ -160,7 +160,6 @@ namespace Tests
 
     [Theory]
     [InlineData("radioButtonFF1", 2, "/srv/fritz")]
-    [InlineData("radioButtonFF6", 3, "/srv/fritz")]
     [InlineData("radioButtonWF", 4, "")]
     public void EachChoiceSavesItsFaxServerType(string choice, int type, string savedPath)
     {

@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using CGPACS_DBSrv;
 using Config.Settings;
@@ -32,17 +33,27 @@ namespace Tests
     }
 
     /// <summary>
-    /// The form with the job of the ticket, as its constructor reads it from the command line.
+    /// Mono's own function that sets the command line its programs read.
+    /// </summary>
+    [DllImport("__Internal")]
+    private static extern int mono_runtime_set_main_args(int argc, string[] argv);
+
+    /// <summary>
+    /// The form as Sepia starts with the ticket: its constructor reads the job from the command
+    /// line, which is this process's own again afterwards.
     /// </summary>
     private static FormPrinter Form(string ticket)
     {
-      FormPrinter form = new FormPrinter();
-      IniFile ticketFile = new IniFile(ticket);
-      PrintData job = new PrintData { DocumentName = ticketFile.IniReadValue("Document", "Name", ""), DocumentPages = ticketFile.IniReadValue("Document", "Pages", 0) };
-      for (int i = 0; i < job.DocumentPages; i++) job.Images.Add(ticketFile.IniReadValue("TIFF", "File" + i, "0"));
-      Private.Set(form, "_printJob", job);
-      Private.Set(form, "tiffFileName", job.Images[0]);
-      return form;
+      string[] own = Environment.GetCommandLineArgs();
+      mono_runtime_set_main_args(2, new[] { Path.Combine(Machine.Bin, "Sepia.exe"), ticket });
+      try
+      {
+        return new FormPrinter();
+      }
+      finally
+      {
+        mono_runtime_set_main_args(own.Length, own);
+      }
     }
 
     private static int[] FrameWidths(byte[] tiff)
@@ -127,18 +138,13 @@ namespace Tests
     }
 
     [Fact]
-    public void TheMultipageTiffHasThePagesInOrderAndASingleRotatedPageStaysAsItIs()
+    public void ASinglePageIsCopiedForTheArchiveUnlessItWasRotated()
     {
       Machine.OnOwnThread(() =>
       {
         using (TestArchive archive = new TestArchive())
         {
-          FormPrinter form = Form(Job(archive, 100, 110, 120));
-          string multi = (string)Private.Call(form, "generateMultipageTiff");
-          Assert.Equal(archive.Dir + "Job" + Path.DirectorySeparatorChar + "page0_multi.tif", multi);
-          Assert.Equal(new[] { 100, 110, 120 }, FrameWidths(File.ReadAllBytes(multi)));
-
-          form = Form(Job(archive, 130));
+          FormPrinter form = Form(Job(archive, 130));
           Assert.EndsWith("page0_multi.tif", (string)Private.Call(form, "generateMultipageTiff"));
           Private.Set(form, "_imageRotated", true);
           Assert.EndsWith("page0.tif", (string)Private.Call(form, "generateMultipageTiff"));

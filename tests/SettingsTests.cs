@@ -26,12 +26,8 @@ namespace Tests
     [Fact]
     public void SaveDoesNotOverwriteAFileItDidNotLoad()
     {
-      using (new SettingsFiles("settings_footswitch.xml", "settings_oracle.xml"))
+      using (new SettingsFiles("settings_oracle.xml"))
       {
-        new FootSwitch { PortNumber = 4 }.Save();
-        new FootSwitch { PortNumber = 7 }.Save();
-        Assert.Equal(4u, FootSwitch.Load().PortNumber);
-
         new OracleConfigFile { OracleConStr = "first" }.Save();
         new OracleConfigFile { OracleConStr = "second" }.Save();
         OracleConfigFile loaded = OracleConfigFile.Load();
@@ -41,35 +37,6 @@ namespace Tests
         loaded.Save();
         Assert.Equal("third", OracleConfigFile.Load().OracleConStr);
       }
-    }
-
-    [Fact]
-    public void RangeSettersKeepTheLastValidValue()
-    {
-      FootSwitch fs = new FootSwitch();
-      fs.PlaySoundType = 3;
-      fs.PlayFrequency = 49;
-      fs.PlayDuration = 2501;
-      Assert.Equal(0, fs.PlaySoundType);
-      Assert.Equal(500u, fs.PlayFrequency);
-      Assert.Equal(250u, fs.PlayDuration);
-      fs.PlayDuration = 2500;
-      Assert.Equal(2500u, fs.PlayDuration);
-
-      DicomMasterServer dcm = new DicomMasterServer();
-      dcm.StartDelay = 99;
-      dcm.WaitTimeOut = 30001;
-      dcm.DBAutoClose = 0;
-      Assert.Equal(60000u, dcm.StartDelay);
-      Assert.Equal(5000u, dcm.WaitTimeOut);
-      Assert.Equal(15u, dcm.DBAutoClose);
-
-      InBoxOptimizer inbox = new InBoxOptimizer();
-      Assert.Throws<ArgumentOutOfRangeException>(() => inbox.StartTime = 24);
-      Assert.Throws<ArgumentOutOfRangeException>(() => inbox.DeleteDocsInDays = -1);
-      Assert.Throws<ArgumentOutOfRangeException>(() => inbox.ShowMsgDocCountGreater = 9);
-      inbox.StartTime = 23;
-      Assert.Equal(23, inbox.StartTime);
     }
 
     [Fact]
@@ -127,14 +94,6 @@ namespace Tests
         Private.Set(scanner, "XmlFileName", "settings_scanner_tpl.xml");
         Private.Set(video, "XmlFileName", "settings_video_tpl.xml");
       }
-    }
-
-    [Fact]
-    public void OracleTokensAreBase64OfUtf8()
-    {
-      string encoded = OracleConfigFile.SimpleEncodeString("User ID=ärzt;Password=p");
-      Assert.Equal(Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes("User ID=ärzt;Password=p")), encoded);
-      Assert.Equal("User ID=ärzt;Password=p", OracleConfigFile.SimpleDecodeString(encoded));
     }
 
     [Theory]

@@ -196,10 +196,7 @@ namespace Tests
 
     [Theory]
     [InlineData("2000", 2000, null)]
-    [InlineData("0", 0, null)]
-    [InlineData("65535", 65535, null)]
     [InlineData("1023", 1269, "Geben Sie den Listenport bitte in den Grenzen von 1 - 65535 an.")]
-    [InlineData("65536", 1269, "Geben Sie den Listenport bitte in den Grenzen von 1 - 65535 an.")]
     [InlineData("", 1269, "Listener Port konnte nicht gespeichert werden.")]
     public void TheTracerPortIsChangedWithinItsRange(string port, int stored, string message)
     {

@@ -1,6 +1,7 @@
 // Stand-in for the archive web service, which is not available here: a small HTTP server on
-// 127.0.0.1 with the calls the web service client makes, keeping external messaging clients,
-// messages and tokens in memory and accepting only the user and password it is started with.
+// 127.0.0.1 with the calls the web service client makes, keeping external messaging clients in
+// memory, taking messages from known clients, issuing tokens, and accepting only the user and
+// password it is started with.
 // Passwords arrive base64-encoded. Start: mono ArchiveWebService.exe PORT USER PASSWORD
 using System;
 using System.Collections.Generic;
@@ -27,9 +28,6 @@ namespace StandIn.ArchiveWebService
       _user = user;
       _password = password;
     }
-
-    public List<Message> Messages { get; } = new List<Message>();
-    public List<string> Tokens { get; } = new List<string>();
 
     private static int Main(string[] args)
     {
@@ -141,15 +139,10 @@ namespace StandIn.ArchiveWebService
           AddExternalMessageRequest send = Read<AddExternalMessageRequest>(body, r => r.Username, r => r.Password);
           MessagingClient sender = _clients.FirstOrDefault(c => c.SessionId == send.MessageClientId);
           if (sender == null || send.Message == null) return false;
-          send.Message.SenderSessionId = sender.SessionId;
-          send.Message.SenderName = sender.Name;
-          Messages.Add(send.Message);
           return true;
         case "POST /auth/token":
           Read<AuthTokenRequest>(body, r => r.Username, r => r.Password);
-          string token = Convert.ToBase64String(Guid.NewGuid().ToByteArray());
-          Tokens.Add(token);
-          return token;
+          return Convert.ToBase64String(Guid.NewGuid().ToByteArray());
         default:
           throw new KeyNotFoundException(call);
       }

@@ -1,6 +1,5 @@
 // Stand-in for the Windows Script Host (IWshRuntimeLibrary), which this machine lacks: shortcuts
 // that keep their fields in the shortcut file as "name=value" lines, and the size of a folder.
-using System.Collections.Generic;
 using System.IO;
 using System.Runtime.InteropServices;
 
@@ -8,9 +7,7 @@ namespace IWshRuntimeLibrary
 {
   public interface IWshShortcut
   {
-    string FullName { get; }
     string TargetPath { get; set; }
-    string Arguments { get; set; }
     string WorkingDirectory { get; set; }
     string Description { get; set; }
     int WindowStyle { get; set; }
@@ -20,7 +17,7 @@ namespace IWshRuntimeLibrary
   public class WshShell
   {
     /// <summary>
-    /// The shortcut at the path, with the fields of an existing shortcut file.
+    /// A new shortcut at the path.
     /// </summary>
     public object CreateShortcut(string pathLink)
     {
@@ -30,43 +27,27 @@ namespace IWshRuntimeLibrary
 
   internal class WshShortcut : IWshShortcut
   {
+    private readonly string _fullName;
+
     public WshShortcut(string fullName)
     {
-      FullName = fullName;
-      Dictionary<string, string> fields = new Dictionary<string, string>();
-      if (File.Exists(fullName))
-      {
-        foreach (string line in File.ReadAllLines(fullName))
-        {
-          int equals = line.IndexOf('=');
-          if (equals > 0) fields[line.Substring(0, equals)] = line.Substring(equals + 1);
-        }
-      }
-      string value;
-      TargetPath = fields.TryGetValue("TargetPath", out value) ? value : "";
-      Arguments = fields.TryGetValue("Arguments", out value) ? value : "";
-      WorkingDirectory = fields.TryGetValue("WorkingDirectory", out value) ? value : "";
-      Description = fields.TryGetValue("Description", out value) ? value : "";
-      WindowStyle = fields.TryGetValue("WindowStyle", out value) ? int.Parse(value) : 1;
+      _fullName = fullName;
     }
 
-    public string FullName { get; private set; }
-    public string TargetPath { get; set; }
-    public string Arguments { get; set; }
-    public string WorkingDirectory { get; set; }
-    public string Description { get; set; }
-    public int WindowStyle { get; set; }
+    public string TargetPath { get; set; } = "";
+    public string WorkingDirectory { get; set; } = "";
+    public string Description { get; set; } = "";
+    public int WindowStyle { get; set; } = 1;
 
     /// <summary>
     /// Writes the shortcut file; its folder must exist, as with the Windows Script Host.
     /// </summary>
     public void Save()
     {
-      File.WriteAllLines(FullName, new[]
+      File.WriteAllLines(_fullName, new[]
       {
         "[Shortcut]",
         "TargetPath=" + TargetPath,
-        "Arguments=" + Arguments,
         "WorkingDirectory=" + WorkingDirectory,
         "Description=" + Description,
         "WindowStyle=" + WindowStyle

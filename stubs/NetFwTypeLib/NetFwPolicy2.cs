@@ -3,9 +3,6 @@
 // HKLM\SYSTEM\CurrentControlSet\Services\SharedAccess\Parameters\FirewallPolicy, the rules as
 // values of FirewallRules and the on/off switch as EnableFirewall of StandardProfile (on when it
 // is missing).
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using Microsoft.Win32;
 
 namespace NetFwTypeLib
@@ -39,9 +36,8 @@ namespace NetFwTypeLib
     bool Enabled { get; set; }
   }
 
-  public interface INetFwRules : IEnumerable
+  public interface INetFwRules
   {
-    int Count { get; }
     void Add(INetFwRule rule);
     void Remove(string name);
   }
@@ -78,11 +74,6 @@ namespace NetFwTypeLib
       }
     }
 
-    public int Count
-    {
-      get { return Stored().Count; }
-    }
-
     /// <summary>
     /// Stores the rule; a rule of the same name is replaced.
     /// </summary>
@@ -102,35 +93,6 @@ namespace NetFwTypeLib
       {
         rules.DeleteValue(name, false);
       }
-    }
-
-    public IEnumerator GetEnumerator()
-    {
-      return Stored().GetEnumerator();
-    }
-
-    private List<INetFwRule> Stored()
-    {
-      List<INetFwRule> list = new List<INetFwRule>();
-      using (RegistryKey rules = Registry.LocalMachine.CreateSubKey(PolicyKey + @"\FirewallRules"))
-      {
-        foreach (string name in rules.GetValueNames())
-        {
-          Dictionary<string, string> fields = new Dictionary<string, string>();
-          foreach (string field in ((string)rules.GetValue(name)).Split('|'))
-          {
-            int equals = field.IndexOf('=');
-            if (equals > 0) fields[field.Substring(0, equals)] = field.Substring(equals + 1);
-          }
-          list.Add(new NetFwRule
-          {
-            Name = fields["Name"], ApplicationName = fields["App"], Enabled = fields["Active"] == "TRUE",
-            Action = fields["Action"] == "Allow" ? NET_FW_ACTION_.NET_FW_ACTION_ALLOW : NET_FW_ACTION_.NET_FW_ACTION_BLOCK,
-            Direction = fields["Dir"] == "In" ? NET_FW_RULE_DIRECTION_.NET_FW_RULE_DIR_IN : NET_FW_RULE_DIRECTION_.NET_FW_RULE_DIR_OUT
-          });
-        }
-      }
-      return list;
     }
   }
 }

@@ -36,11 +36,6 @@ namespace System.ServiceProcess
     /// </summary>
     public string ServiceName { get; private set; }
 
-    public string DisplayName
-    {
-      get { return (string)Read("DisplayName", ServiceName); }
-    }
-
     public ServiceControllerStatus Status
     {
       get { return (ServiceControllerStatus)(int)Read("State", (int)ServiceControllerStatus.Stopped); }
@@ -101,14 +96,6 @@ namespace System.ServiceProcess
         if (DateTime.Now >= end) throw new TimeoutException("Time out has expired and the operation has not been completed.");
         Threading.Thread.Sleep(250);
       }
-    }
-
-    public void Refresh()
-    {
-    }
-
-    public void Close()
-    {
     }
 
     public void Dispose()

@@ -196,8 +196,3 @@ unsigned LsaClose(void *policy)
     free(policy);
     return 0;
 }
-
-unsigned LsaNtStatusToWinError(unsigned status)
-{
-    return status;
-}

@@ -3,11 +3,19 @@ using Xunit;
 
 namespace Tests
 {
-  public class ConfigServiceTests
+  public sealed class ConfigServiceTests : System.IDisposable
   {
+    private readonly RegistryAsFound _registry;
+
     public ConfigServiceTests()
     {
       Machine.Prepare();
+      _registry = new RegistryAsFound();
+    }
+
+    public void Dispose()
+    {
+      _registry.PutBack();
     }
 
     [Fact]

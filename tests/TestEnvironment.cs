@@ -24,8 +24,8 @@ namespace Tests
       foreach (string name in names)
       {
         // A backup left by an aborted run is the machine's own file; the file beside it is not.
-        if (File.Exists(Path(name) + ".testbackup")) File.Delete(Path(name));
-        else if (File.Exists(Path(name))) File.Move(Path(name), Path(name) + ".testbackup");
+        if (File.Exists(Backup(name))) File.Delete(Path(name));
+        else if (File.Exists(Path(name))) File.Move(Path(name), Backup(name));
       }
     }
 
@@ -34,12 +34,21 @@ namespace Tests
       return Machine.Settings + name;
     }
 
+    /// <summary>
+    /// Where the machine's file waits: a name that the programs' searches, such as the setup's
+    /// "settings_video*", do not find.
+    /// </summary>
+    private static string Backup(string name)
+    {
+      return Machine.Settings + "testbackup." + name;
+    }
+
     public void Dispose()
     {
       foreach (string name in _names)
       {
         File.Delete(Path(name));
-        if (File.Exists(Path(name) + ".testbackup")) File.Move(Path(name) + ".testbackup", Path(name));
+        if (File.Exists(Backup(name))) File.Move(Backup(name), Path(name));
       }
     }
   }
@@ -126,16 +135,19 @@ namespace Tests
 namespace Tests
 {
   using System.Collections.Generic;
+  using System.Linq;
   using System.Reflection;
+  using Microsoft.Win32;
 
   /// <summary>
   /// An installation of the archive in a folder of its own: the installation, database, client
   /// and tracer settings point into it, and the database server stand-in keeps its SQLite file
-  /// there. The settings files of the machine are put back after.
+  /// there. The settings files and the registry of the machine are put back after.
   /// </summary>
   public sealed class TestArchive : IDisposable
   {
     private readonly SettingsFiles _files;
+    private readonly RegistryAsFound _registry = new RegistryAsFound();
 
     public TestArchive(ProductID product = ProductID.ValvivexPacs, bool printPreview = true, eInstallType type = eInstallType.ALL)
     {
@@ -173,7 +185,61 @@ namespace Tests
     public void Dispose()
     {
       _files.Dispose();
+      _registry.PutBack();
       Directory.Delete(Dir, true);
+    }
+  }
+
+  /// <summary>
+  /// The keys and values of Mono's registry in the hives that the programs write, as they were
+  /// found. PutBack removes the keys and values added since and gives the others their values.
+  /// </summary>
+  public sealed class RegistryAsFound
+  {
+    private static readonly RegistryKey[] Hives = { Registry.LocalMachine, Registry.ClassesRoot };
+
+    // Mono keeps key names in lower case, and value names as they are written.
+    private readonly Dictionary<string, Dictionary<string, Tuple<object, RegistryValueKind>>> _keys =
+      new Dictionary<string, Dictionary<string, Tuple<object, RegistryValueKind>>>(StringComparer.OrdinalIgnoreCase);
+
+    public RegistryAsFound()
+    {
+      foreach (RegistryKey hive in Hives) Read(hive, hive.Name);
+    }
+
+    private void Read(RegistryKey key, string path)
+    {
+      _keys[path] = key.GetValueNames().ToDictionary(name => name,
+        name => Tuple.Create(key.GetValue(name, null, RegistryValueOptions.DoNotExpandEnvironmentNames), key.GetValueKind(name)));
+      foreach (string name in key.GetSubKeyNames())
+      {
+        using (RegistryKey subKey = key.OpenSubKey(name)) Read(subKey, path + @"\" + name);
+      }
+    }
+
+    public void PutBack()
+    {
+      foreach (RegistryKey hive in Hives)
+      {
+        foreach (string path in _keys.Keys.Where(path => path.StartsWith(hive.Name + @"\")))
+        {
+          hive.CreateSubKey(path.Substring(hive.Name.Length + 1)).Close();
+        }
+        PutBack(hive, hive.Name);
+        hive.Flush();
+      }
+    }
+
+    private void PutBack(RegistryKey key, string path)
+    {
+      Dictionary<string, Tuple<object, RegistryValueKind>> values = _keys[path];
+      foreach (string name in key.GetValueNames().Where(name => !values.ContainsKey(name))) key.DeleteValue(name);
+      foreach (var value in values) key.SetValue(value.Key, value.Value.Item1, value.Value.Item2);
+      foreach (string name in key.GetSubKeyNames())
+      {
+        if (!_keys.ContainsKey(path + @"\" + name)) key.DeleteSubKeyTree(name);
+        else using (RegistryKey subKey = key.OpenSubKey(name, true)) PutBack(subKey, path + @"\" + name);
+      }
     }
   }
 

@@ -12,6 +12,7 @@ namespace Tests
     public void RegEditReadsAndWritesMonosRegistry()
     {
       const string path = @"SOFTWARE\SYSALIN\RegEditTest";
+      RegistryAsFound found = new RegistryAsFound();
       Registry.LocalMachine.CreateSubKey(path + @"\Sub").Close();
       try
       {
@@ -35,7 +36,7 @@ namespace Tests
       }
       finally
       {
-        Registry.LocalMachine.DeleteSubKeyTree(path);
+        found.PutBack();
       }
     }
 

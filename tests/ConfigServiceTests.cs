@@ -23,29 +23,22 @@ namespace Tests
     {
       const string name = "Test Archive Service";
       ConfigService.RemoveService(name);
-      try
-      {
-        Assert.True(ConfigService.InstallService(name, "A service of the tests.", @"C:\App\Test.exe"));
-        Assert.True(ConfigService.IsServiceInstalled(name));
+      Assert.True(ConfigService.InstallService(name, "A service of the tests.", @"C:\App\Test.exe"));
+      Assert.True(ConfigService.IsServiceInstalled(name));
 
-        string account;
-        Assert.True(ConfigService.ServiceRunningWith(name, out account));
-        Assert.Equal("LocalSystem", account);
-        Assert.True(ConfigService.ChangeLogon(name, @".\faxuser", "secret"));
-        Assert.True(ConfigService.ServiceRunningWith(name, out account));
-        Assert.Equal(@".\faxuser", account);
+      string account;
+      Assert.True(ConfigService.ServiceRunningWith(name, out account));
+      Assert.Equal("LocalSystem", account);
+      Assert.True(ConfigService.ChangeLogon(name, @".\faxuser", "secret"));
+      Assert.True(ConfigService.ServiceRunningWith(name, out account));
+      Assert.Equal(@".\faxuser", account);
 
-        Assert.True(ConfigService.ChangeServiceStartOption(name, true, false));
-        Assert.True(ConfigService.StartService(name, 2));
-        Assert.True(ConfigService.StopService(name, 2));
+      Assert.True(ConfigService.ChangeServiceStartOption(name, true, false));
+      Assert.True(ConfigService.StartService(name, 2));
+      Assert.True(ConfigService.StopService(name, 2));
 
-        Assert.True(ConfigService.RemoveService(name));
-        Assert.False(ConfigService.IsServiceInstalled(name));
-      }
-      finally
-      {
-        ConfigService.RemoveService(name);
-      }
+      Assert.True(ConfigService.RemoveService(name));
+      Assert.False(ConfigService.IsServiceInstalled(name));
     }
 
     [Fact]

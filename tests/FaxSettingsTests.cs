@@ -51,9 +51,6 @@ namespace Tests
 
     public void Dispose()
     {
-      ConfigService.RemoveService(Service);
-      Registry.LocalMachine.CreateSubKey(RunKey).DeleteValue("FaxDispatcher", false);
-      Registry.ClassesRoot.DeleteSubKeyTree(@"TIFImage.Document\shell\printto", false);
       _faxFile.Dispose();
       _archive.Dispose();
     }

@@ -80,35 +80,28 @@ namespace Tests
         using (SetupInstallation setup = new SetupInstallation(demoData: true))
         {
           Media(setup.Archive);
-          try
+          using (FormMain form = Run(setup, "ConfigureNewInstallation"))
           {
-            using (FormMain form = Run(setup, "ConfigureNewInstallation"))
-            {
-              string dir = setup.Archive.Dir;
-              Assert.Equal("Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + dir + "Data/PraxisArchiv.mdb", DBServer.Load().DBConnectionString);
-              Assert.Equal(dir + @"CGPACS\", Installation.Load().CommonSharedFolder);
-              Assert.True(File.Exists(SettingsFiles.Path("settings_client.xml")));
-              Assert.Equal(dir + @"Server\DcmSrv\MWLServer\Store", DicomMasterServer.Load().DirToWatch);
-              // The database settings now name the new database.
-              Assert.Equal(new[] { Environment.MachineName, Environment.MachineName }, setup.Archive.Query("SELECT ComputerName FROM Server").Select(r => (string)r[0]));
-              Assert.True(File.Exists(dir + "Setup/Archive.msi"));
-              Assert.True(File.Exists(dir + "Setup/bin/Msi/Printer.msi"));
-              Assert.True(File.Exists(dir + "CGPACS/MS Word Templates/1/Arztbrief.dot"));
-              Assert.True(File.Exists(dir + "CGPACS/Print/Default/Rezept.lst"));
-              Assert.True(File.Exists(dir + "DokuServ/0002/00000001.wd2"));
-              Assert.True(ConfigService.IsServiceInstalled("sptd"));
-              Assert.True(File.Exists(dir + "Handbuch.lnk"));
-              Assert.True(File.Exists(dir + "Archivdrucker einrichten.lnk"));
-              // ArchiveFolder keeps the first installation that the process loaded: a test archive's, in the same folder.
-              Assert.Equal(ArchiveFolder.CommonLibs + "ArchiveShellExt.dll", Machine.Value(@"CLSID\{6C2B8F0D-57A4-4E4B-9F1C-3D0A6B2E71C5}\InprocServer32", "", Registry.ClassesRoot));
-              string[] rows = Private.Get<DataGridView>(form, "dataGridViewMessages").Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells[0].Value).ToArray();
-              Assert.Contains(rows, r => r.EndsWith(" - CGPACS"));
-              Assert.Contains("Unexpected error occurred in 'ConfigureNewInstallation'.", Log());
-            }
-          }
-          finally
-          {
-            ConfigService.RemoveService("sptd");
+            string dir = setup.Archive.Dir;
+            Assert.Equal("Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + dir + "Data/PraxisArchiv.mdb", DBServer.Load().DBConnectionString);
+            Assert.Equal(dir + @"CGPACS\", Installation.Load().CommonSharedFolder);
+            Assert.True(File.Exists(SettingsFiles.Path("settings_client.xml")));
+            Assert.Equal(dir + @"Server\DcmSrv\MWLServer\Store", DicomMasterServer.Load().DirToWatch);
+            // The database settings now name the new database.
+            Assert.Equal(new[] { Environment.MachineName, Environment.MachineName }, setup.Archive.Query("SELECT ComputerName FROM Server").Select(r => (string)r[0]));
+            Assert.True(File.Exists(dir + "Setup/Archive.msi"));
+            Assert.True(File.Exists(dir + "Setup/bin/Msi/Printer.msi"));
+            Assert.True(File.Exists(dir + "CGPACS/MS Word Templates/1/Arztbrief.dot"));
+            Assert.True(File.Exists(dir + "CGPACS/Print/Default/Rezept.lst"));
+            Assert.True(File.Exists(dir + "DokuServ/0002/00000001.wd2"));
+            Assert.True(ConfigService.IsServiceInstalled("sptd"));
+            Assert.True(File.Exists(dir + "Handbuch.lnk"));
+            Assert.True(File.Exists(dir + "Archivdrucker einrichten.lnk"));
+            // ArchiveFolder keeps the first installation that the process loaded: a test archive's, in the same folder.
+            Assert.Equal(ArchiveFolder.CommonLibs + "ArchiveShellExt.dll", Machine.Value(@"CLSID\{6C2B8F0D-57A4-4E4B-9F1C-3D0A6B2E71C5}\InprocServer32", "", Registry.ClassesRoot));
+            string[] rows = Private.Get<DataGridView>(form, "dataGridViewMessages").Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells[0].Value).ToArray();
+            Assert.Contains(rows, r => r.EndsWith(" - CGPACS"));
+            Assert.Contains("Unexpected error occurred in 'ConfigureNewInstallation'.", Log());
           }
         }
       });

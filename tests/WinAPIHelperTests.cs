@@ -26,13 +26,27 @@ namespace Tests
           Assert.Equal("", reg.RegValue("Missing"));
           Assert.Equal("-1", reg.RegValueInSubKey("Missing", "Sub"));
           Assert.Equal(eRegError.VALUE_NOT_FOUND, reg.LastError);
+          Assert.Equal("", reg.RegValueInSubKey("Missing", "Nothing"));
+          Assert.Equal(eRegError.KEY_NOT_FOUND, reg.LastError);
+          Assert.Equal(-1, reg.RegValueInSubKeyAsInt("Port", "Nothing"));
+          Assert.Equal(eRegError.KEY_NOT_FOUND, reg.LastError);
+
+          // Writes through the key opened read-only, to a subkey, and by path while a key is open.
+          reg.WriteRegistryValue("ServerName", "SRV2");
+          reg.WriteRegistryValue("ServerName", "SRV3", "Sub");
+          Assert.Equal("SRV2", reg.RegValue("ServerName"));
+          reg.WriteRegistryValueInKey(path + @"\Sub", "Port", "1270");
         }
+        Assert.Equal("SRV2", RegEdit.RegValue(path, "ServerName"));
+        Assert.Equal("SRV3", RegEdit.RegValue(path + @"\Sub", "ServerName"));
+        Assert.Equal("1270", RegEdit.RegValue(path + @"\Sub", "Port"));
         using (RegEdit reg = new RegEdit(eRegHive.HKLM, path, true))
         {
           reg.DeleteRegistryValue("Port");
           Assert.Equal(0, reg.RegValueAsInt("Port"));
         }
         Assert.Throws<ArgumentException>(() => new RegEdit(eRegHive.HKLM, path + @"\Nothing", false));
+        Assert.False(SharedFolder.Create(Path.Combine(Path.GetTempPath(), "NoSuchFolder"), "NoShare"));
       }
       finally
       {

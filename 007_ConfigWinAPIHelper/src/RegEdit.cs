@@ -16,8 +16,8 @@ namespace Config.WinAPIHelper
         /// </summary>
         private RegistryKey _mainKey;
         /// <summary>
-        /// Currently open subkey, or null. OpenSubKey(bool) reopens it only when it is null, so a
-        /// key left open read-only is reused as-is by a later write.
+        /// Currently open subkey, or null. OpenSubKey(bool) reopens it when it is null, and for
+        /// every write, so that a write never reuses a key left open read-only.
         /// </summary>
         private RegistryKey _regKey;
         private string      _regPath;
@@ -64,7 +64,7 @@ namespace Config.WinAPIHelper
         public RegEdit()
         {
             // The default path is fixed and opened read-only. Writes through this instance go
-            // through OpenSubKey(true), but that reuses this read-only handle until it is closed.
+            // through OpenSubKey(true), which reopens the key writable.
             SetHive(eRegHive.HKLM); _regPath = @"SOFTWARE\SYSALIN\PACS";
             _regKey = _mainKey.OpenSubKey(_regPath);
             if (_regKey == null)
@@ -177,11 +177,18 @@ namespace Config.WinAPIHelper
         /// </exception>
         private void OpenSubKey(bool write)
         {       
-            // This is a no-op when a key is already open, whatever its access mode, or when no
-            // path is set. In the latter case callers then dereference a null _regKey.
+            // A write always reopens the key, writable and at the current RegPath. A read is a
+            // no-op when a key is already open. With no path set, callers then dereference a null
+            // _regKey.
+            if (write && (_regKey != null))
+            {
+                _regKey.Close();
+                _regKey = null;
+            }
             if ((_regKey == null) && (_regPath != null))
             {
-                _regKey = _mainKey.OpenSubKey(_regPath, write);
+                // A subPath given to a write or delete overload opens the subkey below RegPath.
+                _regKey = _mainKey.OpenSubKey(_subPath == null ? _regPath : _regPath + @"\" + _subPath, write);
                 if (_regKey == null)
                     throw new ArgumentException("The registry key doesn't exist.");
             }
@@ -202,11 +209,11 @@ namespace Config.WinAPIHelper
 
         private void CloseSubKey()
         {
+            // _subPath is cleared on every close, so a subPath given to a write or delete overload
+            // lasts for one call only.
+            _subPath = null;
             if (_regKey != null)
             {
-                // _subPath is cleared on every close, so a subPath given to a write or delete
-                // overload lasts for one call only.
-                _subPath = null;
                 _regKey.Close();
                 _regKey = null;
             }
@@ -379,14 +386,14 @@ namespace Config.WinAPIHelper
             {
                 RegistryKey mainKey = null;
 
-                mainKey = _mainKey;
+                mainKey = _mainKey.OpenSubKey(RegPath + @"\" + subPath);
                 // If the subkey is missing, OpenSubKey returns null and GetValue throws
                 // NullReferenceException, which the general catch maps to KEY_NOT_FOUND. "-1"
                 // marks a missing value.
-                regValue = (string)mainKey.OpenSubKey(RegPath + @"\" + subPath).GetValue(valueName, "-1");
-                // This closes the shared hive root held in _mainKey, not a subkey. The opened
-                // subkey itself is never closed here.
+                regValue = (string)mainKey.GetValue(valueName, "-1");
                 mainKey.Close();
+                if (regValue == "-1") LastError = eRegError.VALUE_NOT_FOUND;
+                else LastError = eRegError.SUCCESS;
             }
             catch (System.Security.SecurityException)
             {
@@ -395,13 +402,6 @@ namespace Config.WinAPIHelper
             catch (Exception)
             {
                 LastError = eRegError.KEY_NOT_FOUND;
-            }
-            finally
-            {
-                // The finally block overwrites whatever the catch blocks set, so on any exception
-                // regValue is still "" and LastError ends up SUCCESS.
-                if (regValue == "-1") LastError = eRegError.VALUE_NOT_FOUND;
-                else LastError = eRegError.SUCCESS;
             }
             return regValue;
         }
@@ -414,16 +414,18 @@ namespace Config.WinAPIHelper
         /// <param name="subPath">Path to be appended w.r.t. RegPath</param>
         public int RegValueInSubKeyAsInt(string valueName, string subPath)
         {
-            int regValue = 0;
+            int regValue = -1;
             try
             {
                 RegistryKey mainKey = null;
 
-                mainKey = _mainKey;
+                mainKey = _mainKey.OpenSubKey(RegPath + @"\" + subPath);
                 // A missing value returns the default -1. A stored DWORD that really is -1
                 // (0xFFFFFFFF) cannot be told apart from a missing value.
-                regValue = (int) mainKey.OpenSubKey(RegPath + @"\" + subPath).GetValue(valueName, -1);
+                regValue = (int) mainKey.GetValue(valueName, -1);
                 mainKey.Close();
+                if (regValue == -1) LastError = eRegError.VALUE_NOT_FOUND;
+                else LastError = eRegError.SUCCESS;
             }
             catch (System.Security.SecurityException)
             {
@@ -432,13 +434,6 @@ namespace Config.WinAPIHelper
             catch (Exception)
             {
                 LastError = eRegError.KEY_NOT_FOUND;
-            }
-            finally
-            {
-                // Like the string version, this overrides the catch results. An exception leaves
-                // 0, so LastError becomes SUCCESS.
-                if (regValue == -1) LastError = eRegError.VALUE_NOT_FOUND;
-                else LastError = eRegError.SUCCESS;
             }
             return regValue;
         }
@@ -461,21 +456,31 @@ namespace Config.WinAPIHelper
             try
             {
                 // regPath is relative to the hive, not to RegPath. Every failure, including a
-                // missing key or a non-string value, returns "" without touching LastError.
-                regValue = (string)_mainKey.OpenSubKey(regPath).GetValue(valueName, "");
+                // missing key or a non-string value, returns "" and sets LastError.
+                using (RegistryKey key = _mainKey.OpenSubKey(regPath))
+                {
+                    regValue = (string)key.GetValue(valueName, "");
+                }
+            }
+            catch (System.Security.SecurityException)
+            {
+                LastError = eRegError.ACCESS_DENIED;
             }
             catch (Exception)
             {
-                //do nothing.
+                LastError = eRegError.KEY_NOT_FOUND;
             }
             return regValue;
         }
 
         public int RegValueInKeyAsInt(string regPath, string valueName)
         {
-            // There is no error handling. A missing key throws NullReferenceException, and a
-            // non-DWORD value throws InvalidCastException.
-            return (int) _mainKey.OpenSubKey(regPath).GetValue(valueName, -1);
+            // A missing key reads as a missing value, -1. A non-DWORD value throws
+            // InvalidCastException.
+            using (RegistryKey key = _mainKey.OpenSubKey(regPath))
+            {
+                return key == null ? -1 : (int) key.GetValue(valueName, -1);
+            }
         }
 
         public bool RegValueInKeyAsBool(string regPath, string valueName)
@@ -519,8 +524,7 @@ namespace Config.WinAPIHelper
         /// <param name="value">Value to be written.</param>
         public void WriteRegistryValueInKey(string regPath, string valueName, string value)
         {
-            // Only the path field changes. If a key is already open, OpenSubKey(true) keeps it and
-            // the write goes to the old key. On a fresh or closed instance the new path is opened.
+            // Only the path field changes. The write reopens the key at the new path.
             _regPath = regPath;
             WriteRegistryValue(valueName, value);
         }
@@ -560,8 +564,8 @@ namespace Config.WinAPIHelper
         }
         public void WriteRegistryValue(string valueName, string value, string subPath)
         {
-            // This subPath is kept only until the next CloseSubKey. The write itself targets the
-            // key at _regPath.
+            // This subPath is kept only until the next CloseSubKey. The write targets the subkey
+            // at _regPath\subPath.
             _subPath = subPath;
             WriteRegistryValue(valueName, value);
         }
@@ -669,8 +673,8 @@ namespace Config.WinAPIHelper
         public void CreatePath(string newPath)
         {
             // This needs an open _regKey, otherwise it throws NullReferenceException. The returned
-            // key is not kept or closed here.
-            _regKey.CreateSubKey(newPath);
+            // key is not kept.
+            _regKey.CreateSubKey(newPath).Close();
         }
     }
     #endregion

@@ -66,8 +66,8 @@ namespace Config.WinAPIHelper
                     ShareDescription = shareDescription
                 };
 
-                // Every failure, including ArgumentException, access errors and WMI errors, is
-                // reduced to false. "Folder is already shared" also returns true.
+                // Every failure, including ArgumentException, a missing folder, access errors and
+                // WMI errors, is reduced to false. "Folder is already shared" also returns true.
                 newShareFolder.Create();
                 isSuccess = true;
             }
@@ -87,8 +87,7 @@ namespace Config.WinAPIHelper
             // Null paths or names throw NullReferenceException here rather than ArgumentException.
             if ((_folderPath.Length == 0) || _shareName.Length == 0) throw new ArgumentException();
             DirectoryInfo _dirInfo = new DirectoryInfo(_folderPath);
-            // A folder that does not exist is silently skipped. No share is created and no error
-            // is raised.
+            // A folder that does not exist cannot be shared, which the else branch below reports.
             if (_dirInfo.Exists)
             {
                 //Add the Everyone account to the Folder Permissions.
@@ -98,9 +97,8 @@ namespace Config.WinAPIHelper
                 var ntAccount = (NTAccount)sec.Translate(typeof(NTAccount));
 
                 DirectorySecurity acl = _dirInfo.GetAccessControl();
-                // The rule inherits to files and subfolders, but NoPropagateInherit limits it to
-                // direct children only.
-                acl.AddAccessRule(new FileSystemAccessRule(ntAccount.Value, FileSystemRights.FullControl, InheritanceFlags.ObjectInherit | InheritanceFlags.ContainerInherit, PropagationFlags.NoPropagateInherit, AccessControlType.Allow));
+                // The rule inherits to all files and subfolders below the folder.
+                acl.AddAccessRule(new FileSystemAccessRule(ntAccount.Value, FileSystemRights.FullControl, InheritanceFlags.ObjectInherit | InheritanceFlags.ContainerInherit, PropagationFlags.None, AccessControlType.Allow));
                 _dirInfo.SetAccessControl(acl);
 
                 if (_dirInfo != null)
@@ -195,9 +193,13 @@ namespace Config.WinAPIHelper
                         string escapedShareName = ShareName.Replace("\\", "\\\\").Replace("'", "\\'");
                         ManagementObject set = new ManagementObject(classShare.Path + ".Name='" + escapedShareName + "'");
                         // Add(or edit) the DACL to the share
-                        set.InvokeMethod("SetShareInfo", new object[] { Int32.MaxValue, _shareDescription, securityDescriptor });
+                        set.InvokeMethod("SetShareInfo", new object[] { _maxAllowed, _shareDescription, securityDescriptor });
                     }
                 }
+            }
+            else
+            {
+                throw new DirectoryNotFoundException(_folderPath);
             }
         }
         #endregion

@@ -73,26 +73,28 @@ namespace Tests
     [Fact]
     public void ScannerAndVideoSettingsUseOneFilePerDevice()
     {
-      using (new SettingsFiles("settings_scanner_2.xml", "settings_video_3.xml"))
+      using (new SettingsFiles("settings_scanner_2.xml", "settings_scanner_5.xml", "settings_video_3.xml", "settings_video_4.xml"))
       {
         DSScanner scanner = new DSScanner();
         scanner.ChangeFileName(2);
+        new DSScanner().ChangeFileName(5);
         scanner.Preference1 = 9;
         scanner.Save();
         Assert.False(File.Exists(SettingsFiles.Path("settings_scanner_2.xml")));
         scanner.Valid = true;
         scanner.Save();
-        Assert.True(File.Exists(SettingsFiles.Path("settings_scanner_2.xml")));
-        Assert.Equal(9u, DSScanner.Load().Preference1);
+        Assert.Contains("<Preference1>9</Preference1>", File.ReadAllText(SettingsFiles.Path("settings_scanner_2.xml")));
+        Assert.False(File.Exists(SettingsFiles.Path("settings_scanner_5.xml")));
 
         DSVideo video = new DSVideo { FrameRate = 25, Valid = true };
         video.ChangeFileName(3);
         video.Save();
-        Assert.Equal(25, DSVideo.Load(3).FrameRate);
+        DSVideo third = DSVideo.Load(3);
         Assert.Equal(15, DSVideo.Load(4).FrameRate);
-        // The file names are shared by the process: the setup's later saves go to the templates again.
-        Private.Set(scanner, "XmlFileName", "settings_scanner_tpl.xml");
-        Private.Set(video, "XmlFileName", "settings_video_tpl.xml");
+        third.FrameRate = 30;
+        third.Save();
+        Assert.Equal(30, DSVideo.Load(3).FrameRate);
+        Assert.False(File.Exists(SettingsFiles.Path("settings_video_4.xml")));
       }
     }
 

@@ -56,11 +56,12 @@ namespace Config.Settings
       if (File.Exists(configuration.PathToXmlFile + XmlFileName))
       {
         XmlSerializer s = new XmlSerializer(typeof(ArchiveTracer));
-        TextReader r = new StreamReader(configuration.PathToXmlFile + XmlFileName);
-        // Deserialization creates a new instance, replacing the one whose PathToXmlFile was just
-        // set, so the loaded object carries whatever path the serializer and constructor leave.
-        configuration = (ArchiveTracer)s.Deserialize(r);
-        r.Close();
+        using (TextReader r = new StreamReader(configuration.PathToXmlFile + XmlFileName))
+        {
+          // Deserialization creates a new instance, replacing the one whose PathToXmlFile was just
+          // set, so the loaded object carries whatever path the serializer and constructor leave.
+          configuration = (ArchiveTracer)s.Deserialize(r);
+        }
         // Valid marks that the values came from a file. Save only overwrites an existing file when
         // this is set.
         configuration.Valid = true;
@@ -84,9 +85,10 @@ namespace Config.Settings
       if (Valid || (!Valid && !File.Exists(PathToXmlFile + XmlFileName)))
       {
         XmlSerializer s = new XmlSerializer(typeof(ArchiveTracer));
-        TextWriter w = new StreamWriter(PathToXmlFile + XmlFileName);
-        s.Serialize(w, this);
-        w.Close();
+        using (TextWriter w = new StreamWriter(PathToXmlFile + XmlFileName))
+        {
+          s.Serialize(w, this);
+        }
       }
     }
   }

@@ -605,11 +605,12 @@ namespace Config.Settings
       if (File.Exists(configuration.PathToXmlFile + XmlFileName))
       {
         XmlSerializer s = new XmlSerializer(typeof(Client));
-        TextReader r = new StreamReader(configuration.PathToXmlFile + XmlFileName);
-        // If XmlSerializer also fills the public Printers list getter, it may add items there.
-        // PrintersTmp is what holds the file data.
-        configuration = (Client) s.Deserialize(r);
-        r.Close();
+        using (TextReader r = new StreamReader(configuration.PathToXmlFile + XmlFileName))
+        {
+          // If XmlSerializer also fills the public Printers list getter, it may add items there.
+          // PrintersTmp is what holds the file data.
+          configuration = (Client) s.Deserialize(r);
+        }
         configuration.Valid = true;
 
         // The array is copied into the list and then cleared, so a later Save rebuilds it from the
@@ -644,9 +645,10 @@ namespace Config.Settings
 			if (Valid || (!Valid && !File.Exists(PathToXmlFile + XmlFileName))) 
       {
 				XmlSerializer s = new XmlSerializer(typeof (Client));
-        TextWriter w = new StreamWriter(PathToXmlFile + XmlFileName);
-				s.Serialize(w, this);
-				w.Close();
+        using (TextWriter w = new StreamWriter(PathToXmlFile + XmlFileName))
+        {
+          s.Serialize(w, this);
+        }
 			}
 		}
   }

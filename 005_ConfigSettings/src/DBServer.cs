@@ -103,9 +103,10 @@ namespace Config.Settings
       {
         XmlSerializer s = new XmlSerializer(typeof(DBServer));
         // OpenText reads the file as UTF-8.
-        TextReader r = fi.OpenText();
-        configuration = (DBServer)s.Deserialize(r);
-        r.Close();
+        using (TextReader r = fi.OpenText())
+        {
+          configuration = (DBServer)s.Deserialize(r);
+        }
         // Valid is set only after a successful parse. ArchiveFolder reads DBConnectionString from
         // this at static initialization.
         configuration.Valid = true;
@@ -130,9 +131,10 @@ namespace Config.Settings
         // A zero-length file counts as existing here, so an unloaded instance will not overwrite
         // it even though Load ignored it.
         XmlSerializer s = new XmlSerializer(typeof(DBServer));
-        TextWriter w = new StreamWriter(PathToXmlFile + XmlFileName);
-        s.Serialize(w, this);
-        w.Close();
+        using (TextWriter w = new StreamWriter(PathToXmlFile + XmlFileName))
+        {
+          s.Serialize(w, this);
+        }
       }
     }
   }

@@ -76,10 +76,11 @@ namespace Config.Settings
       if (File.Exists(configuration.PathToXmlFile + XmlFileName))
       {
         XmlSerializer s = new XmlSerializer(typeof(DSGeneral));
-        TextReader r = new StreamReader(configuration.PathToXmlFile + XmlFileName);
-        // Any XML error propagates from Deserialize, and the reader is then not closed.
-        configuration = (DSGeneral)s.Deserialize(r);
-        r.Close();
+        using (TextReader r = new StreamReader(configuration.PathToXmlFile + XmlFileName))
+        {
+          // Any XML error propagates from Deserialize, and the reader is closed on the way out.
+          configuration = (DSGeneral)s.Deserialize(r);
+        }
         configuration.Valid = true;
       }
       return configuration;
@@ -100,10 +101,10 @@ namespace Config.Settings
       if (Valid || (!Valid && !File.Exists(PathToXmlFile + XmlFileName))) 
       {
         XmlSerializer s = new XmlSerializer(typeof(DSGeneral));
-        TextWriter w = new StreamWriter(PathToXmlFile + XmlFileName);
-        s.Serialize(w, this);
-        // Close flushes the writer; without it the file may stay truncated or locked.
-        w.Close();
+        using (TextWriter w = new StreamWriter(PathToXmlFile + XmlFileName))
+        {
+          s.Serialize(w, this);
+        }
       }
     }
   }

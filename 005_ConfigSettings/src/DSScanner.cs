@@ -10,10 +10,9 @@ namespace Config.Settings
 	public class DSScanner : SettingsBase
 	{
 		/// <summary>
-		/// Static, so ChangeFileName affects every DSScanner in the process, and Load and Save use
-		/// whatever name was set last.
+		/// The file of this instance: the template, until ChangeFileName names a device's file.
 		/// </summary>
-		private static string XmlFileName = "settings_scanner_tpl.xml";
+		private string XmlFileName = "settings_scanner_tpl.xml";
 		private bool _ScanDirectly = false;
 		private bool _ProvideScannerSoftware = true;
 		private bool _DontFreeTransferBuffer = false;
@@ -45,20 +44,20 @@ namespace Config.Settings
 		}
 
 		/// <summary>
-		/// Loads from the current static file name; call ChangeFileName first to read a numbered
-		/// device file instead of the template.
+		/// Loads the template's settings.
 		/// </summary>
 		public static DSScanner Load()
 		{
 			DSScanner s = new DSScanner();
 			
 			s.PathToXmlFile += PathToSettings();
-			if (File.Exists(s.PathToXmlFile + XmlFileName))
+			if (File.Exists(s.PathToXmlFile + s.XmlFileName))
 			{
 				XmlSerializer serializer = new XmlSerializer(typeof(DSScanner));
-				TextReader textReader = new StreamReader(s.PathToXmlFile + XmlFileName);
-				s = (DSScanner)serializer.Deserialize(textReader);
-				textReader.Close();
+				using (TextReader textReader = new StreamReader(s.PathToXmlFile + s.XmlFileName))
+				{
+					s = (DSScanner)serializer.Deserialize(textReader);
+				}
 				s.Valid = true;
 			}
 			return s;
@@ -71,9 +70,10 @@ namespace Config.Settings
 			{
 				if (PathToXmlFile == null) PathToXmlFile = PathToSettings();
 				XmlSerializer serializer = new XmlSerializer(typeof(DSScanner));
-				TextWriter textWriter = new StreamWriter(PathToXmlFile + XmlFileName);
-				serializer.Serialize(textWriter, this);
-				textWriter.Close();
+				using (TextWriter textWriter = new StreamWriter(PathToXmlFile + XmlFileName))
+				{
+					serializer.Serialize(textWriter, this);
+				}
 			}
 		}
 		/// <summary>

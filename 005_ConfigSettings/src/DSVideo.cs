@@ -9,10 +9,10 @@ namespace Config.Settings
 	public class DSVideo : SettingsBase
 	{
 		/// <summary>
-		/// Static name shared by all instances; Load replaces it, so after loading device 3 every
-		/// Save writes settings_video_3.xml.
+		/// The file of this instance's device; Load sets it, so a device loaded as 3 saves to
+		/// settings_video_3.xml.
 		/// </summary>
-		private static string XmlFileName = "settings_video_tpl.xml";
+		private string XmlFileName = "settings_video_tpl.xml";
 		private ushort _PictureCompress = 2;
 		private bool _UseMaximizeDisplay = false;
 		private bool _ConfirmToAddImage = true;
@@ -119,14 +119,15 @@ namespace Config.Settings
 			DSVideo s = new DSVideo();
 			s.ChangeFileName(idx);
 			s.PathToXmlFile += PathToSettings();
-			if (File.Exists(s.PathToXmlFile + XmlFileName))
+			if (File.Exists(s.PathToXmlFile + s.XmlFileName))
 			{
 				XmlSerializer serializer = new XmlSerializer(typeof(DSVideo));
-				TextReader textReader = new StreamReader(s.PathToXmlFile + XmlFileName);
-				// The deserialized object replaces s, but the static file name chosen above still
-				// applies to it.
-				s = (DSVideo)serializer.Deserialize(textReader);
-				textReader.Close();
+				using (TextReader textReader = new StreamReader(s.PathToXmlFile + s.XmlFileName))
+				{
+					// The deserialized object replaces s, so it is given the device's file name again.
+					s = (DSVideo)serializer.Deserialize(textReader);
+				}
+				s.ChangeFileName(idx);
 				s.Valid = true;
 			}
 			return s;
@@ -139,9 +140,10 @@ namespace Config.Settings
 			{
 				if (PathToXmlFile == null) PathToXmlFile = PathToSettings();
 				XmlSerializer serializer = new XmlSerializer(typeof(DSVideo));
-				TextWriter textWriter = new StreamWriter(PathToXmlFile + XmlFileName);
-				serializer.Serialize(textWriter, this);
-				textWriter.Close();
+				using (TextWriter textWriter = new StreamWriter(PathToXmlFile + XmlFileName))
+				{
+					serializer.Serialize(textWriter, this);
+				}
 			}
 		}
 		/// <summary>

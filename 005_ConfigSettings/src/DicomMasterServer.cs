@@ -125,9 +125,10 @@ namespace Config.Settings
 			if (File.Exists(s.PathToXmlFile + XmlFileName))
 			{
 				XmlSerializer serializer = new XmlSerializer(typeof(DicomMasterServer));
-				TextReader textReader = new StreamReader(s.PathToXmlFile + XmlFileName);
-				s = (DicomMasterServer)serializer.Deserialize(textReader);
-				textReader.Close();
+				using (TextReader textReader = new StreamReader(s.PathToXmlFile + XmlFileName))
+				{
+					s = (DicomMasterServer)serializer.Deserialize(textReader);
+				}
 				s.Valid = true;
 			}
 
@@ -204,9 +205,10 @@ namespace Config.Settings
 			if (Valid || !Valid && !File.Exists(PathToXmlFile + XmlFileName))
 			{
 				XmlSerializer serializer = new XmlSerializer(typeof(DicomMasterServer));
-				TextWriter textWriter = new StreamWriter(PathToXmlFile + XmlFileName);
-				serializer.Serialize(textWriter, this);
-				textWriter.Close();
+				using (TextWriter textWriter = new StreamWriter(PathToXmlFile + XmlFileName))
+				{
+					serializer.Serialize(textWriter, this);
+				}
 			}
 		}
 	}

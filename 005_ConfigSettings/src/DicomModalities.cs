@@ -42,9 +42,10 @@ namespace Config.Settings
       if (File.Exists(configuration.PathToXmlFile + XmlFileName))
       {
         XmlSerializer s = new XmlSerializer(typeof(DicomModalities));
-        TextReader r = new StreamReader(configuration.PathToXmlFile + XmlFileName);
-        configuration = (DicomModalities)s.Deserialize(r);
-        r.Close();
+        using (TextReader r = new StreamReader(configuration.PathToXmlFile + XmlFileName))
+        {
+          configuration = (DicomModalities)s.Deserialize(r);
+        }
         configuration.Valid = true;
  
         // This throws NullReferenceException if the file has no DicomModalities element, because
@@ -78,9 +79,10 @@ namespace Config.Settings
         }
 
         XmlSerializer s = new XmlSerializer(typeof(DicomModalities));
-        TextWriter w = new StreamWriter(PathToXmlFile + XmlFileName);
-        s.Serialize(w, this);
-        w.Close();
+        using (TextWriter w = new StreamWriter(PathToXmlFile + XmlFileName))
+        {
+          s.Serialize(w, this);
+        }
       }
     }
   }

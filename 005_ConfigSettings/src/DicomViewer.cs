@@ -104,9 +104,10 @@ namespace Config.Settings
       if (File.Exists(configuration.PathToXmlFile + XmlFileName))
       {
         XmlSerializer s = new XmlSerializer(typeof(DicomViewer));
-        TextReader r = new StreamReader(configuration.PathToXmlFile + XmlFileName);
-        configuration = (DicomViewer)s.Deserialize(r);
-        r.Close();
+        using (TextReader r = new StreamReader(configuration.PathToXmlFile + XmlFileName))
+        {
+          configuration = (DicomViewer)s.Deserialize(r);
+        }
         // Only a file-backed instance may later overwrite an existing file.
         configuration.Valid = true;
       }
@@ -129,9 +130,10 @@ namespace Config.Settings
       if (Valid || (!Valid && !File.Exists(PathToXmlFile + XmlFileName))) 
       {
         XmlSerializer s = new XmlSerializer(typeof(DicomViewer));
-        TextWriter w = new StreamWriter(PathToXmlFile + XmlFileName);
-        s.Serialize(w, this);
-        w.Close();
+        using (TextWriter w = new StreamWriter(PathToXmlFile + XmlFileName))
+        {
+          s.Serialize(w, this);
+        }
       }
     }
   }

@@ -41,9 +41,10 @@ namespace Config.Settings
 				if (File.Exists(s.PathToXmlFile + XmlFileName))
 				{
 					XmlSerializer serializer = new XmlSerializer(typeof(FaxManager));
-					TextReader textReader = new StreamReader(s.PathToXmlFile + XmlFileName);
-					s = (FaxManager)serializer.Deserialize(textReader);
-					textReader.Close();
+					using (TextReader textReader = new StreamReader(s.PathToXmlFile + XmlFileName))
+					{
+						s = (FaxManager)serializer.Deserialize(textReader);
+					}
 					s.Valid = true;
 				}
             }
@@ -61,9 +62,10 @@ namespace Config.Settings
 			if (Valid || !Valid && !File.Exists(PathToXmlFile + XmlFileName))
 			{
 				XmlSerializer serializer = new XmlSerializer(typeof(FaxManager));
-				TextWriter textWriter = new StreamWriter(PathToXmlFile + XmlFileName);
-				serializer.Serialize(textWriter, this);
-				textWriter.Close();
+				using (TextWriter textWriter = new StreamWriter(PathToXmlFile + XmlFileName))
+				{
+					serializer.Serialize(textWriter, this);
+				}
 			}
 		}
 	}

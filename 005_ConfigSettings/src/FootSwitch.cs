@@ -76,9 +76,10 @@ namespace Config.Settings
 			if (File.Exists(s.PathToXmlFile + XmlFileName))
 			{
 				XmlSerializer serializer = new XmlSerializer(typeof(FootSwitch));
-				TextReader textReader = new StreamReader(s.PathToXmlFile + XmlFileName);
-				s = (FootSwitch)serializer.Deserialize(textReader);
-				textReader.Close();
+				using (TextReader textReader = new StreamReader(s.PathToXmlFile + XmlFileName))
+				{
+					s = (FootSwitch)serializer.Deserialize(textReader);
+				}
 				s.Valid = true;
 			}
 			return s;
@@ -91,9 +92,10 @@ namespace Config.Settings
 			if (Valid || !Valid && !File.Exists(PathToXmlFile + XmlFileName))
 			{
 				XmlSerializer serializer = new XmlSerializer(typeof(FootSwitch));
-				TextWriter textWriter = new StreamWriter(PathToXmlFile + XmlFileName);
-				serializer.Serialize(textWriter, this);
-				textWriter.Close();
+				using (TextWriter textWriter = new StreamWriter(PathToXmlFile + XmlFileName))
+				{
+					serializer.Serialize(textWriter, this);
+				}
 			}
 		}
 	}

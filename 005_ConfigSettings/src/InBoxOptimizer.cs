@@ -76,9 +76,10 @@ namespace Config.Settings
 			if (File.Exists(fileName))
 			{
 				XmlSerializer serializer = new XmlSerializer(typeof(InBoxOptimizer));
-				TextReader textReader = new StreamReader(fileName);
-				s = (InBoxOptimizer)serializer.Deserialize(textReader);
-				textReader.Close();
+				using (TextReader textReader = new StreamReader(fileName))
+				{
+					s = (InBoxOptimizer)serializer.Deserialize(textReader);
+				}
 				s.Valid = true;
 			}
 			return s;
@@ -92,9 +93,10 @@ namespace Config.Settings
 			if (Valid || !Valid && !File.Exists(fileName))
 			{
 				XmlSerializer serializer = new XmlSerializer(typeof(InBoxOptimizer));
-				TextWriter textWriter = new StreamWriter(fileName);
-				serializer.Serialize(textWriter, this);
-				textWriter.Close();
+				using (TextWriter textWriter = new StreamWriter(fileName))
+				{
+					serializer.Serialize(textWriter, this);
+				}
 			}
 		}
 	}

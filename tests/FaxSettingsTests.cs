@@ -16,6 +16,7 @@ namespace Tests
     private readonly TestArchive _archive = new TestArchive();
     private readonly SettingsFiles _faxFile = new SettingsFiles("settings_faxserver.xml");
     private FaxSettingsView _view;
+    private System.Collections.Generic.List<string> _opening;
 
     public FaxSettingsTests()
     {
@@ -66,6 +67,7 @@ namespace Tests
         using (MessageBoxes boxes = new MessageBoxes())
         {
           _view.Show();
+          _opening = boxes.Shown;
         }
       }
       return Private.Get<T>(_view, name);
@@ -101,6 +103,8 @@ namespace Tests
       OnOwnThread(() =>
       {
         Choose("radioButtonFF6", "/srv/fritz", "geheim");
+        // The database server is reached by DCOM activation, which Mono does not have.
+        Assert.Equal(new[] { "Es konnte keine Verbindung zum Datenbankserver hergestellt werden." }, _opening);
 
         Assert.Equal("Der Faxserver wurde erfolgreich installiert.", Click("tsButtonInstall"));
 

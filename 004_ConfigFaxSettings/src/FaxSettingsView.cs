@@ -95,14 +95,16 @@ namespace Config.FaxSettings
         /// <param name="e"></param>
         private void SetupFaxServer_Load(object sender, EventArgs e)
         {
-            // A COM failure while connecting or reading the server list shows a message and closes
-            // the dialog. Any other exception only shows its message.
+            // A COM failure while reading the server list shows a message and closes the dialog. A
+            // failed connection shows the same message, and the dialog stays open without the
+            // server list. Any other exception only shows its message.
             try
             {
                 reg = new RegEdit();
                 _inst = Installation.Load();
                 if (!ConnectToDatabaseServer())
                 {
+                    MessageBox.Show(UserMessages.NO_CONNECTION_TO_DB_SRV, Text);
                 }
                 // Default choice. LoadSettings replaces it only for the fax server types 2, 3 and
                 // 4.
@@ -116,7 +118,7 @@ namespace Config.FaxSettings
                 tsButtonRemove.Enabled = false;
                 // Server kind 2 is also used by InsertIntoDB and RemoveInDB. Keep the three calls
                 // on the same value.
-                object computerNames = _iArchivSystemConfig.ServerName(2);
+                object computerNames = _iDbSrv == null ? null : _iArchivSystemConfig.ServerName(2);
                 if (computerNames != null)
                 {
                     foreach (var cmName in (string[])computerNames)
@@ -451,7 +453,11 @@ namespace Config.FaxSettings
         {
             // Expects the AppID key of FaxSrv.exe under HKEY_CLASSES_ROOT. If it is missing,
             // GetValue is called on null and throws.
-            string appID = (string)Registry.ClassesRoot.OpenSubKey(@"AppID\FaxSrv.exe").GetValue("AppID");
+            string appID;
+            using (RegistryKey key = Registry.ClassesRoot.OpenSubKey(@"AppID\FaxSrv.exe"))
+            {
+                appID = (string)key.GetValue("AppID");
+            }
             SetAccessRightsAtOnce(appID);
         }
 
@@ -610,7 +616,7 @@ namespace Config.FaxSettings
                     // The pause also happens when the service already existed. The logon change
                     // follows only after it.
                     System.Threading.Thread.Sleep(5000);
-                    ChangeLoginUserOfService("CG PACS Fax Server", textBoxUserName.Text, textBoxPasswordA.Text);
+                    success = ChangeLoginUserOfService("CG PACS Fax Server", textBoxUserName.Text, textBoxPasswordA.Text);
                 }
                 if (success)
                 {
@@ -709,6 +715,7 @@ namespace Config.FaxSettings
                     // Waits for the register or unregister run to finish so that the service check
                     // below sees its result.
                     p.WaitForExit();
+                    p.Dispose();
 
                     // On install with a Fritz choice the dispatcher is started. In every other
                     // case all running FaxDispatcher processes are stopped.
@@ -895,7 +902,10 @@ namespace Config.FaxSettings
                 sKeyApp = @".tif";
                 // The default value of ".tif" names the file type key that holds the shell
                 // commands. Any failure, such as a missing key, leaves the registry unchanged.
-                appId = (String)Registry.ClassesRoot.OpenSubKey(sKeyApp).GetValue("", "");
+                using (RegistryKey key = Registry.ClassesRoot.OpenSubKey(sKeyApp))
+                {
+                    appId = (String)key.GetValue("", "");
+                }
                 sKeyApp = appId + @"\shell\printto\command";
 
                 // Major version 6 and above is Windows Vista or later. These versions get full
@@ -908,9 +918,12 @@ namespace Config.FaxSettings
                 {
                     sKeyValue = "\"%SystemRoot%\\System32\\rundll32.exe\" \"%SystemRoot%\\System32\\shimgvw.dll\",ImageView_PrintTo /pt \"%1\" \"%2\" \"%3\" \"%4\"";
                 }
-                Registry.ClassesRoot.CreateSubKey(sKeyApp);
+                Registry.ClassesRoot.CreateSubKey(sKeyApp).Close();
                 // ExpandString lets the shell expand %SystemRoot% when it runs the command.
-                Registry.ClassesRoot.OpenSubKey(sKeyApp, true).SetValue("", sKeyValue, RegistryValueKind.ExpandString);
+                using (RegistryKey key = Registry.ClassesRoot.OpenSubKey(sKeyApp, true))
+                {
+                    key.SetValue("", sKeyValue, RegistryValueKind.ExpandString);
+                }
             }
             catch (Exception)
             {
@@ -923,7 +936,8 @@ namespace Config.FaxSettings
         /// <param name="serviceName"></param>
         /// <param name="userName"></param>
         /// <param name="password"></param>
-        private void ChangeLoginUserOfService(string serviceName, string userName, string password)
+        /// <returns>True if the service runs with the account afterwards.</returns>
+        private bool ChangeLoginUserOfService(string serviceName, string userName, string password)
         {
             // The logon right is granted first. The account is set only if that succeeds.
             bool success = ConfigService.SetLogonRight(userName);
@@ -932,6 +946,7 @@ namespace Config.FaxSettings
                 // The ".\" prefix names the account as a local account of this computer.
                 success = ConfigService.ChangeLogon(serviceName, @".\" + userName, password);
             }
+            return success;
         }
 
         #region Code generated by Designer

@@ -93,6 +93,62 @@ namespace Tests
     }
 
     [Fact]
+    public void AMissingTicketEndsSepia()
+    {
+      using (TestArchive archive = new TestArchive())
+      {
+        ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + Path.Combine(Machine.Bin, "Sepia.exe") + "\" \"" + archive.Dir + "missing.ini\"")
+        {
+          UseShellExecute = false, RedirectStandardError = true
+        };
+        using (Process sepia = Process.Start(start))
+        {
+          Assert.DoesNotContain("Exception", sepia.StandardError.ReadToEnd());
+          Assert.True(sepia.WaitForExit(30000));
+        }
+        Assert.Contains("File not found", File.ReadAllText(archive.Dir + "Sepia.log"));
+      }
+    }
+
+    /// <summary>
+    /// Paints the control as a repaint of its window does.
+    /// </summary>
+    private static void Paint(Control control)
+    {
+      using (Bitmap bitmap = new Bitmap(control.Width, control.Height)) control.DrawToBitmap(bitmap, new Rectangle(Point.Empty, control.Size));
+    }
+
+    [Fact]
+    public void APageThatCannotBeReadIsReportedAndItsJobIsKept()
+    {
+      Machine.OnOwnThread(() =>
+      {
+        using (TestArchive archive = new TestArchive())
+        using (FormPrinter form = Form(Job(archive, 100, 110)))
+        using (MessageBoxes boxes = new MessageBoxes())
+        {
+          File.WriteAllText(archive.Dir + "Job/page1.tif", "kein Bild");
+          PictureBox preview = Private.Get<PictureBox>(form, "pictureBoxPreview");
+          form.Show();
+          Private.Click(Private.Get<Button>(form, "buttonForward"));
+          Paint(preview);
+          Private.Click(Private.Get<Button>(form, "buttonFirst"));
+          File.WriteAllText(archive.Dir + "Job/page0.tif", "kein Bild");
+          Private.Click(Private.Get<Button>(form, "buttonRotateRight"));
+          Paint(preview);
+
+          Private.Click(Private.Get<Button>(form, "buttonOK"));
+
+          Assert.Equal(3, boxes.Shown.Count);
+          Assert.Equal("Der Druck konnte nicht archiviert werden.", boxes.Shown[2]);
+          Assert.False(form.IsDisposed);
+          Assert.True(Private.Get<Button>(form, "buttonOK").Enabled);
+          Assert.Equal(2, Directory.GetFiles(archive.Dir + "Job").Length);
+        }
+      });
+    }
+
+    [Fact]
     public void OkArchivesThePagesAsTheyAreShown()
     {
       Machine.OnOwnThread(() =>

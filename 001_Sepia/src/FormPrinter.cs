@@ -106,8 +106,8 @@ namespace Sepia
         private System.ComponentModel.IContainer components = null;
 
         /// <summary>
-        /// Failures while reading the ticket are only logged, and Application.Exit is requested.
-        /// InitializeComponent still runs afterwards.
+        /// Failures while reading the ticket are logged, and the program ends: the constructor
+        /// runs before the message loop, which Application.Exit would not stop.
         /// </summary>
         public FormPrinter()
         {
@@ -170,7 +170,7 @@ namespace Sepia
             catch (Exception e)
             {
                 _logger.AddTraceError(e.Message);
-                Application.Exit();
+                Environment.Exit(1);
             }
 
             //
@@ -213,10 +213,11 @@ namespace Sepia
 
             // SoftProof auslesen soll festlegen ob vor dem speichern eine Preview gezeigt wird
             Client _client = Client.Load();
+            // A job that could not be archived is shown, so that it is not lost.
             if ( !_client.IsPrintPreviewActive )
             {
-                ArchivePrint();
-                Close();
+                if (ArchivePrint())
+                    Close();
             }
         }
 
@@ -270,12 +271,15 @@ namespace Sepia
         #region Events
 
         /// <summary>
-        /// Archive first, because FormClosing deletes the page files that ArchivePrint reads.
+        /// Archive first, because FormClosing deletes the page files that ArchivePrint reads. A
+        /// job that could not be archived stays, to be archived again or closed.
         /// </summary>
         private void buttonOK_Click(object sender, EventArgs e)
         {
-            ArchivePrint();
-            this.Close();
+            if (ArchivePrint())
+                this.Close();
+            else
+                this.Show();
         }
 
         private void buttonClose_Click(object sender, EventArgs e)
@@ -329,11 +333,12 @@ namespace Sepia
         // Funktion fuer die Archivierung des Dokuments
         //
         //
-        private void ArchivePrint()
+        private bool ArchivePrint()
         {
             // Steps: login, license check, target document, TIFF build, archive, server signal,
             // page permissions. Any exception is reported once in a message box, and the session
-            // is released after either outcome.
+            // is released after either outcome. The result tells whether the job was archived.
+            bool archived = false;
             ISimplyArchive simplyArchive = null;
             ICGDocumentRecord docRec;
             IntPtr patList = IntPtr.Zero;
@@ -406,6 +411,7 @@ namespace Sepia
                 // permissions. If it returns 3, pages 1 to 3 each get one permission link and one
                 // doctors link.
                 simplyArchive.ArchiveWithDocumentGUI(tiffPath, docRec, documentNo, ref newDocNumber);
+                archived = true;
 
                 //Archivieren des Staffelkopfes beauftragen
                 if (archID != dailyMailArchiveID)
@@ -455,6 +461,7 @@ namespace Sepia
             {
                 _logger.AddTraceError(e.Message);
                 MessageBox.Show("Der Druck konnte nicht archiviert werden.", this.Text);
+                buttonOK.Enabled = true;
             }
             finally
             {
@@ -463,6 +470,7 @@ namespace Sepia
             }
             // Archive Session freigeben
             ReleaseSimplyArchive(ref simplyArchive);
+            return archived;
         }
         
         /// <summary>
@@ -515,7 +523,7 @@ namespace Sepia
         private void LoadPreviewOfPage(int pageNo)
         {
             // pageNo is 1-based. An index out of range or a missing file leaves the current
-            // preview untouched.
+            // preview untouched. A file that cannot be read leaves the preview empty.
             if (pageNo < 1 || pageNo > _printJob.Images.Count())
                 return;
 
@@ -523,16 +531,18 @@ namespace Sepia
                 return;
 
             Image decodedImage = null;
+            FileStream stream = null;
             try
             {
                 // The previous image is disposed before it is replaced, so its GDI+ handle is
                 // freed.
                 if (pictureBoxPreview.Image != null)
                     pictureBoxPreview.Image.Dispose();
+                pictureBoxPreview.Image = null;
 
                 // The file is read once and closed, and the preview keeps a clone. This leaves the
                 // file free for the rotate buttons to overwrite.
-                FileStream stream = new FileStream(_printJob.Images[pageNo - 1], FileMode.Open, FileAccess.ReadWrite);
+                stream = new FileStream(_printJob.Images[pageNo - 1], FileMode.Open, FileAccess.ReadWrite);
                 using (decodedImage = Image.FromStream(stream))
                 {
                     stream.Close();
@@ -547,6 +557,8 @@ namespace Sepia
                 System.Windows.Forms.MessageBox.Show(msg);
                 if (decodedImage != null)
                     decodedImage.Dispose();
+                if (stream != null)
+                    stream.Close();
             }
         }
 
@@ -584,13 +596,15 @@ namespace Sepia
             if (_printJob.DocumentPages == 0)
             {
                 _logger.AddTraceError("No image has been found!");
-                Font font = new Font("Arial", 12, FontStyle.Bold);
-                SolidBrush sBrush = new SolidBrush(Color.Black);
-                StringFormat format = new StringFormat();
-                format.LineAlignment = StringAlignment.Center;
-                format.Alignment = StringAlignment.Center;
-                Rectangle rect = pictureBoxPreview.ClientRectangle;
-                e.Graphics.DrawString(SepiaStringTable.IDS_NO_IMAGE, font, sBrush, rect, format);
+                using (Font font = new Font("Arial", 12, FontStyle.Bold))
+                using (SolidBrush sBrush = new SolidBrush(Color.Black))
+                using (StringFormat format = new StringFormat())
+                {
+                    format.LineAlignment = StringAlignment.Center;
+                    format.Alignment = StringAlignment.Center;
+                    Rectangle rect = pictureBoxPreview.ClientRectangle;
+                    e.Graphics.DrawString(SepiaStringTable.IDS_NO_IMAGE, font, sBrush, rect, format);
+                }
 
                 labelPageNumber.Text = "0";
                 labelPageNumber.Enabled = false;
@@ -654,14 +668,16 @@ namespace Sepia
         private void buttonRotateLeft_Click(object sender, EventArgs e)
         {
             Image decodedImage = null;
+            FileStream stream = null;
             try
             {
                 if (pictureBoxPreview.Image != null)
                     pictureBoxPreview.Image.Dispose();
+                pictureBoxPreview.Image = null;
 
                 // The page file itself is rewritten, so the rotation lasts across page changes and
                 // ends up in the archived TIFF.
-                FileStream stream = new FileStream(_printJob.Images[_pageNumber - 1], FileMode.Open, FileAccess.ReadWrite);
+                stream = new FileStream(_printJob.Images[_pageNumber - 1], FileMode.Open, FileAccess.ReadWrite);
                 using (decodedImage = Image.FromStream(stream))
                 {
                     // Image von Platte rotieren
@@ -683,6 +699,8 @@ namespace Sepia
                 System.Windows.Forms.MessageBox.Show(msg);
                 if (decodedImage != null)
                     decodedImage.Dispose();
+                if (stream != null)
+                    stream.Close();
             }
         }
 
@@ -693,12 +711,14 @@ namespace Sepia
         private void buttonRotateRight_Click(object sender, EventArgs e)
         {
             Image decodedImage = null;
+            FileStream stream = null;
             try
             {
                 if (pictureBoxPreview.Image != null)
                     pictureBoxPreview.Image.Dispose();
+                pictureBoxPreview.Image = null;
 
-                FileStream stream = new FileStream(_printJob.Images[_pageNumber - 1], FileMode.Open, FileAccess.ReadWrite);
+                stream = new FileStream(_printJob.Images[_pageNumber - 1], FileMode.Open, FileAccess.ReadWrite);
                 using (decodedImage = Image.FromStream(stream))
                 {
                     // Image von Platte rotieren
@@ -719,6 +739,8 @@ namespace Sepia
                 System.Windows.Forms.MessageBox.Show(msg);
                 if (decodedImage != null)
                     decodedImage.Dispose();
+                if (stream != null)
+                    stream.Close();
             }
         }
 
@@ -729,12 +751,14 @@ namespace Sepia
         private void buttonRotate_Click(object sender, EventArgs e)
         {
             Image decodedImage = null;
+            FileStream stream = null;
             try
             {
                 if (pictureBoxPreview.Image != null)
                     pictureBoxPreview.Image.Dispose();
+                pictureBoxPreview.Image = null;
 
-                FileStream stream = new FileStream(_printJob.Images[_pageNumber - 1], FileMode.Open, FileAccess.ReadWrite);
+                stream = new FileStream(_printJob.Images[_pageNumber - 1], FileMode.Open, FileAccess.ReadWrite);
                 using (decodedImage = Image.FromStream(stream))
                 {
                     // Image von Platte rotieren
@@ -755,6 +779,8 @@ namespace Sepia
                 System.Windows.Forms.MessageBox.Show(msg);
                 if (decodedImage != null)
                     decodedImage.Dispose();
+                if (stream != null)
+                    stream.Close();
             }
         }
 
@@ -790,29 +816,31 @@ namespace Sepia
 
                 EncoderParameters ep = new EncoderParameters(2);
                 ep.Param[0] = new EncoderParameter(encoder, (long)EncoderValue.MultiFrame); // each image is stored as separate frame
-                ep.Param[1] = new EncoderParameter(encoder, (long)EncoderValue.CompressionNone); // no compression
+                ep.Param[1] = new EncoderParameter(System.Drawing.Imaging.Encoder.Compression, (long)EncoderValue.CompressionNone); // no compression
 
                 // GDI+ multi-frame order is Save with MultiFrame, then SaveAdd with
                 // FrameDimensionPage for each further page, then Flush. For 3 pages, Save writes
                 // page 1, two SaveAdd calls add pages 2 and 3, and Flush completes the file.
-                Image multiImage = Image.FromFile(_printJob.Images[0]);
-                multiImage.Save(newTiffFileName, info, ep);
-
-                ep.Param[0] = new EncoderParameter(encoder, (long)EncoderValue.FrameDimensionPage); // changing multipage values to concatenate next pages to multipage file
-
-                // Frames are appended in Images order, from File1 upward.
-                for (int i = 1; i < count; ++i )
+                using (Image multiImage = Image.FromFile(_printJob.Images[0]))
                 {
-                    Image frame = Image.FromFile(_printJob.Images[i]);
-                    multiImage.SaveAdd(frame, ep);
-                    frame.Dispose();
-                }
+                    multiImage.Save(newTiffFileName, info, ep);
 
-                // The file is incomplete until Flush is written. Only after that may multiImage be
-                // disposed.
-                ep.Param[0] = new EncoderParameter(encoder, (long)EncoderValue.Flush); // cleaning up file and encoding structure
-                multiImage.SaveAdd(ep);
-                multiImage.Dispose();
+                    ep.Param[0] = new EncoderParameter(encoder, (long)EncoderValue.FrameDimensionPage); // changing multipage values to concatenate next pages to multipage file
+
+                    // Frames are appended in Images order, from File1 upward.
+                    for (int i = 1; i < count; ++i )
+                    {
+                        using (Image frame = Image.FromFile(_printJob.Images[i]))
+                        {
+                            multiImage.SaveAdd(frame, ep);
+                        }
+                    }
+
+                    // The file is incomplete until Flush is written. Only after that may multiImage
+                    // be disposed.
+                    ep.Param[0] = new EncoderParameter(encoder, (long)EncoderValue.Flush); // cleaning up file and encoding structure
+                    multiImage.SaveAdd(ep);
+                }
 
                 return newTiffFileName;
             }
@@ -824,7 +852,7 @@ namespace Sepia
         /// </summary>
         private void saveTiffImage(Image image, String filePath)
         {
-            var encoder = System.Drawing.Imaging.Encoder.SaveFlag;
+            var encoder = System.Drawing.Imaging.Encoder.Compression;
             EncoderParameters ep = new EncoderParameters(1);
 
             // First throws if no TIFF encoder is installed.

@@ -918,9 +918,8 @@ namespace Config.FaxSettings
                 {
                     sKeyValue = "\"%SystemRoot%\\System32\\rundll32.exe\" \"%SystemRoot%\\System32\\shimgvw.dll\",ImageView_PrintTo /pt \"%1\" \"%2\" \"%3\" \"%4\"";
                 }
-                Registry.ClassesRoot.CreateSubKey(sKeyApp).Close();
                 // ExpandString lets the shell expand %SystemRoot% when it runs the command.
-                using (RegistryKey key = Registry.ClassesRoot.OpenSubKey(sKeyApp, true))
+                using (RegistryKey key = Registry.ClassesRoot.CreateSubKey(sKeyApp))
                 {
                     key.SetValue("", sKeyValue, RegistryValueKind.ExpandString);
                 }

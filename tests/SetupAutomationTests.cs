@@ -46,7 +46,7 @@ namespace Tests
     /// Runs the automated run's work, as its background worker does, in the install folder,
     /// where the shortcuts end up.
     /// </summary>
-    private static FormMain Run(SetupInstallation setup, string work)
+    private static FormMain Run(SetupInstallation setup, string work, params object[] args)
     {
       string directory = Environment.CurrentDirectory;
       FormMain form = setup.Start(out _);
@@ -56,7 +56,7 @@ namespace Tests
         Environment.CurrentDirectory = setup.Archive.Dir;
         // The worker's thread has none: the workers that the work starts report from the thread pool.
         SynchronizationContext.SetSynchronizationContext(null);
-        Private.Call(form, work);
+        Private.Call(form, work, args);
       }
       finally
       {
@@ -119,7 +119,8 @@ namespace Tests
           new DocServer { ChecksumEnabled = true }.Save();
           new MedicalDisk { BurnJobParameters = "alt" }.Save();
           File.WriteAllLines(dir + "folders.txt", new[] { "Befunde", "", "Labor" });
-          setup.Archive.Query("SELECT 1");
+          // A folder of the file that the database has already.
+          new CGPACS_DBSrv.CFolderAdm().PutNewDefaultFolder(1, 0, "Befunde", 0, true);
           // Older versions wrote -1 for true.
           string dbServer = SettingsFiles.Path("settings_dbserver.xml");
           File.WriteAllText(dbServer, File.ReadAllText(dbServer).Replace("<LockState>false</LockState>", "<LockState>-1</LockState>"));
@@ -128,7 +129,7 @@ namespace Tests
             Assert.Equal("VALVIVEX Archive 5.5 SP2 (5.5.0.21198)", Installation.Load().ProductTitle);
             Assert.False(DocServer.Load().ChecksumEnabled);
             Assert.True(DBServer.Load().LockState);
-            Assert.Equal(", ArchiveMode_1=YES", MedicalDisk.Load().BurnJobParameters);
+            Assert.Equal("alt, ArchiveMode_1=YES", MedicalDisk.Load().BurnJobParameters);
             Assert.True(Client.Load().SerializePARemoteCalls);
             foreach (string folder in new[] { "OCR", "Client/Help" }) Assert.False(Directory.Exists(dir + folder), folder);
             // The old installation folder gets NTFS access rules first, which Mono cannot set.
@@ -141,6 +142,48 @@ namespace Tests
             Assert.Equal(new[] { "Befunde", "Labor" }, setup.Archive.Query("SELECT Name FROM DefaultFolder WHERE ArchiveID = 0 ORDER BY rowid").Select(r => (string)r[0]));
             Assert.Equal(2, setup.Archive.Query("SELECT * FROM Server").Count);
             Assert.True(File.Exists(dir + "Handbuch.lnk"));
+          }
+        }
+      });
+    }
+
+    [Fact]
+    public void ADicomUpdateMovesTheProxySettingsWithoutThe32BitRegistryNode()
+    {
+      Machine.OnOwnThread(() =>
+      {
+        using (SetupInstallation setup = new SetupInstallation(update: 1, product: ProductID.Dicom))
+        using (new SettingsFiles("settings_dicomproxy.xml"))
+        {
+          Media(setup.Archive);
+          Program(setup.Archive.Dir + "Server/DcmSrv/MWLServer/Services", "CVservice.exe");
+          Program(setup.Archive.Dir + "Server/DcmSrv/DicomProxy", "Migrate.DicomPortalSettings.exe");
+          // The Run key that every Windows has, and no 32-bit node.
+          Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run").Close();
+          Registry.LocalMachine.DeleteSubKeyTree(@"SOFTWARE\WOW6432Node", false);
+          foreach (string service in new[] { "SYSALIN PACS DICOM Master Server", Config.DicomSettings.DicomSettingsView.serviceNameDicomMasterServer,
+            Config.DicomSettings.DicomSettingsView.serviceNameDicomProxy }) ConfigService.InstallService(service, "", @"C:\App\Server.exe");
+          using (Run(setup, "ConfigureUpdateInstallation"))
+          {
+            Assert.True(File.Exists(SettingsFiles.Path("settings_dicomproxy.xml")));
+          }
+        }
+      });
+    }
+
+    [Fact]
+    public void AnUpdateStepThatFailsIsLoggedAndShown()
+    {
+      Machine.OnOwnThread(() =>
+      {
+        using (SetupInstallation setup = new SetupInstallation(update: 1))
+        {
+          File.WriteAllText(SettingsFiles.Path("settings_inboxoptimizer.xml"), "<InBoxOptimizer><DeleteDocsInDays>120</DeleteDocsInDays></InBoxOptimizer>");
+          string error = Assert.Throws<InvalidOperationException>(() => InBoxOptimizer.Load()).Message;
+          using (FormMain form = Run(setup, "bgw_setuptasks_DoWork", null, null))
+          {
+            Assert.Equal(error, Private.Get<DataGridView>(form, "dataGridViewMessages").Rows.Cast<DataGridViewRow>().Last().Cells[0].Value);
+            Assert.Contains(error, Log());
           }
         }
       });

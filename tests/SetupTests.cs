@@ -26,15 +26,15 @@ namespace Tests
       "settings_datasource.xml", "settings_video_tpl.xml", "settings_scanner_tpl.xml", "settings_footswitch.xml", "settings_faxserver.xml",
       "settings_dicomviewer.xml", "settings_medicaldisk.xml", "settings_documentserver.xml", "settings_inboxoptimizer.xml");
 
-    public SetupInstallation(eInstallType type = eInstallType.ALL, int update = 0, bool demoData = false)
+    public SetupInstallation(eInstallType type = eInstallType.ALL, int update = 0, bool demoData = false, ProductID product = ProductID.ValvivexPacs)
     {
-      Archive = new TestArchive(ProductID.ValvivexPacs, false, type);
+      Archive = new TestArchive(product, false, type);
       if (File.Exists(ConfigFile + ".testbackup")) File.Delete(ConfigFile);
       else if (File.Exists(ConfigFile)) File.Move(ConfigFile, ConfigFile + ".testbackup");
       File.WriteAllText(ConfigFile, string.Format(
         "<Setup><PropertyGroup Name=\"General\">{0}</PropertyGroup><PropertyGroup Name=\"License\">{1}</PropertyGroup></Setup>",
         Properties("SourceDir", Archive.Dir + "Media/", "Update", update, "DBType", 1, "DemoData", demoData ? 1 : 0, "ApplicationLanguage", 1031,
-          "ApplicationName", "VALVIVEX Archive", "ID", 2, "Version", "5.5.0.21198", "Installation", (int)type, "Server", Environment.MachineName,
+          "ApplicationName", "VALVIVEX Archive", "ID", (int)product, "Version", "5.5.0.21198", "Installation", (int)type, "Server", Environment.MachineName,
           "InstallDir", Archive.Dir, "DataDir", Archive.Dir + "Data/", "DocuServDir", Archive.Dir + "DokuServ/", "ClosedDir", Archive.Dir + "Closed/", "ChangeArchive", 0),
         Properties("Name", "Praxis", "Serial", "1", "Key", "2")));
       Registry.LocalMachine.CreateSubKey(@"SOFTWARE\SYSALIN\PACS").Close();
@@ -202,15 +202,26 @@ namespace Tests
     {
       OnOwnThread(() =>
       {
+        bool[] dropped = null;
         List<string> shown = Menu("tsmiChangePort_Click", new MessageBoxes().Answer<InputPort>(dialog =>
         {
           Assert.Equal("1269", Private.Get<TextBox>(dialog, "textBoxOldPort").Text);
+          dropped = new[] { Keys.None, Keys.Shift }.Select(modifier =>
+          {
+            Private.Call(dialog, "textBoxNewPort_KeyDown", null, new KeyEventArgs(Keys.Home | modifier));
+            Private.Call(dialog, "textBoxNewPort_KeyDown", null, new KeyEventArgs(Keys.D2 | modifier));
+            KeyPressEventArgs press = new KeyPressEventArgs(modifier == Keys.None ? '2' : '"');
+            Private.Call(dialog, "textBoxNewPort_KeyPress", null, press);
+            return press.Handled;
+          }).ToArray();
           Private.Get<TextBox>(dialog, "textBoxNewPort").Text = port;
           Private.Click(Private.Get<Button>(dialog, "buttonOK"));
           if (dialog.Visible) dialog.Close();
         }));
         Assert.Equal(stored, RegEdit.RegValueAsInt(@"Software\CG\PACS", "TracerPort"));
         Assert.Equal(message == null ? new string[0] : new[] { message }, shown);
+        // A digit typed after Home reaches the box; one typed with Shift does not.
+        Assert.Equal(new[] { false, true }, dropped);
       });
     }
 
@@ -305,7 +316,7 @@ namespace Tests
     {
       OnOwnThread(() =>
       {
-        Menu("tsmiAdministrationDefaultFolder_Click", new MessageBoxes().Answer<EditDefaultFolder>(dialog =>
+        List<string> shown = Menu("tsmiAdministrationDefaultFolder_Click", new MessageBoxes().Answer<EditDefaultFolder>(dialog =>
         {
           Assert.Equal(new object[] { "Archiv - 1" }, Private.Get<ListBox>(dialog, "lbArchives").Items.Cast<object>());
           Private.Get<TextBox>(dialog, "tbNewFolder").Text = "Befunde";
@@ -314,12 +325,17 @@ namespace Tests
           Private.Click(Private.Get<Button>(dialog, "btnAddFolderArchive"));
           Private.Get<ListBox>(dialog, "lbDefaultFolders").SelectedItem = "Befunde";
           Private.Click(Private.Get<Button>(dialog, "btnDown"));
+          // A folder that the archive has already stays in the shared list.
+          Private.Click(Private.Get<Button>(dialog, "btnAddFolderAll"));
+          Private.Get<ListBox>(dialog, "lbDefaultFolders").SelectedItem = "Röntgen";
+          Private.Click(Private.Get<Button>(dialog, "btnDown"));
           dialog.Close();
         }));
+        Assert.Equal(new[] { "Der Standardordner Röntgen ist bereits vorhanden." }, shown);
         object folders;
         CFolderAdm adm = new CFolderAdm();
         adm.GetDefaultFolders(1, 0, out folders);
-        Assert.Null(folders);
+        Assert.Equal(new[] { "Röntgen" }, (string[])folders);
         adm.GetDefaultFolders(1, 1, out folders);
         Assert.Equal(new[] { "Röntgen", "Befunde" }, (string[])folders);
       });
@@ -340,6 +356,10 @@ namespace Tests
             Assert.Equal(mode.Grayscale, converter.GetValue("Grayscale"));
           }
         }
+        // Colour is checked now: clicking it again keeps it the only mode.
+        Menu("tsmiColour_Click");
+        using (RegistryKey converter = Registry.LocalMachine.OpenSubKey(SetupInstallation.Converter)) Assert.Equal(24, converter.GetValue("Bits per pixel"));
+        Assert.False(Private.Get<ToolStripMenuItem>(_form, "tsmiGrey").Checked || Private.Get<ToolStripMenuItem>(_form, "tsmiGreyscales").Checked);
       });
     }
 

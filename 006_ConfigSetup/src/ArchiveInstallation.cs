@@ -86,8 +86,8 @@ namespace Config.Setup
             bgw_fileSize.RunWorkerCompleted += new RunWorkerCompletedEventHandler(bgw_fileSize_RunWorkerCompleted);
           }
         /// <summary>
-        /// This closes the shared static writer but does not reset it to null, so later WriteLog
-        /// calls hit a closed writer and their exception is swallowed.
+        /// This closes the shared static writer and resets it, so that the next instance opens
+        /// the log again.
         /// </summary>
         public void Dispose()
         {
@@ -95,6 +95,7 @@ namespace Config.Setup
             {
               _twLog.Flush();
               _twLog.Close();
+              _twLog = null;
             }
         }
         public static void WriteLog(string msg)
@@ -449,9 +450,8 @@ namespace Config.Setup
                     var di = new DirectoryInfo(Path.Combine(srcDir, culture));
 
                     var fileSystem = new Computer().FileSystem;
-                    // CopyDirectory without an overwrite flag throws if a target file already
-                    // exists, and the whole culture folder is then logged as failed.
-                    fileSystem.CopyDirectory(di.FullName, Path.Combine(destDir, culture));
+                    // Files of an earlier installation are overwritten.
+                    fileSystem.CopyDirectory(di.FullName, Path.Combine(destDir, culture), true);
                 }
                 catch(Exception ex)
                 {

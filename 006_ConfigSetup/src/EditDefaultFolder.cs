@@ -167,7 +167,7 @@ namespace Config.Setup
 
         /// <summary>
         /// Reads a zero-terminated byte buffer. It stops at the first 0, or uses the whole array if
-        /// there is none.
+        /// there is none. Each byte is one character of the Latin-1 range, umlauts included.
         /// </summary>
         private string ArchiveDescription(sbyte[] desc)
         {
@@ -178,7 +178,7 @@ namespace Config.Setup
                 {
                     break;
                 }
-                arDesc = arDesc + (Convert.ToString((char) c));
+                arDesc = arDesc + (Convert.ToString((char) (byte) c));
             }
 
             return (arDesc);
@@ -247,7 +247,8 @@ namespace Config.Setup
 
         private void AddFolder()
         {
-            if (tbNewFolder.Text.Length == 0) return;
+            // Without a selected archive there is nowhere to add the folder.
+            if (tbNewFolder.Text.Length == 0 || lbArchives.SelectedItem == null) return;
             try
             {
                 var id = 0;
@@ -301,6 +302,8 @@ namespace Config.Setup
 
         private void MoveFolderToAll()
         {
+            // Without a selected archive there is nothing to move.
+            if (lbArchives.SelectedItem == null) return;
             int id = ArchiveIdFromString((string)lbArchives.SelectedItem);
             // The selection is copied first because removing items from the list box changes
             // SelectedItems while it is being walked.
@@ -310,11 +313,11 @@ namespace Config.Setup
             {
                 try
                 {
-                    // The folder is removed from the archive before it is added to the shared
-                    // list. Each folder has its own try, so a failure skips only that folder's
-                    // list updates.
-                    _iFolderAdm.DeleteFolder((int) _loginId, id, obj, false);
+                    // The folder is added to the shared list before it is removed from the archive,
+                    // so a failed add loses nothing. Each folder has its own try, so a failure
+                    // skips only that folder's list updates, and is shown.
                     _iFolderAdm.PutNewDefaultFolder((int) _loginId, 0, obj, 0, true);
+                    _iFolderAdm.DeleteFolder((int) _loginId, id, obj, false);
                     lbDefaultFolders.Items.Add(obj);
                     lbDefaultFoldersArchives.Items.Remove(obj);
                     lbDefaultFolders.Update();
@@ -322,12 +325,14 @@ namespace Config.Setup
                 }
                 catch (Exception ex)
                 {
+                    MessageBox.Show(ex.Message, Text);
                 }
             }
         }
 
         private void MoveFolderToArchive()
         {
+            if (lbArchives.SelectedItem == null) return;
             int id = ArchiveIdFromString((string)lbArchives.SelectedItem);
             string[] refArray = new string[lbDefaultFolders.SelectedItems.Count];
             lbDefaultFolders.SelectedItems.CopyTo(refArray, 0);
@@ -337,8 +342,8 @@ namespace Config.Setup
                 {
                     // This is the reverse of MoveFolderToAll, taking folders from the shared list
                     // into the selected archive.
-                    _iFolderAdm.DeleteFolder((int)_loginId, 0, obj, true);
                     _iFolderAdm.PutNewDefaultFolder((int)_loginId, id, obj, 0, false);
+                    _iFolderAdm.DeleteFolder((int)_loginId, 0, obj, true);
                     lbDefaultFoldersArchives.Items.Add(obj);
                     lbDefaultFolders.Items.Remove(obj);
                     lbDefaultFolders.Update();
@@ -346,6 +351,7 @@ namespace Config.Setup
                 }
                 catch (Exception ex)
                 {
+                    MessageBox.Show(ex.Message, Text);
                 }
             }
 

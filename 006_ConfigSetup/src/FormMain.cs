@@ -66,6 +66,8 @@ namespace Config.Setup {
          if (!ReadConfigXml()) {
             MessageBox.Show(UserMessages.SETTINGS_NOT_FOUND, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             Close();
+            // Without the settings there is no installation to configure.
+            return;
          } else {
             // basic settings read in if possible
             if (!_isAutomated) {
@@ -318,11 +320,13 @@ namespace Config.Setup {
                            break;
                         }
                   }
+                  rkPrinter.Close();
                } else {
                   // Without the converter key there is nothing to switch, so the colour menu is
                   // disabled.
                   tsmiPrintColour.Enabled = false;
                }
+               rkLocalMachine.Close();
             }
          } catch (Exception) { }
       }
@@ -600,7 +604,9 @@ namespace Config.Setup {
             if (_isServer) {
                try {
                   //Server Table eintragen
-                  ConfigureInstallation.UpdateServerTable(_inst, false);
+                  if (!ConfigureInstallation.UpdateServerTable(_inst, false)) {
+                     AddText(DGV_Messages.ERROR_DB_STORED, ImageInfo.Warning);
+                  }
                } catch (System.Exception) {
                }
 
@@ -1053,10 +1059,11 @@ namespace Config.Setup {
 
             //ServerName in der Registry umschreiben
             try {
-               RegistryKey rk = Registry.LocalMachine.OpenSubKey(@"Software\SYSALIN\PACS", true);
-               // Registry value names are not case-sensitive, so this writes the same value as
-               // "ServerName".
-               rk.SetValue("Servername", this._inst.ServerName);
+               using (RegistryKey rk = Registry.LocalMachine.OpenSubKey(@"Software\SYSALIN\PACS", true)) {
+                  // Registry value names are not case-sensitive, so this writes the same value as
+                  // "ServerName".
+                  rk.SetValue("Servername", this._inst.ServerName);
+               }
             } catch (Exception) { }
 
          }
@@ -1105,10 +1112,12 @@ namespace Config.Setup {
          ConfigureDataGridView(defWidth, DataGridViewContentAlignment.MiddleCenter);
          WriteCOMPermissions();
 
-         RegistryKey cgkey = Registry.LocalMachine.OpenSubKey(@"Software\SYSALIN\PACS", true);
-         // Points clients at this machine. This matches the rule that the menu item is enabled
-         // only when ServerName equals the machine name.
-         cgkey.SetValue("Servername", Environment.MachineName, RegistryValueKind.String);
+         using (RegistryKey cgkey = Registry.LocalMachine.OpenSubKey(@"Software\SYSALIN\PACS", true)) {
+            // Points clients at this machine. This matches the rule that the menu item is enabled
+            // only when ServerName equals the machine name. Without the key there is nothing to
+            // point.
+            cgkey?.SetValue("Servername", Environment.MachineName, RegistryValueKind.String);
+         }
       }
 
 
@@ -1199,24 +1208,25 @@ namespace Config.Setup {
 
 
       /// <summary>
-      /// Keeps the two grey items opposite to this one. This item's own CheckedChanged runs first.
+      /// Checks this item, also when it is checked already, and clears the two grey items. This
+      /// item's own CheckedChanged runs first.
       /// </summary>
       private void tsmiColour_Click(object sender, EventArgs e) {
-         tsmiColour.Checked = !tsmiColour.Checked;
+         tsmiColour.Checked = true;
          tsmiGrey.Checked = !tsmiColour.Checked;
          tsmiGreyscales.Checked = !tsmiColour.Checked;
       }
 
 
       private void tsmiGrey_Click(object sender, EventArgs e) {
-         tsmiGrey.Checked = !tsmiGrey.Checked;
+         tsmiGrey.Checked = true;
          tsmiColour.Checked = !tsmiGrey.Checked;
          tsmiGreyscales.Checked = !tsmiGrey.Checked;
       }
 
 
       private void tsmiGreyscales_Click(object sender, EventArgs e) {
-         tsmiGreyscales.Checked = !tsmiGreyscales.Checked;
+         tsmiGreyscales.Checked = true;
          tsmiGrey.Checked = !tsmiGreyscales.Checked;
          tsmiColour.Checked = !tsmiGreyscales.Checked;
       }
@@ -1277,8 +1287,8 @@ namespace Config.Setup {
 
 
       /// <summary>
-      /// Exceptions are swallowed, so RunWorkerCompleted always runs and the automated run
-      /// finishes.
+      /// Exceptions are logged and shown as a failed step, so RunWorkerCompleted always runs and
+      /// the automated run finishes.
       /// </summary>
       private void bgw_setuptasks_DoWork(object sender, DoWorkEventArgs e) {
          try {
@@ -1287,7 +1297,9 @@ namespace Config.Setup {
             } else {
                ConfigureUpdateInstallation();
             }
-         } catch (Exception) {
+         } catch (Exception ex) {
+            ArchiveInstallation.WriteLog(ex);
+            AddText(ex.Message, ImageInfo.Fail);
          }
       }
 

@@ -5,8 +5,8 @@ using System.ComponentModel;
 namespace Config.Setup
 {
     /// <summary>
-    /// Shows help in a browser that fills the form; the page is set as its start address in
-    /// InitializeComponent.
+    /// Shows help in a browser that fills the form; the page, help.html in the program's folder,
+    /// is set as its start address in InitializeComponent.
     /// </summary>
     public class Help : Form
     {
@@ -40,7 +40,7 @@ namespace Config.Setup
             this.webBrowser1.Name = "webBrowser1";
             this.webBrowser1.Size = new System.Drawing.Size(284, 262);
             this.webBrowser1.TabIndex = 0;
-            this.webBrowser1.Url = new System.Uri("http://help.html", System.UriKind.Absolute);
+            this.webBrowser1.Url = new System.Uri(System.IO.Path.Combine(System.Windows.Forms.Application.StartupPath, "help.html"), System.UriKind.Absolute);
             // 
             // Help
             // 

@@ -35,7 +35,11 @@ namespace Config.Setup
 			 {
 				  // If the key is missing, OpenSubKey returns null and this line throws, so the
 				  // load error is shown. A missing value reads as 0.
-				  int port = (int) Registry.LocalMachine.OpenSubKey(regkey).GetValue("TracerPort", 0);
+				  int port;
+				  using (RegistryKey key = Registry.LocalMachine.OpenSubKey(regkey))
+				  {
+						port = (int) key.GetValue("TracerPort", 0);
+				  }
 				  textBoxOldPort.Text = port.ToString(); 
 				  textBoxNewPort.Focus();
 			 }
@@ -64,7 +68,10 @@ namespace Config.Setup
 				  }
 				  else
 				  {
-						Registry.LocalMachine.OpenSubKey(regkey, true).SetValue("TracerPort", port);
+						using (RegistryKey key = Registry.LocalMachine.OpenSubKey(regkey, true))
+						{
+							 key.SetValue("TracerPort", port);
+						}
 						Restart();
 						this.Close();
 				  }
@@ -197,7 +204,8 @@ namespace Config.Setup
 
 		/// <summary>
 		/// Kills every process whose name contains ArchiveTracerMT, ignoring case, and waits up to
-		/// 5 s for each before starting a new one. Any error, including a failed start, is ignored.
+		/// 5 s for each before starting a new one. A process that cannot be killed is passed over.
+		/// Any other error, including a failed start, is ignored.
 		/// </summary>
 		private void Restart()
 		{
@@ -210,8 +218,13 @@ namespace Config.Setup
 
 						  if (index >= 0)
 						  {
-								proc.Kill();
-								proc.WaitForExit(5000);
+								try
+								{
+									 proc.Kill();
+									 proc.WaitForExit(5000);
+								}
+								catch (Exception)
+								{}
 						  }
 					 }
 				Process.Start("ArchiveTracerMT.exe");
@@ -235,10 +248,13 @@ namespace Config.Setup
 
         /// <summary>
         /// Flags any key that is neither a top-row digit (codes 48–57) nor a keypad digit (96–105),
-        /// except Delete and Backspace, so the following KeyPress drops it.
+        /// except Delete and Backspace, so the following KeyPress drops it. Each key decides anew,
+        /// as keys such as the arrows have no KeyPress that would clear the flag; a digit with
+        /// Shift or another modifier held stays flagged.
         /// </summary>
         private void ValidateKeyAsNr(KeyEventArgs e)
         {
+            m_validKey = e.Modifiers != Keys.None;
             if ((((int)e.KeyCode < 48) || ((int)e.KeyCode > 57)) && (((int)e.KeyCode < 96) || ((int)e.KeyCode > 105)))
             {
                 if ((e.KeyCode != Keys.Delete) && (e.KeyCode != Keys.Back))

@@ -88,8 +88,9 @@ namespace Config.Setup
 			settingsscanner.Save();
 
 			Config.Settings.MedicalDisk medicaldisksettings = Config.Settings.MedicalDisk.Load();
-			// Replaces the whole parameter string rather than appending to it.
-			medicaldisksettings.BurnJobParameters = ", ArchiveMode_1=YES";
+			// Appends to the existing parameters, once over all updates.
+			if (!medicaldisksettings.BurnJobParameters.Contains(", ArchiveMode_1=YES"))
+				medicaldisksettings.BurnJobParameters += ", ArchiveMode_1=YES";
 			medicaldisksettings.Save();
 
 			Config.Settings.InBoxOptimizer inboxsettings = Config.Settings.InBoxOptimizer.Load();
@@ -137,6 +138,7 @@ namespace Config.Setup
                 p.StartInfo = ps;
                 p.Start();
                 p.WaitForExit();
+                p.Dispose();
                 success = true;
             }
             catch (Exception ex)

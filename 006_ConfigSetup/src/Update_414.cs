@@ -215,15 +215,25 @@ namespace Config.Setup
                 folderAdm = new CGPACS_DBSrv.CFolderAdm();
                 foreach (string defFolder in defFolders)
                 {
-                    // Empty lines are skipped so that no nameless folder is created.
+                    // Empty lines are skipped so that no nameless folder is created. A folder that
+                    // cannot be inserted, such as one that exists already, is logged, and the
+                    // remaining ones are still inserted.
                     if (defFolder.Length > 0)
                     {
-                        folderAdm.PutNewDefaultFolder((int)id, 0, defFolder, 0, true);
+                        try
+                        {
+                            folderAdm.PutNewDefaultFolder((int)id, 0, defFolder, 0, true);
+                        }
+                        catch (Exception ex)
+                        {
+                            ArchiveInstallation.WriteLog(ex);
+                        }
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                ArchiveInstallation.WriteLog(ex);
             }
             finally
             {

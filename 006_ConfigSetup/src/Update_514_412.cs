@@ -87,18 +87,26 @@ namespace Config.Setup
                 // SID stays 0 if the login fails, and the finally block then skips Logout.
                 DBServer.AdmLogin("<admin-user>", "<admin-password>", ref SID);
                 FolderAdm = new CFolderAdmClass();
-                // One failing folder ends the loop, because the exception is swallowed below and
-                // the remaining lines are not inserted.
+                // A folder that cannot be inserted, such as one that exists already, is logged,
+                // and the remaining lines are still inserted.
                 foreach (string str in defFolders)
                 {
                     if (str.Length > 0)
                     {
-                        FolderAdm.PutNewDefaultFolder((int)SID, 0, str, 0, true);
+                        try
+                        {
+                            FolderAdm.PutNewDefaultFolder((int)SID, 0, str, 0, true);
+                        }
+                        catch (Exception ex)
+                        {
+                            ArchiveInstallation.WriteLog(ex);
+                        }
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                ArchiveInstallation.WriteLog(ex);
             }
             finally
             {

@@ -32,10 +32,11 @@ namespace Config.Setup
 
                 Microsoft.Win32.RegistryKey hklmKey = Microsoft.Win32.Registry.LocalMachine;
                 // The autostart entry is deleted from both the 32-bit and the 64-bit Run key, and
-                // a missing value is not an error.
+                // a missing value is not an error. A system without the 32-bit node has no entry
+                // there.
                 Microsoft.Win32.RegistryKey runKey = hklmKey.OpenSubKey("SOFTWARE\\WOW6432Node\\Microsoft\\Windows\\CurrentVersion\\Run", true);
-                runKey.DeleteValue("CG PACS DICOM Proxy", false);
-                runKey.Close();
+                runKey?.DeleteValue("CG PACS DICOM Proxy", false);
+                runKey?.Close();
                 runKey = hklmKey.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run", true);
                 runKey.DeleteValue("CG PACS DICOM Proxy", false);
                 runKey.Close();

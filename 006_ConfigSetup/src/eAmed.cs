@@ -118,7 +118,9 @@ namespace Config.Setup {
       try {
         // OpenSubKey returns null when the key is missing; the resulting exception is caught and
         // the defaults are kept.
-        regPath = (string)Registry.LocalMachine.OpenSubKey(regPath).GetValue("DisplayName", "");
+        using (RegistryKey key = Registry.LocalMachine.OpenSubKey(regPath)) {
+          regPath = (string)key.GetValue("DisplayName", "");
+        }
         if (regPath.Length > 0) {
           ais.appName = AIS_ZVG;
           ais.bEACOMAutostart = true;
@@ -178,6 +180,7 @@ namespace Config.Setup {
           }
           if (DataDirStore != null) {
             string s = (string)DataDirStore.GetValue("arcos", "");
+            DataDirStore.Close();
             // The "arcos" value must name an existing file. A missing value reads as "", which
             // File.Exists rejects.
             if (System.IO.File.Exists(s)) {
@@ -185,10 +188,12 @@ namespace Config.Setup {
               ais.bEACOMAutostart = true;
               ais.bOEM2ANSI = true;
               ais.bNotification = false;
-              ais.bHasOwnComPath = true;
+              // CreateEamedIni writes the command and answer files of ARCOS, in its eACom folder.
+              ais.bHasOwnComPath = false;
 
             }
           }
+          PathsVargs.Close();
         }
       } catch (Exception) {
       }

@@ -102,7 +102,7 @@ namespace CGPACS_DBSrv
       {
         if (Database.Execute(db, "INSERT OR IGNORE INTO DefaultFolder (ArchiveID, Name) VALUES (@p0, @p1)", allArchives ? 0 : archiveId, name) == 0)
         {
-          throw new COMException("The default folder " + name + " exists already.", E_FAIL);
+          throw new COMException("Der Standardordner " + name + " ist bereits vorhanden.", E_FAIL);
         }
       }
     }
@@ -189,7 +189,8 @@ namespace CGPACS_DBSrv
         List<object[]> rows = Database.Rows(db, "SELECT ArchiveID, Description FROM Archives ORDER BY ArchiveID LIMIT 1 OFFSET @p0", index);
         if (rows.Count == 0) throw new COMException("No more archives.", unchecked((int)0x80004005));
         info.ushArchiveID = Convert.ToUInt16(rows[0][0]);
-        info.sDescription = Array.ConvertAll(System.Text.Encoding.Default.GetBytes((string)rows[0][1] + "\0"), b => (sbyte)b);
+        // The server's characters are those of the ANSI code page of a German Windows.
+        info.sDescription = Array.ConvertAll(System.Text.Encoding.GetEncoding(1252).GetBytes((string)rows[0][1] + "\0"), b => (sbyte)b);
       }
     }
 

@@ -634,6 +634,9 @@ namespace Config.Setup
 
         private void bgw_fileSize_ProgressChanged(object sender, ProgressChangedEventArgs e)
         {
+            // A report that arrives after the copying is done comes too late to show, possibly
+            // after the form's worker has ended, when the form can no longer take it.
+            if (bgw_fileSize.CancellationPending) return;
             _mainForm.UpdateProgessLabel(String.Format(Resources.COPY_SETUP_FILES, e.UserState));
         }
         private void bgw_fileSize_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)

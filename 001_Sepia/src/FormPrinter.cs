@@ -646,7 +646,7 @@ namespace Sepia
                     sz = SepiaStringTable.IDS_JPEG_DCT;
                     break;
                 case 8:
-                    sz = SepiaStringTable.IDS_ADOPE_DEFLATE;
+                    sz = SepiaStringTable.IDS_ADOBE_DEFLATE;
                     break;
                 case 32773:
                     sz = SepiaStringTable.IDS_MACINTOSH_RLE;

@@ -70,9 +70,9 @@ namespace Sepia.Resources.AdditionalText
             get { return ResourceManager.GetString("IDS_JPEG_DCT", resourceCulture); }
         }
 
-        internal static string IDS_ADOPE_DEFLATE
+        internal static string IDS_ADOBE_DEFLATE
         {
-            get { return ResourceManager.GetString("IDS_ADOPE_DEFLATE", resourceCulture); }
+            get { return ResourceManager.GetString("IDS_ADOBE_DEFLATE", resourceCulture); }
         }
 
         internal static string IDS_MACINTOSH_RLE

@@ -88,8 +88,8 @@ namespace Sepia
         /// If the login selects this archive ID, the call to SendAnalyseDefiToCNProxy is skipped.
         /// </summary>
         private static ushort dailyMailArchiveID = 9999;
-        private int dailymailmodule = 18; //TAGESPOST-Modul?
-        private int mvzMode = 24;// MVZ Modul?!
+        private int dailyMailModule = 18; //TAGESPOST-Modul?
+        private int mvzModule = 24;// MVZ Modul?!
 
         public enum PageOrientation { Portrait = 1, Landscape }
 
@@ -111,27 +111,27 @@ namespace Sepia
         /// </summary>
         public FormPrinter()
         {
-            string[] _args = System.Environment.GetCommandLineArgs();
+            string[] args = System.Environment.GetCommandLineArgs();
             try
             {
                 _logger = new Tracer();
                 _logger.Init("Sepia");
 
                 // args[0] is the executable path, so the ticket path is args[1].
-                if (_args.Length < 2)
+                if (args.Length < 2)
                 {
                     _logger.AddTraceError("Command line is empty.");
                     throw new ArgumentException();
                 }
-                else if (!File.Exists(_args[1]))
+                else if (!File.Exists(args[1]))
                 {
-                    _logger.AddTraceError("File not found - " + _args[1]);
+                    _logger.AddTraceError("File not found - " + args[1]);
                     throw new ArgumentException();
                 }
                 else
                 {
                     _logger.AddTraceInfo("Command line: " + System.Environment.CommandLine);
-                    IniFile ticketFile = new IniFile(_args[1]);
+                    IniFile ticketFile = new IniFile(args[1]);
                     _printJob = new PrintData();
                     // 
                     // DSDocName
@@ -164,7 +164,7 @@ namespace Sepia
 
                     // Deleted only after every key has been read. Running again with the same
                     // ticket then fails the File.Exists check.
-                    File.Delete(_args[1]);
+                    File.Delete(args[1]);
                 }
             }
             catch (Exception e)
@@ -212,9 +212,9 @@ namespace Sepia
             Thread.Sleep(3000);
 
             // SoftProof auslesen soll festlegen ob vor dem speichern eine Preview gezeigt wird
-            Client _client = Client.Load();
+            Client client = Client.Load();
             // A job that could not be archived is shown, so that it is not lost.
-            if ( !_client.IsPrintPreviewActive )
+            if ( !client.IsPrintPreviewActive )
             {
                 if (ArchivePrint())
                     Close();
@@ -343,7 +343,7 @@ namespace Sepia
             ICGDocumentRecord docRec;
             IntPtr patList = IntPtr.Zero;
             int nInternalMasterDataID;
-            bool _isMvzOwnMed_Archive;
+            bool isMvzOwnMedProduct;
             ushort tmpArchID;
             ushort archID;
             ushort docVer;
@@ -359,7 +359,7 @@ namespace Sepia
                 nInternalMasterDataID = 0;
                 // Product check only. The choice of target below also needs both modules licensed,
                 // but the permission loop further down tests this flag alone.
-                _isMvzOwnMed_Archive = ((ProductID) _inst.ProductID).Equals(ProductID.MVZOwnMed);
+                isMvzOwnMedProduct = ((ProductID) _inst.ProductID).Equals(ProductID.MVZOwnMed);
                 buttonOK.Enabled = false;
                 tmpArchID = 1;
                 archID = 1;
@@ -379,9 +379,9 @@ namespace Sepia
                 simplyArchive.QuerySrvInterface(ref guidLC, ref ipLicenseConfig, ref dwUserRights);
                 ILicenseConfig lc = Marshal.GetObjectForIUnknown(ipLicenseConfig) as ILicenseConfig;
                 // Only a result above 0 counts as licensed.
-                bool isDailyMail = lc.IsModuleLicensed(dailymailmodule) > 0;
-                bool isMvzMode = lc.IsModuleLicensed(mvzMode) > 0;
-                bool isMvzOwnMed_Archive = _isMvzOwnMed_Archive && isDailyMail && isMvzMode;
+                bool isDailyMail = lc.IsModuleLicensed(dailyMailModule) > 0;
+                bool isMvz = lc.IsModuleLicensed(mvzModule) > 0;
+                bool isMvzOwnMed_Archive = isMvzOwnMedProduct && isDailyMail && isMvz;
                 if (isMvzOwnMed_Archive)
                 {
                     // Die PatientenID "TAGESPOST" spricht den DatabasePatienten an, welcher die
@@ -400,17 +400,17 @@ namespace Sepia
                 docRec.DocumentType = (ushort)Document_Type.Undefined;
                 docRec.CreationDate = DateTime.Now;
                 docRec.DataSource = (ushort)Document_Source.PrintDial;
-                docRec.PageNumber = (ushort)1;
-                docRec.VersionNumber = (ushort)1;
-                int newDocNumber = 0;
+                docRec.PageNumber = 1;
+                docRec.VersionNumber = 1;
+                int pageCount = 0;
                 _logger.AddTraceInfo("Pages: {0}", _printJob.DocumentPages);
                 // The TIFF is built only after login and target selection succeed, so a failure
                 // before this point leaves no file behind.
                 string tiffPath = generateMultipageTiff();
-                // newDocNumber is filled here and is used below as the number of pages that get
+                // pageCount is filled here and is used below as the number of pages that get
                 // permissions. If it returns 3, pages 1 to 3 each get one permission link and one
                 // doctors link.
-                simplyArchive.ArchiveWithDocumentGUI(tiffPath, docRec, documentNo, ref newDocNumber);
+                simplyArchive.ArchiveWithDocumentGUI(tiffPath, docRec, documentNo, ref pageCount);
                 archived = true;
 
                 //Archivieren des Staffelkopfes beauftragen
@@ -424,16 +424,15 @@ namespace Sepia
 
                 //function verwendet um medien dokumente spezial ausdrucke mit infomanager gruppenrechten aus zu statten
                 //TeamNr wird auf -1 gesetzte gruppen rechte werden noch vom infomanager initialsiert.
-                ushort lastPage = System.Convert.ToUInt16(newDocNumber);
-                if (_isMvzOwnMed_Archive)
+                ushort lastPage = System.Convert.ToUInt16(pageCount);
+                if (isMvzOwnMedProduct)
                 {
-                    ICGDocPermissionRecord docPermissionRecord = (ICGDocPermissionRecord)new CCGDocPermissionRecordClass();
-                    ICGDoctorsRecord doctorsRecord = (ICGDoctorsRecord)new CCGDoctorsRecordClass();
+                    ICGDocPermissionRecord docPermissionRecord = new CCGDocPermissionRecordClass();
+                    ICGDoctorsRecord doctorsRecord = new CCGDoctorsRecordClass();
                     // The same pair of records is reused for every page, and only PageNo changes
                     // between iterations. If lastPage is 0, no link is written.
                     for (ushort page = 1; page <= lastPage; ++page)
                     {
-                        ushort pageToSet = page;
                         // These values are read from docRec after ArchiveWithDocumentGUI has run,
                         // and they replace the IDs from the login.
                         tmpArchID = docRec.ArchiveID;
@@ -444,13 +443,13 @@ namespace Sepia
                         docPermissionRecord.DocumentID = tmpDocID;
                         docPermissionRecord.VersionNo = docVer;
                         docPermissionRecord.DocPermission = docPermNoTeamNumber;
-                        docPermissionRecord.PageNo = pageToSet;
+                        docPermissionRecord.PageNo = page;
                         simplyArchive.ArchiveDocPermissionLink(docPermissionRecord);
 
                         doctorsRecord.ArchiveID = tmpArchID;
                         doctorsRecord.DocumentID = tmpDocID;
                         doctorsRecord.VersionNo = docVer;
-                        doctorsRecord.PageNo = pageToSet;
+                        doctorsRecord.PageNo = page;
                         doctorsRecord.@readonly = false;
 
                         simplyArchive.ArchiveDoctorsLink(doctorsRecord);
@@ -494,8 +493,8 @@ namespace Sepia
                 IntPtr pRes = new IntPtr(29121969);
                 // QuerySrvInterface replaces pRes through ref.
                 simplyArchive.QuerySrvInterface(ref clsID, ref pRes, ref userRights);
-                CDBServer tmp = (CDBServer)Marshal.GetObjectForIUnknown(pRes);
-                ((IDBServer)tmp).SignalNewDoc(userRights, TeServerSignalTraits.Signal_Trait_DBIndex, Environment.MachineName, documentRecord.ArchiveID, internalMasterDataID, documentRecord.FolderID, documentRecord.DocumentID, 1);
+                CDBServer server = (CDBServer)Marshal.GetObjectForIUnknown(pRes);
+                server.SignalNewDoc(userRights, TeServerSignalTraits.Signal_Trait_DBIndex, Environment.MachineName, documentRecord.ArchiveID, internalMasterDataID, documentRecord.FolderID, documentRecord.DocumentID, 1);
             }
             catch (Exception e)
             {
@@ -553,8 +552,7 @@ namespace Sepia
             }
             catch (Exception e)
             {
-                string msg = SepiaStringTable.IDS_ERROR_LOADING_MULTI_TIF + e.Message.ToString();
-                System.Windows.Forms.MessageBox.Show(msg);
+                System.Windows.Forms.MessageBox.Show(SepiaStringTable.IDS_ERROR_LOADING_MULTI_TIF + e.Message);
                 if (decodedImage != null)
                     decodedImage.Dispose();
                 if (stream != null)
@@ -619,8 +617,7 @@ namespace Sepia
 
         private string CompressionModeString(int nCompressionMode)
         {
-            string sz;
-            sz = SepiaStringTable.IDS_AUTOMATIC;
+            string sz = SepiaStringTable.IDS_AUTOMATIC;
 
             switch (nCompressionMode)
             {
@@ -695,8 +692,7 @@ namespace Sepia
             }
             catch (Exception ex)
             {
-                string msg = ex.Message.ToString();
-                System.Windows.Forms.MessageBox.Show(msg);
+                System.Windows.Forms.MessageBox.Show(ex.Message);
                 if (decodedImage != null)
                     decodedImage.Dispose();
                 if (stream != null)
@@ -735,8 +731,7 @@ namespace Sepia
             }
             catch (Exception ex)
             {
-                string msg = ex.Message.ToString();
-                System.Windows.Forms.MessageBox.Show(msg);
+                System.Windows.Forms.MessageBox.Show(ex.Message);
                 if (decodedImage != null)
                     decodedImage.Dispose();
                 if (stream != null)
@@ -775,8 +770,7 @@ namespace Sepia
             }
             catch (Exception ex)
             {
-                string msg = ex.Message.ToString();
-                System.Windows.Forms.MessageBox.Show(msg);
+                System.Windows.Forms.MessageBox.Show(ex.Message);
                 if (decodedImage != null)
                     decodedImage.Dispose();
                 if (stream != null)

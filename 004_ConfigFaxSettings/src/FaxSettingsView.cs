@@ -56,7 +56,7 @@ namespace Config.FaxSettings
         private Label labelPasswordA;
         private TextBox textBoxPasswordA;
         private TextBox textBoxPasswordB;
-        private Label labelPaswordB;
+        private Label labelPasswordB;
 
         /// <summary>
         /// Sets the access rights for the AppID read in WritePermission. The bool result is not
@@ -576,7 +576,7 @@ namespace Config.FaxSettings
             if (FaxServerExists())
             {
                 DialogResult result = DialogResult.No;
-                result = MessageBox.Show(UserMessages.VALIDATE_MODEFICATIONS, Text, MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk);
+                result = MessageBox.Show(UserMessages.VALIDATE_MODIFICATIONS, Text, MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk);
                 if (result == DialogResult.No)
                 {
                     forceInstall = false;
@@ -990,7 +990,7 @@ namespace Config.FaxSettings
             this.labelPasswordA = new System.Windows.Forms.Label();
             this.textBoxPasswordA = new System.Windows.Forms.TextBox();
             this.textBoxPasswordB = new System.Windows.Forms.TextBox();
-            this.labelPaswordB = new System.Windows.Forms.Label();
+            this.labelPasswordB = new System.Windows.Forms.Label();
             this.tsMenu.SuspendLayout();
             this.SuspendLayout();
             // 
@@ -1129,17 +1129,17 @@ namespace Config.FaxSettings
             this.textBoxPasswordB.Name = "textBoxPasswordB";
             this.textBoxPasswordB.UseSystemPasswordChar = true;
             // 
-            // labelPaswordB
+            // labelPasswordB
             // 
-            resources.ApplyResources(this.labelPaswordB, "labelPaswordB");
-            this.labelPaswordB.Name = "labelPaswordB";
+            resources.ApplyResources(this.labelPasswordB, "labelPasswordB");
+            this.labelPasswordB.Name = "labelPasswordB";
             // 
             // FaxSettingsView
             // 
             resources.ApplyResources(this, "$this");
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.BackColor = System.Drawing.Color.White;
-            this.Controls.Add(this.labelPaswordB);
+            this.Controls.Add(this.labelPasswordB);
             this.Controls.Add(this.textBoxPasswordB);
             this.Controls.Add(this.textBoxPasswordA);
             this.Controls.Add(this.labelPasswordA);

@@ -168,9 +168,9 @@ namespace Config.FaxSettings {
         /// <summary>
         ///   Looks up a localized string similar to Auf diesem Computer ist bereits ein Faxserver eingerichtet. Sollen die Änderungen übernommen werden?.
         /// </summary>
-        internal static string VALIDATE_MODEFICATIONS {
+        internal static string VALIDATE_MODIFICATIONS {
             get {
-                return ResourceManager.GetString("VALIDATE_MODEFICATIONS", resourceCulture);
+                return ResourceManager.GetString("VALIDATE_MODIFICATIONS", resourceCulture);
             }
         }
     }

@@ -121,13 +121,13 @@ namespace Config.FaxSettings
                 object computerNames = _iDbSrv == null ? null : _iArchivSystemConfig.ServerName(2);
                 if (computerNames != null)
                 {
-                    foreach (var cmName in (string[])computerNames)
+                    foreach (var computerName in (string[])computerNames)
                     {
                         // Case-insensitive match. A non-empty label is what later counts as an
                         // existing fax server on this computer.
-                        if (String.Compare(cmName, Environment.MachineName, true) == 0)
+                        if (String.Compare(computerName, Environment.MachineName, true) == 0)
                         {
-                            labelComputerName.Text = cmName;
+                            labelComputerName.Text = computerName;
                             tsButtonRemove.Enabled = true;
                             break;
                         }
@@ -199,8 +199,7 @@ namespace Config.FaxSettings
                 string loginName;
                 // The user name is shown only when the service reports the account it runs with.
                 // The password fields always start empty.
-                bool serviceRunningWith = ConfigService.ServiceRunningWith("CG PACS Fax Server", out loginName);
-                if (serviceRunningWith)
+                if (ConfigService.ServiceRunningWith("CG PACS Fax Server", out loginName))
                 {
                     textBoxUserName.Text = loginName;
                 }
@@ -507,7 +506,7 @@ namespace Config.FaxSettings
             {
                 if (_iDbSrv != null && userID != 0)
                 {
-                    ((IDBServer)_iDbSrv).Logout(userID);
+                    _iDbSrv.Logout(userID);
                 }
             }
             return success;
@@ -535,7 +534,7 @@ namespace Config.FaxSettings
             {
                 if (_iDbSrv != null && userID != 0)
                 {
-                    ((IDBServer)_iDbSrv).Logout(userID);
+                    _iDbSrv.Logout(userID);
                 }
             }
             return success;
@@ -549,8 +548,7 @@ namespace Config.FaxSettings
         {
             // The label is filled only when this computer is registered as fax server, either on
             // load or after an install.
-            bool exists = labelComputerName.Text.Length > 0;
-            return exists;
+            return labelComputerName.Text.Length > 0;
         }
 
         /// <summary>
@@ -559,8 +557,7 @@ namespace Config.FaxSettings
         /// <returns></returns>
         private bool IsSameMachine()
         {
-            bool sameMachine = (String.Compare(labelComputerName.Text, Environment.MachineName, true) == 0);
-            return sameMachine;
+            return String.Compare(labelComputerName.Text, Environment.MachineName, true) == 0;
         }
 
         /// <summary>
@@ -575,8 +572,7 @@ namespace Config.FaxSettings
             // cancels the install.
             if (FaxServerExists())
             {
-                DialogResult result = DialogResult.No;
-                result = MessageBox.Show(UserMessages.VALIDATE_MODIFICATIONS, Text, MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk);
+                DialogResult result = MessageBox.Show(UserMessages.VALIDATE_MODIFICATIONS, Text, MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk);
                 if (result == DialogResult.No)
                 {
                     forceInstall = false;
@@ -656,8 +652,7 @@ namespace Config.FaxSettings
         {
             // InstallDir must end with a separator. For example "C:\App\" gives
             // "C:\App\Common\FaxSrv".
-            string path = _inst.InstallDir + @"Common\FaxSrv";
-            return path;
+            return _inst.InstallDir + @"Common\FaxSrv";
         }
 
         /// <summary>
@@ -740,8 +735,7 @@ namespace Config.FaxSettings
 
             // The return value tells whether the service exists afterwards. After unregistering,
             // false means it was removed.
-            bool isInstall = IsServiceInstalled("CG PACS Fax Server");
-            return isInstall;
+            return IsServiceInstalled("CG PACS Fax Server");
         }
 
         ///  <summary>

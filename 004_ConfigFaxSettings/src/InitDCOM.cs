@@ -42,7 +42,7 @@ namespace Config.FaxSettings
         {
             // -1 lets COM pick the authentication services. 5 and 3 are the authentication and
             // impersonation levels. A failing HRESULT throws, since PreserveSig is false.
-            CoInitializeSecurity((IntPtr) 0, -1, (IntPtr) 0, (IntPtr) 0, 5, 3, (IntPtr) 0, 0, (IntPtr) 0);
+            CoInitializeSecurity(IntPtr.Zero, -1, IntPtr.Zero, IntPtr.Zero, 5, 3, IntPtr.Zero, 0, IntPtr.Zero);
         }
     }
 }

@@ -16,7 +16,7 @@ namespace Config.FaxSettings
         {
             // Must come before the dialog opens, because its Load handler creates the remote
             // database server object.
-            var t = new InitDCOM();
+            new InitDCOM();
 
             System.Windows.Forms.Application.EnableVisualStyles();
             System.Windows.Forms.Application.SetCompatibleTextRenderingDefault(false);

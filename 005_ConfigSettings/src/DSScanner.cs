@@ -29,7 +29,17 @@ namespace Config.Settings
 		private bool _discardBlankPages = false;
 		private bool _useMedPlanDetection = false;
 
-		public bool ScanDirectly { get { return _ScanDirectly; } set { _ScanDirectly = value; } }public bool ProvideScannerSoftware { get { return _ProvideScannerSoftware; } set { _ProvideScannerSoftware = value; } }public bool DontFreeTransferBuffer { get { return _DontFreeTransferBuffer; } set { _DontFreeTransferBuffer = value; } }public bool TriggerArchiving { get { return _TriggerArchiving; } set { _TriggerArchiving = value; } }public bool ArchivingWithoutConfirmation { get { return _ArchivingWithoutConfirmation; } set { _ArchivingWithoutConfirmation = value; } }public bool UseCanonPictureCorrection { get { return _UseCanonPictureCorrection; } set { _UseCanonPictureCorrection = value; } }public bool CloseTwainDialogAfterScan { get { return _CloseTwainDialogAfterScan; } set { _CloseTwainDialogAfterScan = value; } }public uint Preference1 { get { return _Preference1; } set { _Preference1 = value; } }public uint Preference2 { get { return _Preference2; } set { _Preference2 = value; } }public uint Preference3 { get { return _Preference3; } set { _Preference3 = value; } }public bool RestoreFocus { get { return _RestoreFocus; } set { _RestoreFocus = value; } }
+		public bool ScanDirectly { get { return _ScanDirectly; } set { _ScanDirectly = value; } }
+		public bool ProvideScannerSoftware { get { return _ProvideScannerSoftware; } set { _ProvideScannerSoftware = value; } }
+		public bool DontFreeTransferBuffer { get { return _DontFreeTransferBuffer; } set { _DontFreeTransferBuffer = value; } }
+		public bool TriggerArchiving { get { return _TriggerArchiving; } set { _TriggerArchiving = value; } }
+		public bool ArchivingWithoutConfirmation { get { return _ArchivingWithoutConfirmation; } set { _ArchivingWithoutConfirmation = value; } }
+		public bool UseCanonPictureCorrection { get { return _UseCanonPictureCorrection; } set { _UseCanonPictureCorrection = value; } }
+		public bool CloseTwainDialogAfterScan { get { return _CloseTwainDialogAfterScan; } set { _CloseTwainDialogAfterScan = value; } }
+		public uint Preference1 { get { return _Preference1; } set { _Preference1 = value; } }
+		public uint Preference2 { get { return _Preference2; } set { _Preference2 = value; } }
+		public uint Preference3 { get { return _Preference3; } set { _Preference3 = value; } }
+		public bool RestoreFocus { get { return _RestoreFocus; } set { _RestoreFocus = value; } }
 
 		public bool TransferImageAsFile { get { return _transferImageAsFile; } set { _transferImageAsFile = value;  } }
 
@@ -81,7 +91,7 @@ namespace Config.Settings
 		/// </summary>
 		public void ChangeFileName(ushort idx)
 		{
-			XmlFileName = "settings_scanner_" + (idx).ToString() + ".xml";
+			XmlFileName = "settings_scanner_" + idx.ToString() + ".xml";
 		}
 	}
 }

@@ -151,7 +151,7 @@ namespace Config.Settings
 		/// </summary>
 		public void ChangeFileName(ushort idx)
 		{
-			XmlFileName = "settings_video_" + (idx).ToString() + ".xml";
+			XmlFileName = "settings_video_" + idx.ToString() + ".xml";
 		}
 	}
 }

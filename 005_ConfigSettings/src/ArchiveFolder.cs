@@ -238,21 +238,21 @@ namespace Config.Settings
         index += dataSrc.Length;
 
         // Without a terminating ';' the value runs to the end of the string.
-        var indexMAx = DBServerConfig.DBConnectionString.IndexOf(";", index);
-        if (indexMAx == -1)
+        var indexMax = DBServerConfig.DBConnectionString.IndexOf(";", index);
+        if (indexMax == -1)
         {
-          indexMAx = DBServerConfig.DBConnectionString.Length;
+          indexMax = DBServerConfig.DBConnectionString.Length;
         }
         // This catches an empty value such as "Data Source=;", which would otherwise pass a
         // zero-length string to Path.GetDirectoryName.
-        if (index >= indexMAx)
+        if (index >= indexMax)
         {
           return string.Empty;
         }
 
         // For "Data Source=C:\Db\a.mdb" this yields "C:\Db". The result has no trailing backslash,
         // unlike the other folders.
-        return Path.GetDirectoryName(DBServerConfig.DBConnectionString.Substring(index, indexMAx - index));
+        return Path.GetDirectoryName(DBServerConfig.DBConnectionString.Substring(index, indexMax - index));
       }
     }
   }

@@ -169,35 +169,35 @@ namespace Config.Settings
 		/// </summary>
 		public void Save()
 		{
-			List<IntegrationFile> tmpList = new List<IntegrationFile>();
+			List<IntegrationFile> integrationFiles = new List<IntegrationFile>();
 			foreach(KeyValuePair<ushort,bool> orderedKVP in  this.IntegrationFile)
 			{
 				IntegrationFile II = new IntegrationFile();
 				II.ArchiveID = orderedKVP.Key;
 				II.XmlEnabled = orderedKVP.Value;
-				tmpList.Add(II);
+				integrationFiles.Add(II);
 			}
-			IntegrationFilesTmp = tmpList.ToArray();
+			IntegrationFilesTmp = integrationFiles.ToArray();
 
-			List<DefaultPatient> tmpList2 = new List<DefaultPatient>();
+			List<DefaultPatient> defaultPatients = new List<DefaultPatient>();
 			foreach (KeyValuePair<ushort, string> orderedKVP in DefaultPatients)
 			{
 				DefaultPatient DP = new DefaultPatient();
 				DP.ArchiveID = orderedKVP.Key;
 				DP.PatientID = orderedKVP.Value;
-				tmpList2.Add(DP);
+				defaultPatients.Add(DP);
 			}
-			DefaultPatientsTmp = tmpList2.ToArray();
+			DefaultPatientsTmp = defaultPatients.ToArray();
 
-			List<MapReferringPhysiciansNameToArchiveID> tmpList3 = new List<MapReferringPhysiciansNameToArchiveID>();
+			List<MapReferringPhysiciansNameToArchiveID> physicianMaps = new List<MapReferringPhysiciansNameToArchiveID>();
 			foreach (KeyValuePair<string, ushort> orderedKVP in MapPGIReferringPhysiciansNames)
 			{
 				MapReferringPhysiciansNameToArchiveID MR = new MapReferringPhysiciansNameToArchiveID();
 				MR.ReferringPhysiciansName = orderedKVP.Key;
 				MR.ArchiveID = orderedKVP.Value;
-				tmpList3.Add(MR);
+				physicianMaps.Add(MR);
 			}
-			MapPGIReferringPhysiciansNamesTmp = tmpList3.ToArray();
+			MapPGIReferringPhysiciansNamesTmp = physicianMaps.ToArray();
 
 			if (PathToXmlFile == null) PathToXmlFile = PathToSettings();
 			// Writes when the file was loaded, or when no file exists yet; an unloaded object

@@ -368,9 +368,8 @@ namespace Config.WinAPIHelper
 
         public bool RegValueAsBool(string valueName)
         {
-            int regValue = RegValueAsInt(valueName);
             // Only strictly positive values count as true, so a stored -1 reads as false.
-            return regValue > 0;
+            return RegValueAsInt(valueName) > 0;
         }
 
         /// <summary>
@@ -384,14 +383,12 @@ namespace Config.WinAPIHelper
             string regValue = "";
             try
             {
-                RegistryKey mainKey = null;
-
-                mainKey = _mainKey.OpenSubKey(RegPath + @"\" + subPath);
+                RegistryKey subKey = _mainKey.OpenSubKey(RegPath + @"\" + subPath);
                 // If the subkey is missing, OpenSubKey returns null and GetValue throws
                 // NullReferenceException, which the general catch maps to KEY_NOT_FOUND. "-1"
                 // marks a missing value.
-                regValue = (string)mainKey.GetValue(valueName, "-1");
-                mainKey.Close();
+                regValue = (string)subKey.GetValue(valueName, "-1");
+                subKey.Close();
                 if (regValue == "-1") LastError = eRegError.VALUE_NOT_FOUND;
                 else LastError = eRegError.SUCCESS;
             }
@@ -417,13 +414,11 @@ namespace Config.WinAPIHelper
             int regValue = -1;
             try
             {
-                RegistryKey mainKey = null;
-
-                mainKey = _mainKey.OpenSubKey(RegPath + @"\" + subPath);
+                RegistryKey subKey = _mainKey.OpenSubKey(RegPath + @"\" + subPath);
                 // A missing value returns the default -1. A stored DWORD that really is -1
                 // (0xFFFFFFFF) cannot be told apart from a missing value.
-                regValue = (int) mainKey.GetValue(valueName, -1);
-                mainKey.Close();
+                regValue = (int) subKey.GetValue(valueName, -1);
+                subKey.Close();
                 if (regValue == -1) LastError = eRegError.VALUE_NOT_FOUND;
                 else LastError = eRegError.SUCCESS;
             }
@@ -447,7 +442,7 @@ namespace Config.WinAPIHelper
         public bool RegValueInSubKeyAsBool(string valueName, string subPath)
         {
             // A missing value (-1) and any errors both give false.
-            return (RegValueInSubKeyAsInt(valueName, subPath) > 0) ? true : false;
+            return RegValueInSubKeyAsInt(valueName, subPath) > 0;
         }
 
         public string RegValueInKey(string regPath, string valueName)
@@ -485,7 +480,7 @@ namespace Config.WinAPIHelper
 
         public bool RegValueInKeyAsBool(string regPath, string valueName)
         {
-            return (RegValueInKeyAsInt(regPath, valueName) > 0) ? true : false;
+            return RegValueInKeyAsInt(regPath, valueName) > 0;
         }
 
         #region WRITE

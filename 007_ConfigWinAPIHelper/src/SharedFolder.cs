@@ -86,9 +86,9 @@ namespace Config.WinAPIHelper
         {
             // Null paths or names throw NullReferenceException here rather than ArgumentException.
             if ((_folderPath.Length == 0) || _shareName.Length == 0) throw new ArgumentException();
-            DirectoryInfo _dirInfo = new DirectoryInfo(_folderPath);
+            DirectoryInfo dirInfo = new DirectoryInfo(_folderPath);
             // A folder that does not exist cannot be shared, which the else branch below reports.
-            if (_dirInfo.Exists)
+            if (dirInfo.Exists)
             {
                 //Add the Everyone account to the Folder Permissions.
                 // use the well-known SID to get the name for all languages
@@ -96,12 +96,12 @@ namespace Config.WinAPIHelper
                 // translate the SID to the local account name
                 var ntAccount = (NTAccount)sec.Translate(typeof(NTAccount));
 
-                DirectorySecurity acl = _dirInfo.GetAccessControl();
+                DirectorySecurity acl = dirInfo.GetAccessControl();
                 // The rule inherits to all files and subfolders below the folder.
                 acl.AddAccessRule(new FileSystemAccessRule(ntAccount.Value, FileSystemRights.FullControl, InheritanceFlags.ObjectInherit | InheritanceFlags.ContainerInherit, PropagationFlags.None, AccessControlType.Allow));
-                _dirInfo.SetAccessControl(acl);
+                dirInfo.SetAccessControl(acl);
 
-                if (_dirInfo != null)
+                if (dirInfo != null)
                 {
                     ManagementClass classShare = new ManagementClass("Win32_Share");
                     ManagementBaseObject parameterShare = classShare.GetMethodParameters("Create");
@@ -121,34 +121,34 @@ namespace Config.WinAPIHelper
                         classShare.InvokeMethod("Create", parameterShare, null);
 
                     //Error Handling.
-                    string Result = "";
+                    string result = "";
                     // The WMI result is unboxed as uint. Unlisted non-zero codes throw with an
                     // empty message.
                     switch ((uint)(shareOutParameter.Properties["ReturnValue"].Value))
                     {
                         case 2:
-                            Result = "Access denied.";
+                            result = "Access denied.";
                             break;
                         case 8:
-                            Result = "Unexpected Error.";
+                            result = "Unexpected Error.";
                             break;
                         case 9:
-                            Result = "Invalid Name used.";
+                            result = "Invalid Name used.";
                             break;
                         case 21:
-                            Result = "Invalid Parameter used.";
+                            result = "Invalid Parameter used.";
                             break;
                         case 22:
-                            Result = "Folder is already shared.";
+                            result = "Folder is already shared.";
                             break;
                         case 23:
-                            Result = "Path is redirected.";
+                            result = "Path is redirected.";
                             break;
                         case 24:
-                            Result = "Device or Directory is unknown.";
+                            result = "Device or Directory is unknown.";
                             break;
                         case 25:
-                            Result = "Net Name hasn't been found.";
+                            result = "Net Name hasn't been found.";
                             break;
                     }
 
@@ -158,7 +158,7 @@ namespace Config.WinAPIHelper
 
                     if ((uint)(shareOutParameter.Properties["ReturnValue"].Value) > 0)
                     {
-                        throw new ApplicationException(Result);
+                        throw new ApplicationException(result);
                     }
 
                     // Get a byte array for the account sid
@@ -170,19 +170,19 @@ namespace Config.WinAPIHelper
                     aclTrustee["Name"] = ntAccount.Value;
                     aclTrustee["SID"] = sidArray;
 
-                    ManagementObject aceNetworkService = new ManagementClass(new ManagementPath("Win32_Ace"), null);
+                    ManagementObject aceEveryone = new ManagementClass(new ManagementPath("Win32_Ace"), null);
                     // This access mask is the full-control value, matching the file-system rule
                     // above.
-                    aceNetworkService["AccessMask"] = 2032127; //FULL
-                    aceNetworkService["AceFlags"] = AceFlags.ObjectInherit | AceFlags.ContainerInherit; //applies ACE to children if any
-                    aceNetworkService["AceType"] = AceType.AccessAllowed;
-                    aceNetworkService["Trustee"] = aclTrustee;
+                    aceEveryone["AccessMask"] = (int)FileSystemRights.FullControl;
+                    aceEveryone["AceFlags"] = AceFlags.ObjectInherit | AceFlags.ContainerInherit; //applies ACE to children if any
+                    aceEveryone["AceType"] = AceType.AccessAllowed;
+                    aceEveryone["Trustee"] = aclTrustee;
 
                     ManagementObject securityDescriptor = new ManagementClass(new ManagementPath("Win32_SecurityDescriptor"), null);
                     // This control flag marks the DACL as present, so the ACE list below takes
                     // effect.
-                    securityDescriptor["ControlFlags"] = 4;
-                    securityDescriptor["DACL"] = new object[] { aceNetworkService };
+                    securityDescriptor["ControlFlags"] = (int)ControlFlags.DiscretionaryAclPresent;
+                    securityDescriptor["DACL"] = new object[] { aceEveryone };
 
                     // SetShareInfo is called only when the major version is above 5. On older
                     // systems the share keeps its default permissions.

@@ -15,10 +15,10 @@ namespace Config.Setup {
                 -1,
                 IntPtr.Zero,
                 IntPtr.Zero,
-                5, // RPC_C_AUTHN_LEVEL_PKT_INTEGRITY
-                3, // RPC_C_IMP_LEVEL_IMPERSONATE
+                (uint)RpcAuthnLevel.PktIntegrity,
+                (uint)RpcImpLevel.Impersonate,
                 IntPtr.Zero,
-                0, // EOAC_NONE
+                (uint)EoAuthnCap.None,
                 IntPtr.Zero);
         }
         // Impoliert die notwendige Funktion

@@ -11,7 +11,7 @@ namespace Config.Setup {
              
             // Must come before any form or COM object is created; a later call would come too late
             // to set the process security.
-            InitDCOM dcom = new Config.Setup.InitDCOM();
+            new InitDCOM();
 
             System.Windows.Forms.Application.EnableVisualStyles();
             System.Windows.Forms.Application.SetCompatibleTextRenderingDefault(false);

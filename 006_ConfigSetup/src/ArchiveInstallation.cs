@@ -637,7 +637,7 @@ namespace Config.Setup
             // A report that arrives after the copying is done comes too late to show, possibly
             // after the form's worker has ended, when the form can no longer take it.
             if (bgw_fileSize.CancellationPending) return;
-            _mainForm.UpdateProgessLabel(String.Format(Resources.COPY_SETUP_FILES, e.UserState));
+            _mainForm.UpdateProgressLabel(String.Format(Resources.COPY_SETUP_FILES, e.UserState));
         }
         private void bgw_fileSize_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {

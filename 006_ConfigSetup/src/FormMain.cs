@@ -22,7 +22,7 @@ namespace Config.Setup {
    /// This formular is the main panel to setup and configurate the client software. 
    /// </summary>
    public partial class FormMain : Form {
-      private XmlNodeList m_pg;
+      private XmlNodeList _propertyGroups;
       private Settings.Installation _inst;
       private InstallationProperties _instProps;
       /// <summary>
@@ -274,8 +274,6 @@ namespace Config.Setup {
          if (!string.IsNullOrWhiteSpace(parameters.Find(tmp => tmp == "exit"))) {
             Close();
          }
-
-         Bitmap bitmapClosed = Properties.Resources.arrow_down_green;
       }
 
 
@@ -431,8 +429,8 @@ namespace Config.Setup {
       /// <returns>True, if the properties were read.</returns>
       private bool ReadConfigXml() {
          bool result = true;
-         string m_settingPath = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
-         m_settingPath += @"\SYSALIN\Archive\setup_config.xml";
+         string settingPath = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
+         settingPath += @"\SYSALIN\Archive\setup_config.xml";
 
          try {
             //load xml document
@@ -441,11 +439,11 @@ namespace Config.Setup {
             xsettings.IgnoreWhitespace = true;
             xsettings.IgnoreComments = true;
 
-            using (XmlReader reader = XmlReader.Create(m_settingPath, xsettings)) {
+            using (XmlReader reader = XmlReader.Create(settingPath, xsettings)) {
                XmlDocument doc = new XmlDocument();
                doc.Load(reader);
 
-               m_pg = doc.DocumentElement.SelectNodes("PropertyGroup");
+               _propertyGroups = doc.DocumentElement.SelectNodes("PropertyGroup");
                _instProps.SourceDir = NodeValue("General", "SourceDir");
                // NodeValue returns an empty string for a missing property, and Convert.ToUInt16
                // throws on it. Update, ApplicationLanguage, ID and Installation are therefore
@@ -501,31 +499,31 @@ namespace Config.Setup {
       /// other error, yields an empty string.
       /// </summary>
       private string NodeValue(string propertyGroup, string property) {
-         XmlNode tmpNode = null;
-         string tmpKey = "";
+         XmlNode groupNode = null;
+         string value = "";
          try {
-            foreach (XmlNode pg in m_pg) {
+            foreach (XmlNode pg in _propertyGroups) {
                // Get the property group
                if (pg.Attributes.Item(0).Value == propertyGroup) {
-                  tmpNode = pg;
+                  groupNode = pg;
                   break;
                }
             }
 
-            if (tmpNode != null) {
+            if (groupNode != null) {
                // Iterate the childnodes of the element <PropertyGroup>
                // and search the value of <Property>
-               XmlNodeList item_nl = tmpNode.SelectNodes("Property");
+               XmlNodeList item_nl = groupNode.SelectNodes("Property");
                foreach (XmlNode item_node in item_nl) {
                   if (item_node.Attributes.Item(0).Value == property) {
-                     tmpKey = item_node.SelectSingleNode("Data").InnerText;
+                     value = item_node.SelectSingleNode("Data").InnerText;
                      break;
                   }
                }
             }
          } catch (Exception) {
          }
-         return tmpKey;
+         return value;
       }
 
 
@@ -534,14 +532,11 @@ namespace Config.Setup {
       /// stay. Returns false also when ProductID is 0.
       /// </summary>
       private bool ReadBasicSettings() {
-         bool result = false;
          Settings.Installation inst = Settings.Installation.Load();
          if (inst.Valid) {
             _inst = inst;
          }
-         result = (_inst.Valid && _inst.ProductID != 0);
-
-         return result;
+         return _inst.Valid && _inst.ProductID != 0;
       }
       #endregion
 
@@ -722,7 +717,7 @@ namespace Config.Setup {
             update.CopyVALVIVEXArchiveSQLBackupExe();
 
             // The database backup runs before the server table is updated.
-            bool dbbackup_ok = update.BackupDatabase();
+            update.BackupDatabase();
 
             bool isDbOk = ConfigureInstallation.UpdateServerTable(_inst, true);
             if (isDbOk) {
@@ -743,17 +738,16 @@ namespace Config.Setup {
                bool success = update.CreateSharedFolder(_inst.InstallDir + @"Server\DcmSrv", name, DGV_Messages.SHARED_FOLDER_DESC_DICOM);
                AddText(SharedFolderMsg(name, success), success ? ImageInfo.Ok : ImageInfo.Warning);
 
-               bool tmpServerIsInstalled = Config.WinAPIHelper.ConfigService.IsServiceInstalled("SYSALIN PACS DICOM Master Server");
-               if (tmpServerIsInstalled) {
+               if (Config.WinAPIHelper.ConfigService.IsServiceInstalled("SYSALIN PACS DICOM Master Server")) {
                   string dirPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "SYSALIN\\");
                   name = "SYSALIN";
                   success = update.CreateSharedFolder(dirPath, name, DGV_Messages.SHARED_FOLDER_DESC_SETTINGS);
                   AddText(SharedFolderMsg(name, success), success ? ImageInfo.Ok : ImageInfo.Warning);
 
-                  Update_Mov_516 tmpUpdate = new Update_Mov_516(_isServer, this);
-                  tmpUpdate.InstallationSettings = this._inst;
-                  tmpUpdate.InstallationProps = this._instProps;
-                  tmpUpdate.ConfigureDicomProxy();
+                  Update_Mov_516 dicomUpdate = new Update_Mov_516(_isServer, this);
+                  dicomUpdate.InstallationSettings = this._inst;
+                  dicomUpdate.InstallationProps = this._instProps;
+                  dicomUpdate.ConfigureDicomProxy();
                } else {
                   ArchiveInstallation.WriteLog("DICOM Master Server isn't installed.");
                }
@@ -911,7 +905,7 @@ namespace Config.Setup {
          dataGridViewMessages.Columns[0].Width = width;
          dataGridViewMessages.Columns[1].AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
          dataGridViewMessages.Columns[1].DefaultCellStyle.Alignment = align;
-         _isDefView = (width == defWidth) ? false : true;
+         _isDefView = width != defWidth;
       }
 
 
@@ -1278,8 +1272,8 @@ namespace Config.Setup {
       private void tsmiDefineDcomUser_Click(object sender, EventArgs e) {
          if (this._inst.InstallType != Settings.eInstallType.ALL) return;
 
-         DcomUserConfig format = new DcomUserConfig();
-         DialogResult result = format.ShowDialog();
+         DcomUserConfig dcomUserConfig = new DcomUserConfig();
+         dcomUserConfig.ShowDialog();
       }
       #endregion
 
@@ -1337,7 +1331,7 @@ namespace Config.Setup {
 
          // Holds the UI thread for one second before the Shown handler goes on to the end-of-setup
          // state.
-         System.Threading.Thread.Sleep((int)1000);
+         System.Threading.Thread.Sleep(1000);
       }
       #endregion
 
@@ -1345,7 +1339,7 @@ namespace Config.Setup {
       /// Pause -1 shows the text only in the step label. From the worker thread it is routed
       /// through ReportProgress.
       /// </summary>
-      public void UpdateProgessLabel(string copiedSize) {
+      public void UpdateProgressLabel(string copiedSize) {
          AddText(copiedSize, -1, ImageInfo.None);
       }
    }

@@ -183,7 +183,7 @@ namespace Config.Setup
             DBServer dbSrv = new DBServer();
             // Pending jobs stay enabled for Moviestar and are disabled for every other product,
             // matching the setting written again in InitServerXmlSettings.
-            dbSrv.DisablePendingJobs = (_inst.ProductID == (ushort)ProductID.Moviestar) ? false : true;
+            dbSrv.DisablePendingJobs = _inst.ProductID != (ushort)ProductID.Moviestar;
             dbSrv.Save();
 
             InBoxOptimizer inBoxOpt = new InBoxOptimizer();
@@ -240,7 +240,7 @@ namespace Config.Setup
 
           cf.Save();
         }
-        public void InitServerXmlSettings(InstallationProperties cf)
+        public void InitServerXmlSettings(InstallationProperties props)
           {
             // On the server the same shared folders are local paths under InstallDir, which is
             // expected to end in a backslash.
@@ -260,21 +260,21 @@ namespace Config.Setup
             // The Jet database file sits in DataDir and is named after the product, e.g.
             // PraxisArchiv.mdb.
             dbSrvFile.DBConnectionString = @"Provider=Microsoft.Jet.OLEDB.4.0;Data Source=";
-            dbSrvFile.DBConnectionString += cf.DataDir + archiveName + ".mdb";
+            dbSrvFile.DBConnectionString += props.DataDir + archiveName + ".mdb";
             dbSrvFile.Valid = true;
-            dbSrvFile.DisablePendingJobs = (_inst.ProductID == (ushort)ProductID.Moviestar) ? false : true;
+            dbSrvFile.DisablePendingJobs = _inst.ProductID != (ushort)ProductID.Moviestar;
             dbSrvFile.Save();
 
             DocServer docSrvFile = DocServer.Load();
 
             DataFolder folder = new DataFolder();
-            folder.dirPath = cf.DokuServDir;
+            folder.dirPath = props.DokuServDir;
             folder.dirType = (ushort)DataFolderType.RootDir;
 
             DataFolder folderClosed = new DataFolder();
             // Only Moviestar uses the configured closed directory. The other products always use
             // Closed under InstallDir.
-            folderClosed.dirPath = (_inst.ProductID == (ushort)ProductID.Moviestar) ? cf.ClosedDir : _inst.InstallDir + "Closed\\";
+            folderClosed.dirPath = (_inst.ProductID == (ushort)ProductID.Moviestar) ? props.ClosedDir : _inst.InstallDir + "Closed\\";
             folderClosed.dirType = (ushort)DataFolderType.ClosedDir;
 
             // Folders and the disk ID list are rebuilt from scratch, so entries from an earlier
@@ -493,8 +493,8 @@ namespace Config.Setup
 
             try
             {
-              FileInfo[] pdfFiles = directory.GetFiles(searchPattern);
-              foreach (FileInfo fi in pdfFiles)
+              FileInfo[] files = directory.GetFiles(searchPattern);
+              foreach (FileInfo fi in files)
               {
                 sourceFile = fi.FullName;
                 // With an empty folderName the target becomes the share root followed by a
@@ -512,8 +512,7 @@ namespace Config.Setup
 
         private bool ValidateSetupFiles()
           {
-            bool ret = true;
-            return ret;
+            return true;
           }
         public void CreateFileVersionNfo()
           {
@@ -624,12 +623,12 @@ namespace Config.Setup
             }
         }
 
-        private decimal GetWSHFolderSize(string Fldr)
+        private decimal GetWSHFolderSize(string folderPath)
         {
-           IWshRuntimeLibrary.FileSystemObject FSO = new IWshRuntimeLibrary.FileSystemObject();
-           decimal fldrSize = (decimal)FSO.GetFolder(Fldr).Size;
-           Marshal.FinalReleaseComObject(FSO);
-           return fldrSize;
+           IWshRuntimeLibrary.FileSystemObject fileSystem = new IWshRuntimeLibrary.FileSystemObject();
+           decimal folderSize = (decimal)fileSystem.GetFolder(folderPath).Size;
+           Marshal.FinalReleaseComObject(fileSystem);
+           return folderSize;
         }
 
         private void bgw_fileSize_ProgressChanged(object sender, ProgressChangedEventArgs e)
@@ -708,7 +707,7 @@ namespace Config.Setup
         public bool CreateSharedFolder(string path, string shareName, string shareDescription)
         {
             bool retVal = false;
-            int MaxUsers = 250;
+            int maxUsers = 250;
             SharedFolder objShare = new SharedFolder();
 
             try
@@ -724,7 +723,7 @@ namespace Config.Setup
                 objShare.FolderPath = path;
                 objShare.ShareName = shareName;
                 objShare.ShareDescription = shareDescription;
-                objShare.MaxAllowed = MaxUsers;
+                objShare.MaxAllowed = maxUsers;
 
                 // create a shared folder supporting DACL's
                 objShare.Create();
@@ -743,11 +742,7 @@ namespace Config.Setup
 
         public bool ConfigureServices()
         {
-            bool ret = false;
-
-            ret = ConfigService.ChangeServiceStartOption("VALVIVEX ARCHIVE ML Creator", true, true);
-            
-            return ret;
+            return ConfigService.ChangeServiceStartOption("VALVIVEX ARCHIVE ML Creator", true, true);
         }
 
         public string GetArchiveName()

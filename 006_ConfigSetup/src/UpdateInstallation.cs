@@ -47,7 +47,7 @@ namespace Config.Setup
 				_inst.SetupSharedFolder = _inst.InstallDir + @"Setup\";
 			}
 
-			((SettingsBase)_inst).Valid = true;
+			_inst.Valid = true;
 			_inst.Save();
 
 			// ConvertSettings edits the files on disk directly; the Load and Save calls below run
@@ -61,8 +61,8 @@ namespace Config.Setup
 				 obDocServerSettings.ChecksumEnabled = false;
 				 obDocServerSettings.Save();
 				 Config.Settings.DBServer obDBServerSettings = Config.Settings.DBServer.Load();
-				 // Pending jobs stay enabled only for product id 3.
-				 obDBServerSettings.DisablePendingJobs = (_inst.ProductID != 0x3) ? true : false;
+				 // Pending jobs stay enabled only for Moviestar.
+				 obDBServerSettings.DisablePendingJobs = _inst.ProductID != (ushort)ProductID.Moviestar;
 				 obDBServerSettings.Save();
 			}
 

@@ -51,10 +51,10 @@ namespace Config.Setup
                 string serviceName = "CG PACS DICOM Master Server";
                 string proxyName = "VALVIVEX ARCHIVE Dicom Proxy";
 
-                bool proxyNodeExists = ConfigService.IsServiceInstalled(serviceName);
+                bool masterServerInstalled = ConfigService.IsServiceInstalled(serviceName);
                 // Proxy and master server are set up only when the master server is installed. The
                 // master is started before the proxy.
-                if (proxyNodeExists)
+                if (masterServerInstalled)
                 {
                     ConfigService.ChangeServiceStartOption(proxyName, true, false);
                     ConfigService.ChangeServiceStartOption(serviceName, true, false);
@@ -187,10 +187,10 @@ namespace Config.Setup
         private bool PathToTxtFile(out string fullFileName)
         {
             DBServer dbServer = DBServer.Load();
-            System.Data.Common.DbConnectionStringBuilder tmp = new System.Data.Common.DbConnectionStringBuilder { ConnectionString = dbServer.DBConnectionString };
+            System.Data.Common.DbConnectionStringBuilder builder = new System.Data.Common.DbConnectionStringBuilder { ConnectionString = dbServer.DBConnectionString };
             // First looks next to the database file named by the connection string's data source,
             // then falls back to the archive data folder.
-            fullFileName = Path.GetDirectoryName((string)tmp["Data Source"]) + @"\folders.txt";
+            fullFileName = Path.GetDirectoryName((string)builder["Data Source"]) + @"\folders.txt";
             bool res = File.Exists(fullFileName);
             if (!res)
             {

@@ -78,24 +78,24 @@ namespace Config.Setup
 
         private void InsertIntoDatabase(List<string> defFolders)
         {
-            CDBServer DBServer = null;
-            CFolderAdm FolderAdm = null;
-            uint SID = 0;
+            CDBServer server = null;
+            CFolderAdm folderAdm = null;
+            uint id = 0;
             try
             {
-                DBServer = new CDBServerClass();
-                // SID stays 0 if the login fails, and the finally block then skips Logout.
-                DBServer.AdmLogin("<admin-user>", "<admin-password>", ref SID);
-                FolderAdm = new CFolderAdmClass();
+                server = new CDBServerClass();
+                // The id stays 0 if the login fails, and the finally block then skips Logout.
+                server.AdmLogin("<admin-user>", "<admin-password>", ref id);
+                folderAdm = new CFolderAdmClass();
                 // A folder that cannot be inserted, such as one that exists already, is logged,
                 // and the remaining lines are still inserted.
-                foreach (string str in defFolders)
+                foreach (string defFolder in defFolders)
                 {
-                    if (str.Length > 0)
+                    if (defFolder.Length > 0)
                     {
                         try
                         {
-                            FolderAdm.PutNewDefaultFolder((int)SID, 0, str, 0, true);
+                            folderAdm.PutNewDefaultFolder((int)id, 0, defFolder, 0, true);
                         }
                         catch (Exception ex)
                         {
@@ -110,11 +110,11 @@ namespace Config.Setup
             }
             finally
             {
-                if ((DBServer != null) && (SID != 0))
+                if ((server != null) && (id != 0))
                 {
-                    DBServer.Logout(SID);
-                    FolderAdm = null;
-                    DBServer = null;
+                    server.Logout(id);
+                    folderAdm = null;
+                    server = null;
                 }
             }
         }

@@ -19,7 +19,7 @@ namespace Config.Setup
         private TextBox textBoxOldPort;
         private Label labelNewPort;
         private Label labelOldPort;
-		private bool m_validKey = false;
+		private bool m_invalidKey = false;
 
         private IContainer components = null;
 
@@ -237,29 +237,29 @@ namespace Config.Setup
         /// Consumes the key flagged by the preceding KeyDown, then clears the flag for the next
         /// key.
         /// </summary>
-        private void ResetValidKey(KeyPressEventArgs e)
+        private void ResetInvalidKey(KeyPressEventArgs e)
         {
-            if (m_validKey)
+            if (m_invalidKey)
             {
                 e.Handled = true;
             }
-            m_validKey = false;
+            m_invalidKey = false;
         }
 
         /// <summary>
-        /// Flags any key that is neither a top-row digit (codes 48–57) nor a keypad digit (96–105),
+        /// Flags any key that is neither a top-row digit (D0–D9) nor a keypad digit (NumPad0–NumPad9),
         /// except Delete and Backspace, so the following KeyPress drops it. Each key decides anew,
         /// as keys such as the arrows have no KeyPress that would clear the flag; a digit with
         /// Shift or another modifier held stays flagged.
         /// </summary>
         private void ValidateKeyAsNr(KeyEventArgs e)
         {
-            m_validKey = e.Modifiers != Keys.None;
-            if ((((int)e.KeyCode < 48) || ((int)e.KeyCode > 57)) && (((int)e.KeyCode < 96) || ((int)e.KeyCode > 105)))
+            m_invalidKey = e.Modifiers != Keys.None;
+            if (((e.KeyCode < Keys.D0) || (e.KeyCode > Keys.D9)) && ((e.KeyCode < Keys.NumPad0) || (e.KeyCode > Keys.NumPad9)))
             {
                 if ((e.KeyCode != Keys.Delete) && (e.KeyCode != Keys.Back))
                 {
-                    m_validKey = true;
+                    m_invalidKey = true;
                 }
             }
         }
@@ -271,7 +271,7 @@ namespace Config.Setup
 
         private void textBoxNewPort_KeyPress(object sender, KeyPressEventArgs e)
         {
-            ResetValidKey(e);
+            ResetInvalidKey(e);
         }
     }
 

@@ -199,7 +199,7 @@ namespace Config.Setup
                         lbDefaultFolders.Items.Add(tbNewFolder.Text);
                         lbDefaultFolders.Update();
                     }
-                    catch (Exception ex)
+                    catch (Exception)
                     {
                     }
                 }
@@ -215,7 +215,7 @@ namespace Config.Setup
                         lbDefaultFolders.Items.Remove(lbDefaultFolders.SelectedItem);
                         lbDefaultFolders.Update();
                     }
-                    catch (Exception ex)
+                    catch (Exception)
                     {
                     }
                 }
@@ -263,7 +263,7 @@ namespace Config.Setup
                 lbDefaultFoldersArchives.Items.Add(tbNewFolder.Text);
                 lbDefaultFoldersArchives.Update();
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
         }
@@ -284,7 +284,7 @@ namespace Config.Setup
                 
                 lbDefaultFoldersArchives.Update();
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
         }
@@ -307,19 +307,19 @@ namespace Config.Setup
             int id = ArchiveIdFromString((string)lbArchives.SelectedItem);
             // The selection is copied first because removing items from the list box changes
             // SelectedItems while it is being walked.
-            string[] refArray = new string[lbDefaultFoldersArchives.SelectedItems.Count];
-            lbDefaultFoldersArchives.SelectedItems.CopyTo(refArray, 0);
-            foreach (var obj in refArray)
+            string[] selectedFolders = new string[lbDefaultFoldersArchives.SelectedItems.Count];
+            lbDefaultFoldersArchives.SelectedItems.CopyTo(selectedFolders, 0);
+            foreach (var folder in selectedFolders)
             {
                 try
                 {
                     // The folder is added to the shared list before it is removed from the archive,
                     // so a failed add loses nothing. Each folder has its own try, so a failure
                     // skips only that folder's list updates, and is shown.
-                    _iFolderAdm.PutNewDefaultFolder((int) _loginId, 0, obj, 0, true);
-                    _iFolderAdm.DeleteFolder((int) _loginId, id, obj, false);
-                    lbDefaultFolders.Items.Add(obj);
-                    lbDefaultFoldersArchives.Items.Remove(obj);
+                    _iFolderAdm.PutNewDefaultFolder((int) _loginId, 0, folder, 0, true);
+                    _iFolderAdm.DeleteFolder((int) _loginId, id, folder, false);
+                    lbDefaultFolders.Items.Add(folder);
+                    lbDefaultFoldersArchives.Items.Remove(folder);
                     lbDefaultFolders.Update();
                     lbDefaultFoldersArchives.Update();
                 }
@@ -334,18 +334,18 @@ namespace Config.Setup
         {
             if (lbArchives.SelectedItem == null) return;
             int id = ArchiveIdFromString((string)lbArchives.SelectedItem);
-            string[] refArray = new string[lbDefaultFolders.SelectedItems.Count];
-            lbDefaultFolders.SelectedItems.CopyTo(refArray, 0);
-            foreach (var obj in refArray)
+            string[] selectedFolders = new string[lbDefaultFolders.SelectedItems.Count];
+            lbDefaultFolders.SelectedItems.CopyTo(selectedFolders, 0);
+            foreach (var folder in selectedFolders)
             {
                 try
                 {
                     // This is the reverse of MoveFolderToAll, taking folders from the shared list
                     // into the selected archive.
-                    _iFolderAdm.PutNewDefaultFolder((int)_loginId, id, obj, 0, false);
-                    _iFolderAdm.DeleteFolder((int)_loginId, 0, obj, true);
-                    lbDefaultFoldersArchives.Items.Add(obj);
-                    lbDefaultFolders.Items.Remove(obj);
+                    _iFolderAdm.PutNewDefaultFolder((int)_loginId, id, folder, 0, false);
+                    _iFolderAdm.DeleteFolder((int)_loginId, 0, folder, true);
+                    lbDefaultFoldersArchives.Items.Add(folder);
+                    lbDefaultFolders.Items.Remove(folder);
                     lbDefaultFolders.Update();
                     lbDefaultFoldersArchives.Update();
                 }

@@ -77,12 +77,9 @@ namespace Config.Setup {
       ini.WriteKey("eAmedVersion", inst.ProductVersion);
       if (!ini.Valid) {
         // Flags are stored as "1" or "0".
-        string x = ais.bOEM2ANSI ? "1" : "0";
-        string y = ais.bNotification ? "1" : "0";
-
         ini.WriteKey("AllUpcase", "0");
-        ini.WriteKey("OEMtoAnsi", x);
-        ini.WriteKey("WaitForChangeNotification", y);
+        ini.WriteKey("OEMtoAnsi", ais.bOEM2ANSI ? "1" : "0");
+        ini.WriteKey("WaitForChangeNotification", ais.bNotification ? "1" : "0");
       }
       if (!ais.bHasOwnComPath) {
         // Written before eACOMPath may be replaced below, so the index file always stays in the
@@ -167,20 +164,20 @@ namespace Config.Setup {
       string OnMedDir = @"OnMed\Directory";
       string ArcosDir = @"Arcos\Directory";
       try {
-        Microsoft.Win32.RegistryKey DataDirStore = null;
+        Microsoft.Win32.RegistryKey directoryKey = null;
         // The first existing configuration key is used, tried as CACHE, then OnMed, then Arcos.
-        Microsoft.Win32.RegistryKey PathsVargs = Registry.LocalMachine.OpenSubKey(ArcosRegisterPath);
-        if (PathsVargs != null) {
-          DataDirStore = PathsVargs.OpenSubKey(CacheDir);
-          if (DataDirStore == null) {
-            DataDirStore = PathsVargs.OpenSubKey(OnMedDir);
+        Microsoft.Win32.RegistryKey configurationsKey = Registry.LocalMachine.OpenSubKey(ArcosRegisterPath);
+        if (configurationsKey != null) {
+          directoryKey = configurationsKey.OpenSubKey(CacheDir);
+          if (directoryKey == null) {
+            directoryKey = configurationsKey.OpenSubKey(OnMedDir);
           }
-          if (DataDirStore == null) {
-            DataDirStore = PathsVargs.OpenSubKey(ArcosDir);
+          if (directoryKey == null) {
+            directoryKey = configurationsKey.OpenSubKey(ArcosDir);
           }
-          if (DataDirStore != null) {
-            string s = (string)DataDirStore.GetValue("arcos", "");
-            DataDirStore.Close();
+          if (directoryKey != null) {
+            string s = (string)directoryKey.GetValue("arcos", "");
+            directoryKey.Close();
             // The "arcos" value must name an existing file. A missing value reads as "", which
             // File.Exists rejects.
             if (System.IO.File.Exists(s)) {
@@ -193,7 +190,7 @@ namespace Config.Setup {
 
             }
           }
-          PathsVargs.Close();
+          configurationsKey.Close();
         }
       } catch (Exception) {
       }

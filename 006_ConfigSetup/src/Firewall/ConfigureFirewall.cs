@@ -17,7 +17,7 @@ namespace Config.Setup.Firewall
         {
             try
             {
-                _policy = (INetFwPolicy2)new NetFwPolicy2();
+                _policy = new NetFwPolicy2();
             }
             catch (Exception ex)
             {
